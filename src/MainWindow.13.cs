@@ -1,0 +1,540 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using Aspose.Email;
+using Aspose.Email.Mapi;
+
+namespace WLMConverter
+{
+
+	public partial class MainWindow : Form
+	{
+
+		/// <summary>
+		/// Builds one export row for a contact. Every field ends with a comma, so column order is
+		/// fixed by position, and the row always ends with a trailing comma.
+		/// </summary>
+		string SerializeContact(MapiContact vCard001)
+		{
+
+			string vCard = "";
+
+			try
+			{
+				vCard = vCard + "\042" + vCard001.NameInfo.DisplayNamePrefix + "\042" + ",";
+				vCard = vCard + "\042" + vCard001.NameInfo.GivenName + "\042" + ",";
+				vCard = vCard + "\042" + vCard001.NameInfo.MiddleName + "\042" + ",";
+				vCard = vCard + "\042" + vCard001.NameInfo.Surname + "\042" + ",";
+				vCard = vCard + "\042" + vCard001.NameInfo.Generation + "\042" + ",";
+			}
+			catch
+			{
+				// Each catch appends as many empty fields as its try block does. This keeps later
+				// columns in place when a section cannot be read.
+				vCard = vCard + "\042" + "\042" + ",";
+				vCard = vCard + "\042" + "\042" + ",";
+				vCard = vCard + "\042" + "\042" + ",";
+				vCard = vCard + "\042" + "\042" + ",";
+				vCard = vCard + "\042" + "\042" + ",";
+			}
+
+			try
+			{
+				vCard = vCard + "\042" + vCard001.ProfessionalInfo.CompanyName + "\042" + ",";
+				vCard = vCard + "\042" + vCard001.ProfessionalInfo.DepartmentName + "\042" + ",";
+				vCard = vCard + "\042" + vCard001.ProfessionalInfo.Title + "\042" + ",";
+			}
+			catch
+			{
+				vCard = vCard + "\042" + "\042" + ",";
+				vCard = vCard + "\042" + "\042" + ",";
+				vCard = vCard + "\042" + "\042" + ",";
+			}
+
+			try
+			{
+				vCard = vCard + "\042" + vCard001.PhysicalAddresses.WorkAddress.Street + "\042" + ",";
+			}
+			catch
+			{
+				vCard = vCard + "\042" + "\042" + ",";
+			}
+
+			// Bare commas are empty columns this export does not fill. Their count must not
+			// change, or every later column shifts.
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+
+			try
+			{
+				vCard = vCard + "\042" + vCard001.PhysicalAddresses.WorkAddress.City + "\042" + ",";
+				vCard = vCard + "\042" + vCard001.PhysicalAddresses.WorkAddress.StateOrProvince + "\042" + ",";
+				vCard = vCard + "\042" + vCard001.PhysicalAddresses.WorkAddress.PostalCode + "\042" + ",";
+				vCard = vCard + "\042" + vCard001.PhysicalAddresses.WorkAddress.Country + "\042" + ",";
+			}
+			catch
+			{
+				vCard = vCard + "\042" + "\042" + ",";
+				vCard = vCard + "\042" + "\042" + ",";
+				vCard = vCard + "\042" + "\042" + ",";
+				vCard = vCard + "\042" + "\042" + ",";
+			}
+
+			try
+			{
+				vCard = vCard + "\042" + vCard001.PhysicalAddresses.HomeAddress.Street + "\042" + ",";
+			}
+			catch
+			{
+				vCard = vCard + "\042" + "\042" + ",";
+			}
+
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+
+			try
+			{
+				vCard = vCard + "\042" + vCard001.PhysicalAddresses.HomeAddress.City + "\042" + ",";
+				vCard = vCard + "\042" + vCard001.PhysicalAddresses.HomeAddress.StateOrProvince + "\042" + ",";
+				vCard = vCard + "\042" + vCard001.PhysicalAddresses.HomeAddress.PostalCode + "\042" + ",";
+				vCard = vCard + "\042" + vCard001.PhysicalAddresses.HomeAddress.Country + "\042" + ",";
+			}
+			catch
+			{
+				vCard = vCard + "\042" + "\042" + ",";
+				vCard = vCard + "\042" + "\042" + ",";
+				vCard = vCard + "\042" + "\042" + ",";
+				vCard = vCard + "\042" + "\042" + ",";
+			}
+
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+
+			try
+			{
+				vCard = vCard + "\042" + vCard001.ElectronicAddresses.BusinessFax.FaxNumber + "\042" + ",";
+				vCard = vCard + "\042" + vCard001.Telephones.BusinessTelephoneNumber + "\042" + ",";
+			}
+			catch
+			{
+				vCard = vCard + "\042" + "\042" + ",";
+				vCard = vCard + "\042" + "\042" + ",";
+			}
+
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+
+			try
+			{
+				vCard = vCard + "\042" + vCard001.Telephones.HomeTelephoneNumber + "\042" + ",";
+			}
+			catch
+			{
+				vCard = vCard + "\042" + "\042" + ",";
+			}
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+
+			try
+			{
+				vCard = vCard + "\042" + vCard001.Telephones.MobileTelephoneNumber + "\042" + ",";
+			}
+			catch
+			{
+				vCard = vCard + "\042" + "\042" + ",";
+			}
+
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + "\042" + "" + "\042" + ",";
+			// Fixed value written for every contact, whatever the contact holds.
+			vCard = vCard + "\042" + Codec.StringDecoder.DecodeString(30398) + "\042" + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + "\042" + Codec.StringDecoder.DecodeString(30398) + "\042" + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+
+			try
+			{
+				vCard = vCard + "\042" + vCard001.ElectronicAddresses.Email1.EmailAddress + "\042" + ",";
+			}
+			catch
+			{
+				vCard = vCard + "\042" + "\042" + ",";
+			}
+
+			// Fixed value written for every contact.
+			vCard = vCard + "\042" + Codec.StringDecoder.DecodeString(30411) + "\042" + ",";
+			vCard = vCard + "\042" + "" + "\042" + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+
+			try
+			{
+				vCard = vCard + "\042" + vCard001.PersonalInfo.Gender + "\042" + ",";
+			}
+			catch
+			{
+				vCard = vCard + "\042" + "\042" + ",";
+			}
+
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+
+			try
+			{
+				vCard = vCard + "\042" + vCard001.PersonalInfo.Notes + "\042" + ",";
+			}
+			catch
+			{
+				vCard = vCard + "\042" + "\042" + ",";
+			}
+
+			return vCard;
+		}
+
+		/// <summary>
+		/// Builds one export row for a calendar entry, in the same fixed-position layout as
+		/// contacts.
+		/// </summary>
+		string SerializeCalendar(MapiCalendar vICS001)
+		{
+
+			string vICS = "";
+
+			try
+			{
+				vICS = vICS + "\042" + vICS001.Subject + "\042" + ",";
+			}
+			catch
+			{
+				vICS = vICS + "\042" + "\042" + ",";
+			}
+
+			try
+			{
+				DateTime vDate = System.Convert.ToDateTime(vICS001.StartDate);
+				// A DateTime joined to a string is formatted with the current culture, so the text
+				// differs between machines.
+				vICS = vICS + "\042" + vDate + "\042" + ",";
+			}
+			catch
+			{
+				vICS = vICS + "\042" + "\042" + ",";
+			}
+
+			try
+			{
+				DateTime vDate = System.Convert.ToDateTime(vICS001.EndDate);
+				vICS = vICS + "\042" + vDate + "\042" + ",";
+			}
+			catch
+			{
+				vICS = vICS + "\042" + "\042" + ",";
+			}
+
+			try
+			{
+				bool vBol = vICS001.IsAllDay;
+				// The bool is written as True or False.
+				vICS = vICS + "\042" + vBol + "\042" + ",";
+			}
+			catch
+			{
+				vICS = vICS + "\042" + "\042" + ",";
+			}
+			try
+			{
+				bool vBol = vICS001.ReminderSet;
+				// The reminder flag is mapped to one of two fixed values rather than written as
+				// True or False.
+				if (vBol == true)
+				{
+					vICS = vICS + "\042" + Codec.StringDecoder.DecodeString(30427) + "\042" + ",";
+				}
+				else
+				{
+					vICS = vICS + "\042" + Codec.StringDecoder.DecodeString(30432) + "\042" + ",";
+				}
+			}
+			catch
+			{
+				vICS = vICS + "\042" + "\042" + ",";
+			}
+
+			try
+			{
+				string vBol = vICS001.ReminderFileParameter;
+				vICS = vICS + "\042" + vBol + "\042" + ",";
+			}
+			catch
+			{
+				vICS = vICS + "\042" + "\042" + ",";
+			}
+
+			// Two empty columns, kept so the columns after them stay in place.
+			vICS = vICS + ",";
+			vICS = vICS + ",";
+
+			try
+			{
+				string vBol = vICS001.Billing;
+				vICS = vICS + "\042" + vBol + "\042" + ",";
+			}
+			catch
+			{
+				vICS = vICS + "\042" + "\042" + ",";
+			}
+
+			try
+			{
+				string[] vBol = vICS001.Categories;
+				// Only the first category is written. A null or empty array throws, and the field
+				// is left empty.
+				vICS = vICS + "\042" + vBol[0] + "\042" + ",";
+			}
+			catch
+			{
+				vICS = vICS + "\042" + "\042" + ",";
+			}
+
+			try
+			{
+				string vBol = vICS001.Location;
+				vICS = vICS + "\042" + vBol + "\042" + ",";
+			}
+			catch
+			{
+				vICS = vICS + "\042" + "\042" + ",";
+			}
+
+			try
+			{
+				string vBol = vICS001.Mileage;
+				vICS = vICS + "\042" + vBol + "\042" + ",";
+			}
+			catch
+			{
+				vICS = vICS + "\042" + "\042" + ",";
+			}
+
+			return vICS;
+		}
+
+		/// <summary>
+		/// Builds one export row for a message and saves its attachments under attachmentRoot as a
+		/// side effect.
+		/// </summary>
+		string SerializeMessage(MapiMessage vHTML001, MailMessage vHTML002, string attachmentRoot)
+		{
+
+			string vHTML = "";
+			try
+			{
+				DateTime vCreateDate = vHTML001.DeliveryTime;
+				vHTML = vHTML + "\042" + vCreateDate + "\042" + ",";
+			}
+			catch
+			{
+				vHTML = vHTML + "\042" + "\042" + ",";
+			}
+
+			try
+			{
+				vHTML = vHTML + "\042" + vHTML001.Subject + "\042" + ",";
+			}
+			catch
+			{
+				vHTML = vHTML + "\042" + "\042" + ",";
+			}
+
+			try
+			{
+				string vBODY = vHTML001.Body;
+				// The body has one substring removed, then is capped at 32500 characters. For
+				// example, a 40000-character body keeps its first 32500. A null body leaves the
+				// field empty.
+				vBODY = vBODY.Replace(Codec.StringDecoder.DecodeString(26057), "");
+				bool vBol = vBODY.Length <= 32500;
+				if (vBol == false)
+				{
+					vBODY = vBODY.Remove(32500);
+				}
+				vHTML = vHTML + "\042" + vBODY + "\042" + ",";
+			}
+			catch
+			{
+				vHTML = vHTML + "\042" + "\042" + ",";
+			}
+
+			try
+			{
+				string vCONTENT = vHTML001.SenderEmailAddress;
+				vCONTENT = vCONTENT.Replace(Codec.StringDecoder.DecodeString(26057), "");
+				// Sender, To and Cc all get the same two replacements.
+				vCONTENT = vCONTENT.Replace(Codec.StringDecoder.DecodeString(30439), Codec.StringDecoder.DecodeString(26138));
+				vHTML = vHTML + "\042" + vCONTENT + "\042" + ",";
+			}
+			catch
+			{
+				vHTML = vHTML + "\042" + "\042" + ",";
+			}
+
+			try
+			{
+				string vCONTENT = vHTML001.DisplayTo;
+				vCONTENT = vCONTENT.Replace(Codec.StringDecoder.DecodeString(26057), "");
+				vCONTENT = vCONTENT.Replace(Codec.StringDecoder.DecodeString(30439), Codec.StringDecoder.DecodeString(26138));
+				vHTML = vHTML + "\042" + vCONTENT + "\042" + ",";
+			}
+			catch
+			{
+				vHTML = vHTML + "\042" + "\042" + ",";
+			}
+
+			try
+			{
+				string vCONTENT = vHTML001.DisplayCc;
+				vCONTENT = vCONTENT.Replace(Codec.StringDecoder.DecodeString(26057), "");
+				vCONTENT = vCONTENT.Replace(Codec.StringDecoder.DecodeString(30439), Codec.StringDecoder.DecodeString(26138));
+				vHTML = vHTML + "\042" + vCONTENT + "\042" + ",";
+			}
+			catch
+			{
+				vHTML = vHTML + "\042" + "\042" + ",";
+			}
+
+			try
+			{
+				string vTOTALATTACHMENT = string.Empty;
+				// Takes the first non-null of LongFileName, DisplayName and FileName. Names of
+				// zero length are skipped, and each kept name is followed by a separator.
+				foreach (MapiAttachment vATTACHMENT001 in vHTML001.Attachments)
+				{
+					string vATTACHMENT = string.Empty;
+					if (vATTACHMENT001.LongFileName != null)
+						vATTACHMENT = vATTACHMENT001.LongFileName;
+					else if (vATTACHMENT001.DisplayName != null)
+						vATTACHMENT = vATTACHMENT001.DisplayName;
+					else if (vATTACHMENT001.FileName != null)
+						vATTACHMENT = vATTACHMENT001.FileName;
+					if (vATTACHMENT.Length > 0)
+					{
+						vTOTALATTACHMENT = vTOTALATTACHMENT + vATTACHMENT;
+						vTOTALATTACHMENT = vTOTALATTACHMENT + Codec.StringDecoder.DecodeString(26138);
+					}
+				}
+				vHTML = vHTML + "\042" + vTOTALATTACHMENT + "\042" + ",";
+			}
+			catch
+			{
+				vHTML = vHTML + "\042" + "\042" + ",";
+			}
+
+			try
+			{
+				string vTOTALSAVE = string.Empty;
+				foreach (MapiAttachment vATTACHMENT002 in vHTML001.Attachments)
+				{
+					string vATTACHMENT = string.Empty;
+					if (vATTACHMENT002.LongFileName != null)
+						vATTACHMENT = vATTACHMENT002.LongFileName;
+					else if (vATTACHMENT002.DisplayName != null)
+						vATTACHMENT = vATTACHMENT002.DisplayName;
+					else if (vATTACHMENT002.FileName != null)
+						vATTACHMENT = vATTACHMENT002.FileName;
+					// A failed save skips only that attachment and does not end the loop.
+					try
+					{
+						if (vATTACHMENT != null)
+						{
+							string vPathAttachment = attachmentRoot + Codec.StringDecoder.DecodeString(30442);
+							if (!(System.IO.Directory.Exists(vPathAttachment)))
+								System.IO.Directory.CreateDirectory(vPathAttachment);
+							// Only the last part of the name is kept, so a name holding a path
+							// still saves into the attachment folder.
+							string vFileName = Path.GetFileName(vATTACHMENT);
+							vATTACHMENT002.Save(vPathAttachment + Codec.StringDecoder.DecodeString(3097) + vFileName);
+							// The column holds the folder of the last saved attachment, or is
+							// empty if none was saved.
+							vTOTALSAVE = vPathAttachment;
+						}
+					}
+					catch
+					{ }
+				}
+				vHTML = vHTML + "\042" + vTOTALSAVE + "\042" + ",";
+			}
+			catch
+			{
+				vHTML = vHTML + "\042" + "\042" + ",";
+			}
+
+			return vHTML;
+		}
+
+		/// <summary>
+		/// Appends one line to the log in outputFolder. The file is created on first use and
+		/// appended to afterwards. Every error is swallowed, so logging never stops an export.
+		/// </summary>
+		void AppendLineToFile(string line)
+		{
+			try
+			{
+				FileStream vFileStream = null;
+				string vLogPath = outputFolder + Codec.StringDecoder.DecodeString(3734);
+				FileInfo chk = new FileInfo(vLogPath);
+				if (chk.Exists == false)
+				{
+					vFileStream = chk.Create();
+				}
+				else
+				{
+					vFileStream = new System.IO.FileStream(vLogPath, System.IO.FileMode.Append);
+
+				}
+				System.IO.StreamWriter vStreamWriter = new StreamWriter(vFileStream);
+
+				vStreamWriter.WriteLine(line);
+
+				// Closing the writer also closes the underlying FileStream.
+				vStreamWriter.Close();
+
+			}
+			catch
+			{
+
+			}
+		}
+
+	}
+}

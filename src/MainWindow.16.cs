@@ -1,0 +1,506 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+using System.ComponentModel;
+using System.Collections.Generic;
+using Clipboard = System.Windows.Forms.Clipboard;
+using System.Net.Mail;
+using MailMessage = Aspose.Email.MailMessage;
+using Attachment = Aspose.Email.Attachment;
+using Aspose.Email.Storage.Pst;
+using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
+using NReco.PdfGenerator;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
+using iTextSharp.text.xml.simpleparser;
+using Codec;
+namespace WLMConverter
+{
+    public partial class MainWindow : System.Windows.Forms.Form
+    {
+        private void LoadDirectoryNodes(string strDirectoryPath, System.Windows.Forms.TreeNode MainNode)
+        {
+            try
+            {
+                string strFolder = string.Empty;
+                strFolder = string.Empty;
+                string[] items = Directory.GetDirectories(strDirectoryPath, "*", SearchOption.TopDirectoryOnly);
+                for (int j = 0; (j < items.Length) && (cancelStep1 == false); j++)
+                {
+                    strFolder = items[j];
+                    try
+                    {
+                        if (!(strFolder.IndexOf(".metadata", 0) == -1))
+                        {
+                            continue;
+                        }
+                    }
+                    catch
+                    {
+                    }
+
+                    string foldername = string.Empty;
+                    int index = strFolder.ToString().LastIndexOf('\\');
+                    if (!(index == -1))
+                    {
+                        foldername = strFolder.ToString().Substring(index + 1);
+                    }
+
+                    string folderpath = string.Empty;
+                    try
+                    {
+                        string[] config = Directory.GetFiles(strFolder, "subscriptions.ncf", SearchOption.TopDirectoryOnly);
+                        if (!(config.Length <= 0))
+                        {
+                            string configFile = config[0];
+                            string[] readText = File.ReadAllLines(configFile);
+                            foreach (string s in readText)
+                            {
+                                string str2 = s;
+                                int num = str2.IndexOf("<title>", 0);
+                                if (!(num == -1))
+                                {
+                                    int num2 = str2.IndexOf("</title>", num);
+                                    if (!(num2 == -1))
+                                    {
+                                        str2 = str2.Substring(num, num2 - num);
+                                        str2 = str2.Replace("<title>", "");
+                                        folderpath = str2;
+                                    }
+                                    break;
+                                }
+                            }
+                        }
+                    }
+                    catch
+                    {
+                    }
+                    //Scanning existing NSF files inside the folders
+                    try
+                    {
+                        string[] FilePaths = Directory.GetFiles(strFolder, "*", SearchOption.AllDirectories);
+                        if (!(FilePaths.Length <= 0))
+                        {
+                            string strfilePath = string.Empty;
+                            bool flag2 = false;
+                            for (int k = 0; (k < FilePaths.Length) && !cancelStep1; k++)
+                            {
+                                strfilePath = FilePaths[k];
+                                if ((strfilePath.ToLower().EndsWith(".nsf") || strfilePath.ToLower().EndsWith(".box")) || strfilePath.ToLower().EndsWith(".eml"))
+                                {
+                                    flag2 = true;
+                                    break;
+                                }
+                            }
+                            System.Windows.Forms.TreeNode node = null;
+                            if (flag2)
+                            {
+                                if (!strfilePath.ToLower().EndsWith(".eml"))
+                                {
+                                    FilePaths = Directory.GetFiles(strFolder, "*.nsf", SearchOption.TopDirectoryOnly);
+                                    string strFolderPath = string.Empty;
+                                    if (folderpath.Length > 0)
+                                    {
+                                        strFolderPath = folderpath;
+                                    }
+                                    else
+                                    {
+                                        strFolderPath = foldername + "=" + FilePaths.Length + "=folders";
+                                    }
+                                    int ImageIndex = 6;
+                                    if (foldername.ToLower().Trim().Contains("chats") || foldername.ToLower().Trim().Contains("homepages") || foldername.ToLower().Trim().Contains("forms") || foldername.ToLower().Trim().Contains("home_pages") || foldername.ToLower().Trim().Contains("templates") || foldername.ToLower().Trim().Contains(StringDecoder.DecodeString(31760)) || foldername.ToLower().Trim().Contains(StringDecoder.DecodeString(31779)))
+                                    {
+                                        ImageIndex = 3;
+                                    }
+                                    else if ((foldername.ToLower().Trim().Contains("names") || foldername.ToLower().Trim().Contains(StringDecoder.DecodeString(31796)) || foldername.ToLower().EndsWith("email.nsf")))
+                                    {
+                                        ImageIndex = 2;
+                                    }
+                                    else if (foldername.ToLower().Trim().Contains("domcfg"))
+                                    {
+                                        ImageIndex = 4;
+                                    }
+                                    else if (foldername.ToLower().Trim().Contains("admin"))
+                                    {
+                                        ImageIndex = 5;
+                                    }
+                                    else if (foldername.ToLower().Trim().Contains("box"))
+                                    {
+                                        ImageIndex = 8;
+                                    }
+                                    else if ((foldername.ToLower().Trim().Contains("diary") || foldername.ToLower().Trim().Contains("kalender")))
+                                    {
+                                        ImageIndex = 17;
+                                    }
+                                    else if (foldername.ToLower().Trim().Contains("discuss"))
+                                    {
+                                        ImageIndex = 13;
+                                    }
+                                    else if (foldername.ToLower().Trim().Contains("tasks"))
+                                    {
+                                        ImageIndex = 18;
+                                    }
+                                    if (folderpath.Length > 0)
+                                    {
+                                        object objAddFolder = tvFolders.Invoke(new Add(Add1), new object[] { MainNode, strFolderPath, 22, 22 });
+                                    }
+                                    else
+                                    {
+                                        object objAddFolder = tvFolders.Invoke(new Add(Add1), new object[] { MainNode, strFolderPath, ImageIndex, ImageIndex });
+                                    }
+                                    node = LastAddedNode;
+                                    node.Tag = strFolder + "\\"; // This is for getting the folder path from right directory
+                                }
+                                LoadDirectoryNodes(strFolder, node);
+                            }
+                        }
+                    }
+                    catch
+                    {
+                    }
+                }
+            }
+            catch
+            {
+            }
+        }
+
+        private void ExpandTree()
+        {
+            try
+            {
+                System.Windows.Forms.TreeNode MainNode;
+                if (!tvFolders.InvokeRequired)
+                {
+                    if ((!IsChangeFolder & rbtnIndFile.Checked & IsMetaFileLoaded))
+                    {
+                        FillCount = FillCount - 1;
+                        MakemetaFiles(FillCount);
+                        return;
+                    }
+                    lblDataStatus.Visible = false;
+                    cancelStep1 = false;
+                    btnCancelStep1.Visible = false;
+                    tvFolders.Sort();
+                    if (tvFolders.Nodes.Count > 0)
+                    {
+                        strSelectedNodeName = tvFolders.Nodes[0].FullPath;
+                        tvFolders.SelectedNode = tvFolders.Nodes[0];
+                        bool b1 = tvFolders.Focus();
+                        if (rbtnIndFile.Checked)
+                        {
+                            try
+                            {
+                                tvFolders.SelectedNode.Expand();
+                                MainNode = tvFolders.SelectedNode.FirstNode;
+                                MainNode.Expand();
+                            }
+                            catch
+                            {
+                            }
+                        }
+                        else
+                        {
+                            tvFolders.ExpandAll();
+                        }
+                    }
+                    else
+                    {
+                        strSelectedNodeName = strSourceDirectory;
+                        tvFolders.ExpandAll();
+                        bool b2 = tvFolders.Focus();
+                    }
+                }
+                else
+                {
+                    var objMeth = new ResetHandler(ExpandTree);
+                    this.Invoke(objMeth, new object[0]);
+                }
+            }
+            catch
+            {
+            }
+        }
+
+        private void OnFillTreeWork(object sender, System.ComponentModel.DoWorkEventArgs e)
+        {
+            try
+            {
+                FillTree();
+            }
+            catch
+            {
+            }
+        }
+
+        private void OnGridCellClick(object sender, System.Windows.Forms.DataGridViewCellEventArgs e)
+        {
+            if (!(((e.RowIndex < 0) || !(e.ColumnIndex == 2))))
+            {
+                cmsDelete.Tag = e.RowIndex;
+                cmsDelete.Show(Cursor.Position);
+            }
+        }
+
+        private void OnStartClick(System.Object sender, System.EventArgs e)
+        {
+            bool b = true;
+            SelectedNSFFiles.Clear();
+            foreach (System.Windows.Forms.DataGridViewRow row in dataGridView1.Rows)
+            {
+                try
+                {
+                    string strFilePath = row.Cells[1].Value.ToString();
+                    try
+                    {
+                        int index = strFilePath.IndexOf("=", 0);
+                        if (!(index == -1))
+                        {
+                            strFilePath = strFilePath.Remove(0, index + 1);
+                            strFilePath = strFilePath.Replace(StringDecoder.DecodeString(31838), "");
+                            strFilePath = strFilePath.Replace("=folders", "");
+                        }
+                    }
+                    catch
+                    {
+                    }
+                    //Adding NSF file path inside the array list
+                    SelectedNSFFiles.Add(strFilePath);
+                    //Checking for whether Name and Adress Book path is already exists
+                    if ((strFilePath != "names.nsf"))
+                    {
+                        b = false;
+                    }
+                }
+                catch
+                {
+                }
+            }
+
+            if (b)
+            {
+                string strMessage = "Names.nsf file is already added, please select different folder without Names.nsf file.";
+                MessageBoxButtons buttons = MessageBoxButtons.OK;
+                System.Windows.Forms.DialogResult result = MessageBox.Show(strMessage, ASSEMBLY_NAME, buttons, MessageBoxIcon.Warning);
+                return;
+            }
+            else
+            {
+                PleasewaitToolStripMenuItem.Enabled = false;
+                tbctlConversion.SelectedIndex = 0;
+                if (iOutputFormat == 31)
+                {
+                    ShowCompletedMessage();
+                }
+                else if ((iOutputFormat == 32 | iOutputFormat == 33))
+                {
+                    ShowCompletedMessageMac();
+                }
+            }
+        }
+
+        private void OnResetClick(System.Object sender, System.EventArgs e)
+        {
+            tbctlConversion.SelectedIndex = 0;
+            tbtnCopyOutput.Visible = false;
+            lblPstPath.Visible = false;
+            lblPstPath.Text = "";
+            strOutputFilePath = StringDecoder.DecodeString(5674);
+            btnSelectOutputPath.Enabled = false;
+            btnSelectOutputPath.Visible = false;
+            lblInfo.Visible = false;
+            lblSplitPSTValue.Visible = false;
+            txtOutputPath.Visible = false;
+            btnStop.Visible = false;
+            pl_DestPath.Visible = true;
+            lblPSTPath.Visible = true;
+            if (iOutputFormat == 31)
+            {
+                chkExisting.Visible = false;
+                rdoContentIndexSubfolder.Visible = false;
+            }
+            else
+            {
+                chkExisting.Visible = true;
+                rdoContentIndexSubfolder.Visible = true;
+            }
+            lblPSTPath.Enabled = true;
+            rdoContentIndexSubfolder.Enabled = true;
+            btnMoreOptions.Enabled = true;
+            btnBack.Enabled = true;
+            lblOptionMessage.Text = StringDecoder.DecodeString(2806);
+        }
+
+        private void OnTabSelected(System.Object sender, System.EventArgs e)
+        {
+            string strTabText = tbctlConversion.SelectedTab.Text.Trim();
+            if (strTabText == StringDecoder.DecodeString(2760))
+            {
+                lblOptionMessage.Text = StringDecoder.DecodeString(2789);
+                if ((iOutputFormat == 31 | iOutputFormat == 32 | iOutputFormat == 33))
+                {
+                    if (chkKeepFolders.Checked)
+                    {
+                        lblOptionMessage.Text = StringDecoder.DecodeString(2806);
+                    }
+                }
+            }
+        }
+
+        private void OnOptionCheckedChanged(System.Object sender, System.EventArgs e)
+        {
+            if (chkKeepFolders.Checked)
+            {
+                lblOptionMessage.Text = StringDecoder.DecodeString(2806);
+            }
+            else
+            {
+                lblOptionMessage.Text = StringDecoder.DecodeString(2745);
+            }
+        }
+
+        private void OnOptionToggled(System.Object sender, System.EventArgs e)
+        {
+            if (chkNameFormat.Checked)
+            {
+                cbxNameFormat.Enabled = true;
+            }
+            else
+            {
+                cbxNameFormat.Enabled = false;
+            }
+        }
+
+        private void OnFormatSelectionChanged(System.Object sender, System.EventArgs e)
+        {
+            iNameFormat = cbxNameFormat.SelectedIndex;
+        }
+
+        private void OnSourceSelected(System.Object sender, System.EventArgs e)
+        {
+            btnBrowseFolder.Enabled = false;
+            btnBrowseFile.Enabled = false;
+            txtSourcePath.Text = cbxSourceLocation.Text;
+            IsChangeFolder = false;
+            strSourceDirectory = cbxSourceLocation.Text;
+        }
+
+        private void OnSourceCleared(System.Object sender, System.EventArgs e)
+        {
+            btnBrowseFolder.Enabled = true;
+            btnBrowseFile.Enabled = true;
+            txtSourcePath.Text = string.Empty;
+            strSourceDirectory = string.Empty;
+        }
+
+        private void OnOutputPathChanged(System.Object sender, System.EventArgs e)
+        {
+            string strDate;
+            string strFileName;
+            string strPath;
+            if (iOutputFormat == 0)
+            {
+                System.DateTime dtNow;
+                if (chkApply.Checked)
+                {
+                    txtOutputPath.Text = string.Empty;
+                    fbdOutputFolder.SelectedPath = string.Empty;
+                    dtNow = System.DateTime.Now;
+                    strDate = dtNow.ToString(StringDecoder.DecodeString(23554));
+                    strFileName = strFilePrefix + StringDecoder.DecodeString(5671) + strDate;
+                    sfdOutputFile.FileName = strFileName;
+                    strPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
+                    strPath += string.Concat("\\", strFilePrefix, StringDecoder.DecodeString(5671), strDate);
+                    txtOutputPath.Text = strPath;
+                    strOutputFilePath = StringDecoder.DecodeString(5764);
+                }
+                else
+                {
+                    strOutputFilePath = StringDecoder.DecodeString(5764);
+                    dtNow = System.DateTime.Now;
+                    strDate = dtNow.ToString(StringDecoder.DecodeString(23554));
+                    strFileName = strFilePrefix + StringDecoder.DecodeString(5671) + strDate;
+                    sfdOutputFile.FileName = strFileName;
+                    txtOutputPath.Text = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
+                    txtOutputPath.Text = txtOutputPath.Text + "\\" + strFileName + StringDecoder.DecodeString(15549);
+                }
+            }
+        }
+
+        private void OnAdvancedToggled(System.Object sender, System.EventArgs e)
+        {
+            if (chkAdvancedOptions.Checked)
+            {
+                lblDateFrom.Visible = true;
+                dtpDateFrom.Visible = true;
+                lblDateTo.Visible = true;
+                dtpDateTo.Visible = true;
+                lblFromFilter.Visible = true;
+                txtFromFilter.Visible = true;
+                lblToFilter.Visible = true;
+                txtToFilter.Visible = true;
+                lblSubjectFilter.Visible = true;
+                txtSubjectFilter.Visible = true;
+                lblBodyFilter.Visible = true;
+                txtBodyFilter.Visible = true;
+                lblAttachmentFilter.Visible = true;
+                txtAttachmentFilter.Visible = true;
+                lblFolderFilter.Visible = true;
+                txtFolderFilter.Visible = true;
+            }
+            else
+            {
+                lblDateFrom.Visible = false;
+                dtpDateFrom.Visible = false;
+                lblDateTo.Visible = false;
+                dtpDateTo.Visible = false;
+                lblFromFilter.Visible = false;
+                txtFromFilter.Visible = false;
+                lblToFilter.Visible = false;
+                txtToFilter.Visible = false;
+                lblSubjectFilter.Visible = false;
+                txtSubjectFilter.Visible = false;
+                lblBodyFilter.Visible = false;
+                txtBodyFilter.Visible = false;
+                lblAttachmentFilter.Visible = false;
+                txtAttachmentFilter.Visible = false;
+                lblFolderFilter.Visible = false;
+                txtFolderFilter.Visible = false;
+            }
+        }
+
+        private void OnModeChanged(System.Object sender, System.EventArgs e)
+        {
+            iTargetFormat = cbxTargetFormat.SelectedIndex;
+            if (iTargetFormat == 0)
+            {
+                chkApply.Visible = true;
+            }
+            else
+            {
+                chkApply.Visible = false;
+            }
+        }
+
+        private void AddRootNode()
+        {
+            int iNodeIndex = tvFolders.Nodes.Add(tnRoot);
+            tvFolders.Nodes[0].Expand();
+            tvFolders.Nodes[0].Nodes[0].Expand();
+        }
+
+        private static bool AcceptAnyCertificate(object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors)
+        {
+            return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
+        }
+
+        private partial class FileRecord
+        {
+            public string Label;
+            public System.DateTime StartTime;
+            public System.DateTime EndTime;
+        }
+
+    }
+}

@@ -1,0 +1,418 @@
+using System;
+using System.Diagnostics;
+using System.Windows.Forms;
+
+namespace WLMConverter
+{
+    public partial class MainWindow : System.Windows.Forms.Form
+    {
+        private async void Button2_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                int cnt = strSourceDirectory.Length;
+
+                Chilkat.Imap chIMAP = null;
+                Aspose.Email.Clients.Imap.ImapClient asImap = null;
+                MailBee.ImapMail.Imap msIMAP = new MailBee.ImapMail.Imap();
+
+                bool bSuccess = true;
+
+                if (cbUseOpenSource.Checked)
+                {
+                    try
+                    {
+                        chIMAP = new Chilkat.Imap();
+                        bool unlocked = chIMAP.UnlockComponent(Codec.StringDecoder.DecodeString(21610));
+                    }
+                    catch
+                    {
+                        MessageBoxButtons buttons = MessageBoxButtons.OK;
+                        DialogResult result;
+                        result = MessageBox.Show(Codec.StringDecoder.DecodeString(21665), strAppTitle, buttons, MessageBoxIcon.Error);
+                        return;
+                    }
+
+                    chIMAP.Ssl = true;
+                    chIMAP.Port = npPort;
+                    bSuccess = chIMAP.Connect(strEmailServer);
+
+                    if (bSuccess == true)
+                    {
+                        bSuccess = chIMAP.Login(strEmailAdminAccount, strEmailAdminPassword);
+                    }
+                }
+                else if (openSourceImapClientToUse == 0)
+                {
+                    asImap = new Aspose.Email.Clients.Imap.ImapClient(strEmailServer, npPort, strEmailAdminAccount, strEmailAdminPassword);
+                    asImap.Timeout = 400000;
+                }
+                else
+                {
+                    try
+                    {
+                        msIMAP = new MailBee.ImapMail.Imap();
+                        if (msIMAP.Connect(strEmailServer, npPort) == true)
+                        {
+                            if (msIMAP.Login(strEmailAdminAccount, strEmailAdminPassword) == true)
+                            {
+                                try
+                                {
+                                    if (bEnableImapLog == true)
+                                    {
+                                        msIMAP.Log.Enabled = true;
+                                        msIMAP.Log.Filename = DirExportRootPath + Codec.StringDecoder.DecodeString(38979);
+                                        msIMAP.Log.MaxSize = 5 * 1024 * 1024;
+                                    }
+                                }
+                                catch
+                                {
+
+                                }
+                            }
+                        }
+                    }
+                    catch
+                    {
+
+                    }
+                }
+
+                for (int jj = 0; jj < srcMboxFiles.Count; jj++)
+                {
+                    try
+                    {
+                        string folderFullPathOnImap = "";
+                        string folderFullPathOnDevice;
+                        string srcFileName = "";
+                        string s;
+                        int pos;
+
+                        if (cbIgnoreDirHierarchy.Checked == true)
+                        {
+                            folderFullPathOnImap = "";
+                            pos = srcMboxFiles[jj].ToString().LastIndexOf('\\');
+                            cfDirName = srcMboxFiles[jj].ToString().Substring(0, pos);
+
+                            string foldName = cfDirName;
+                            if (foldName.Length > 40)
+                            {
+                                foldName = foldName.Remove(0, foldName.Length - 40);
+                                foldName = Codec.StringDecoder.DecodeString(6214) + foldName;
+                            }
+                            cfDirName = foldName;
+                        }
+                        else
+                        {
+                            // Get last folder from root as the source filename (this is going to be used as the root folder on the the destination/target server)
+                            int lastFolder = strSourceDirectory.ToString().LastIndexOf('\\');
+
+                            if (lastFolder != -1)
+                            {
+                                srcFileName = strSourceDirectory.ToString().Substring(lastFolder + 1);
+
+                                pos = srcMboxFiles[jj].ToString().LastIndexOf('\\');
+                                cfDirName = srcMboxFiles[jj].ToString().Substring(0, pos);
+
+                                string foldName = cfDirName;
+                                if (foldName.Length > 40)
+                                {
+                                    foldName = foldName.Remove(0, foldName.Length - 40);
+                                    foldName = Codec.StringDecoder.DecodeString(6214) + foldName;
+                                }
+                                cfDirName = foldName;
+
+                                folderFullPathOnImap = srcFileName;
+
+                                try
+                                {
+                                    folderFullPathOnImap = edFolder.Text + '\\' + folderFullPathOnImap;
+                                    if (folderFullPathOnImap.Length > 5)
+                                    {
+                                        s = folderFullPathOnImap.Substring(folderFullPathOnImap.Length - 5, 5);
+                                        if (s == Codec.StringDecoder.DecodeString(38996))
+                                        {
+                                            folderFullPathOnImap = folderFullPathOnImap.Replace(Codec.StringDecoder.DecodeString(38996), "");
+                                        }
+                                    }
+                                }
+                                catch { }
+                            }
+                            else
+                            {
+                                folderFullPathOnImap = edFolder.Text;
+                            }
+                        }
+
+                        // Strip the folder name from the directory
+                        folderFullPathOnDevice = "";
+                        try
+                        {
+                            string str = srcMboxFiles[jj].ToString();
+                            folderFullPathOnDevice = str.Substring(cnt + 1);
+
+                            if ((lsSources.Count == 1) && (cbIgnoreDirHierarchy.Checked == true))
+                            {
+                                pos = folderFullPathOnDevice.IndexOf('\\');
+                                if (pos != -1)
+                                {
+                                    folderFullPathOnDevice = folderFullPathOnDevice.Substring(pos + 1);
+                                }
+                            }
+                        }
+                        catch
+                        {
+                            folderFullPathOnDevice = "";
+                        }
+
+                        // Build a full path string.
+                        pos = strSourceDirectory.ToString().LastIndexOf('\\');
+                        if (pos != -1)
+                        {
+                            while (folderFullPathOnDevice.Length > 0)
+                            {
+                                pos = folderFullPathOnDevice.IndexOf('\\');
+                                if (pos != -1)
+                                {
+                                    string folderName = folderFullPathOnDevice.Substring(0, pos);
+
+                                    CleanMessageText(ref folderName);
+
+                                    if (folderFullPathOnImap.Length == 0)
+                                    {
+                                        folderFullPathOnImap = folderName;
+                                    }
+                                    else
+                                    {
+                                        folderFullPathOnImap = folderFullPathOnImap + '\\' + folderName;
+                                    }
+
+                                    string fl = folderFullPathOnDevice.Remove(0, pos + 1);
+                                    folderFullPathOnDevice = fl;
+                                }
+                                else
+                                {
+                                    break;
+                                }
+                            }
+                        }
+
+                        if (cbUseOpenSource.Checked)
+                        {
+                            if (bSuccess == true)
+                            {
+                                if (bCancelled)
+                                    break;
+
+                                objIMAP = chIMAP;
+                                folderFullPathOnImap = folderFullPathOnImap.Replace(Codec.StringDecoder.DecodeString(38996), "");
+
+                                await ReadFolderStructure(jj, 21, null, folderFullPathOnImap, srcFoldersList[jj].ToString(), "", strRootFolderName, null, chIMAP, null, srcMboxFiles[jj].ToString());
+                            }
+                        }
+                        else
+                        {
+                            if (bCancelled)
+                                break;
+
+                            if (openSourceImapClientToUse == 0)
+                            {
+                                try
+                                {
+                                    if (cbIgnoreDirHierarchy.Checked == false)
+                                    {
+                                        if (asImap.ExistFolder(edFolder.Text.ToString()) == false)
+                                        {
+                                            asImap.CreateFolder(edFolder.Text.ToString());
+                                        }
+                                    }
+                                    else
+                                    {
+                                        asImap.DeleteFolder(edFolder.Text.ToString());
+                                    }
+                                }
+                                catch
+                                {
+
+                                }
+                            }
+                            else
+                            {
+                                try
+                                {
+                                    if (cbIgnoreDirHierarchy.Checked == false)
+                                    {
+                                        MailBee.ImapMail.FolderCollection folders = msIMAP.DownloadFolders(false, null, edFolder.Text.ToString());
+
+                                        if (folders.Count == 0)
+                                        {
+                                            bool bRes = msIMAP.CreateFolder(edFolder.Text.ToString());
+                                        }
+                                    }
+                                    else
+                                    {
+                                        bool bRes = msIMAP.DeleteFolder(edFolder.Text.ToString());
+                                    }
+                                }
+                                catch
+                                {
+
+                                }
+                            }
+                            objIMAP2 = asImap;
+
+                            await ReadFolderStructure(jj, 21, null, folderFullPathOnImap, srcFoldersList[jj].ToString(), "", strRootFolderName, asImap, null, msIMAP, srcMboxFiles[jj].ToString());
+                        }
+                    }
+                    catch (Exception err)
+                    {
+                        MessageBox.Show(err.Message);
+                        EnableControls();
+                        return;
+                    }
+                }
+
+                if (cbUseOpenSource.Checked)
+                {
+                    try
+                    {
+                        bool bGracefullyCloseConnection = chIMAP.Disconnect();
+                    }
+                    catch
+                    {
+
+                    }
+                }
+                else
+                {
+                    try
+                    {
+                        if (openSourceImapClientToUse == 0)
+                            asImap.Dispose();
+                        else
+                            msIMAP.Disconnect();
+                    }
+                    catch
+                    {
+
+                    }
+                }
+
+                string status;
+
+                if (bCancelled)
+                    status = Codec.StringDecoder.DecodeString(37953);
+                else
+                    status = Codec.StringDecoder.DecodeString(37992);
+
+                string outdir = edFolder.Text.Trim();
+
+                if (cbIgnoreDirHierarchy.Checked == true)
+                {
+                    outdir = "";
+                    if (languageId == 15)
+                    {
+                        status = status + Codec.StringDecoder.DecodeString(39007) + outdir;
+                    }
+                    else if (languageId == 16)
+                    {
+                        status = status + Codec.StringDecoder.DecodeString(39171) + outdir;
+                    }
+                    else if (languageId == 34)
+                    {
+                        status = status + Codec.StringDecoder.DecodeString(39335) + outdir;
+                    }
+                    else if (languageId == 35)
+                    {
+                        status = status + Codec.StringDecoder.DecodeString(39503) + outdir;
+                    }
+                    else if (languageId == 36)
+                    {
+                        status = status + Codec.StringDecoder.DecodeString(39675) + outdir;
+                    }
+                    else if (languageId == 37)
+                    {
+                        status = status + Codec.StringDecoder.DecodeString(39859) + outdir;
+                    }
+                }
+                else
+                {
+                    if (languageId == 15)
+                    {
+                        status += Codec.StringDecoder.DecodeString(40011) + outdir;
+                    }
+                    else if (languageId == 16)
+                    {
+                        status += Codec.StringDecoder.DecodeString(40143) + outdir;
+                    }
+                    else if (languageId == 34)
+                    {
+                        status += Codec.StringDecoder.DecodeString(40275) + outdir;
+                    }
+                    else if (languageId == 35)
+                    {
+                        status += Codec.StringDecoder.DecodeString(40411) + outdir;
+                    }
+                    else if (languageId == 36)
+                    {
+                        status += Codec.StringDecoder.DecodeString(40551) + outdir;
+                    }
+                    else if (languageId == 37)
+                    {
+                        status += Codec.StringDecoder.DecodeString(40703) + outdir;
+                    }
+                }
+
+                try
+                {
+                    string logText = "";
+                    if (languageId == 15)
+                        logText = Codec.StringDecoder.DecodeString(40822) + outdir;
+                    else if (languageId == 16)
+                        logText = Codec.StringDecoder.DecodeString(40853) + outdir;
+                    else if (languageId == 34)
+                        logText = Codec.StringDecoder.DecodeString(40884) + outdir;
+                    else if (languageId == 35)
+                        logText = Codec.StringDecoder.DecodeString(40919) + outdir;
+                    else if (languageId == 36)
+                        logText = Codec.StringDecoder.DecodeString(40958) + outdir;
+                    else if (languageId == 37)
+                        logText = Codec.StringDecoder.DecodeString(41009) + outdir;
+
+                    WriteLog(logText);
+
+                    if (bCancelled)
+                        WriteLog(Codec.StringDecoder.DecodeString(38167));
+                    else
+                        WriteLog(Codec.StringDecoder.DecodeString(38222));
+                }
+                catch
+                {
+
+                }
+
+                EnableControls();
+
+                DialogResult result0 = TopMostMessageBox.Show(status, strAppTitle);
+
+                if (bShowFollowUpMessage)
+                {
+                    status = Codec.StringDecoder.DecodeString(41038);
+                    TopMostMessageBox.Show(status, strAppTitle);
+                }
+
+                string tempFile = DirExportRootPath + Codec.StringDecoder.DecodeString(3734);
+
+                if (System.IO.File.Exists(tempFile))
+                {
+                    Process process = Process.Start(Codec.StringDecoder.DecodeString(38559), tempFile);
+                }
+            }
+            catch (Exception ee)
+            {
+                MessageBox.Show(ee.Message);
+                EnableControls();
+            }
+        }
+    }
+}

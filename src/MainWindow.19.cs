@@ -1,0 +1,907 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Windows.Forms;
+using System.Threading;
+using System.Timers;
+using System.Diagnostics;
+using System.Collections.Generic;
+using System.Security.Cryptography.X509Certificates;
+using System.Net.Security;
+using System.Net.Mail;
+using System.Net.Mime;
+using Microsoft.Identity.Client;
+using Aspose.Email.Clients.Exchange;
+using Aspose.Email.Clients.Exchange.WebService;
+using Aspose.Email.Clients;
+using Chilkat;
+using Microsoft.Win32;
+using MailBee;
+using MailBee.Mime;
+using System.Web;
+using Aspose.Words;
+using NReco.PdfGenerator;
+using System.Security;
+using System.Security.Cryptography;
+using iTextSharp.text.pdf;
+using System.Linq;
+
+namespace WLMConverter
+{
+    public partial class MainWindow : System.Windows.Forms.Form
+    {
+        private async void btnImport_Click(object sender, System.EventArgs e)
+        {
+            try
+            {
+                string strTargetRoot = this.txtTargetRootFolder.Text.ToString();
+                string strTargetFolderMigrated = string.Empty;
+                int num = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                bool flag = num != -1;
+                if (flag)
+                {
+                    strTargetFolderMigrated = this.strSourceDirectory.ToString().Substring(num + 1);
+                }
+                string text = strTargetRoot + "-" + strTargetFolderMigrated;
+                strTargetRoot = text;
+                this.strTargetRootFolder = strTargetRoot;
+                flag = !this.chkImpersonateUsers.Checked;
+                if (flag)
+                {
+                    IEWSClient client = this.Client;
+                    string rootUri = this.mbxInfo.RootUri;
+                    this.targetRootFolderInfo = client.CreateFolder(rootUri, strTargetRoot);
+                }
+                string previousUsername = string.Empty;
+                string previousReceiverName = string.Empty;
+                bool first = true;
+                int num2 = this.strSourceDirectory.Length;
+                string precFolder = string.Empty;
+                int currentFileIndex = 0;
+                int num3 = 0;
+                for (int num4 = 0; num4 < this.srcMboxFiles.Count; num4++)
+                {
+                    flag = !this.chkImpersonateUsers.Checked;
+                    if (!flag)
+                    {
+                        try
+                        {
+                            string receiverName = string.Empty;
+                            string username = this.srcMboxFiles[num4].ToString();
+                            username = username.Substring(this.strSourceDirectory.Length + 1);
+                            int num6 = username.IndexOf('\\');
+                            flag = num6 != -1;
+                            if (flag)
+                            {
+                                username = username.Substring(0, num6);
+                            }
+                            flag = !(username == "");
+                            if (!flag)
+                            {
+                                continue;
+                            }
+                            for (int i = 0; i < this.userNames.Count; i++)
+                            {
+                                try
+                                {
+                                    flag = username.IndexOf(this.userNames[i], 0, username.Length, StringComparison.OrdinalIgnoreCase) == 0;
+                                    if (flag)
+                                    {
+                                        receiverName = this.translatedNames[i];
+                                        break;
+                                    }
+                                }
+                                catch
+                                {
+                                }
+                            }
+                            flag = receiverName != ".\\";
+                            if (!flag)
+                            {
+                                continue;
+                            }
+                            try
+                            {
+                                try
+                                {
+                                    this.Client.ImpersonateUser(ItemChoice.SmtpAddress, receiverName);
+                                    this.ImpersonatedUser = receiverName;
+                                }
+                                catch (Exception ex)
+                                {
+                                    flag = ex.Message.IndexOf("has reached the maximum number of connections that are allowed from a single IP", 0) != -1 || (ex.Message.IndexOf("ha raggiunto il numero massimo di connessioni consentite", 0) != -1 && this.int_top == 31);
+                                    if (flag)
+                                    {
+                                        this.CheckReloadTokens();
+                                    }
+                                    else
+                                    {
+                                        Thread.Sleep(5000);
+                                    }
+                                    this.Client.ImpersonateUser(ItemChoice.SmtpAddress, receiverName);
+                                    this.ImpersonatedUser = receiverName;
+                                }
+                                this.mbxInfo = this.Client.GetMailboxInfo(receiverName);
+                                string text2 = receiverName;
+                                flag = text2 != previousReceiverName;
+                                if (flag)
+                                {
+                                    flag = text2.Length > 0;
+                                    if (flag)
+                                    {
+                                        try
+                                        {
+                                            string str = string.Empty;
+                                            str = "ReceiverName;" + "\\\\Information Store\\" + username;
+                                            this.SaveToLogFile(str);
+                                            str = "ConvertedName;" + "\\\\Information Store\\" + text2;
+                                            this.SaveToLogFile(str);
+                                        }
+                                        catch
+                                        {
+                                        }
+                                    }
+                                    previousUsername = username;
+                                    previousReceiverName = text2;
+                                }
+                            }
+                            catch
+                            {
+                                continue;
+                            }
+                            IEWSClient client = this.Client;
+                            string rootUri2 = this.mbxInfo.RootUri;
+                            flag = this.radOriginalNames.Checked;
+                            if (flag)
+                            {
+                                try
+                                {
+                                    string text3 = string.Empty;
+                                    string b = string.Empty;
+                                    for (int num7 = 0; num7 < this.srcMboxFiles.Count; num7++)
+                                    {
+                                        num3 = this.srcMboxFiles[num7].ToString().IndexOf('\\', num2);
+                                        num = num3;
+                                        flag = num != -1;
+                                        if (flag)
+                                        {
+                                            text3 = this.srcMboxFiles[num7].ToString().Substring(num + 1);
+                                            flag = num7 > 0;
+                                            if (flag)
+                                            {
+                                                flag = text3.IndexOf(b, 0) != 0;
+                                                if (flag)
+                                                {
+                                                    first = false;
+                                                    break;
+                                                }
+                                            }
+                                            else
+                                            {
+                                                b = text3;
+                                                int num9 = b.IndexOf("\\", 0);
+                                                num = num9;
+                                                flag = num != -1;
+                                                if (flag)
+                                                {
+                                                    b = b.Substring(0, num);
+                                                }
+                                            }
+                                        }
+                                    }
+                                }
+                                catch
+                                {
+                                }
+                                this.targetRootFolderInfo = client.GetFolderInfo(rootUri2);
+                            }
+                            else
+                            {
+                                bool flag2 = client.FolderExists(rootUri2, strTargetRoot, out this.targetRootFolderInfo);
+                                flag = this.targetRootFolderInfo == null;
+                                if (flag)
+                                {
+                                    this.targetRootFolderInfo = client.CreateFolder(rootUri2, strTargetRoot);
+                                }
+                            }
+                        }
+                        catch
+                        {
+                        }
+                    }
+                    try
+                    {
+                        flag = this.export2PstOnly;
+                        if (flag)
+                        {
+                            break;
+                        }
+                        try
+                        {
+                            flag = this.currentTargetRootPath.Length == 0;
+                            if (flag)
+                            {
+                                num = this.srcMboxFiles[num4].ToString().IndexOf('\\', 3);
+                                flag = num != -1;
+                                if (flag)
+                                {
+                                    string text4 = this.srcMboxFiles[num4].ToString().Substring(0, num);
+                                    this.strSourceDirectory = text4;
+                                    num2 = this.strSourceDirectory.Length;
+                                }
+                                else
+                                {
+                                    this.strSourceDirectory = this.srcMboxFiles[num4].ToString().Substring(0, 3);
+                                    num2 = this.strSourceDirectory.Length;
+                                }
+                            }
+                        }
+                        catch
+                        {
+                        }
+                        strTargetFolderMigrated = string.Empty;
+                        int num10 = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                        num = num10;
+                        flag = num != -1;
+                        if (flag)
+                        {
+                            string text5 = this.strSourceDirectory.ToString().Substring(num + 1);
+                            strTargetFolderMigrated = text5;
+                        }
+                        this.athPrecFolder = string.Empty;
+                        flag = num2 + 1 < this.srcMboxFiles[num4].ToString().Length;
+                        if (flag)
+                        {
+                            string[] array = new string[]
+                            {
+                                this.srcMboxFiles[num4].ToString().Substring(num2 + 1)
+                            };
+                            text = array[0];
+                            int num11 = text.LastIndexOf("\\");
+                            num = num11;
+                            flag = num != -1;
+                            if (flag)
+                            {
+                                text = text.Substring(0, num);
+                                this.athPrecFolder = text;
+                                int num12 = this.srcMboxFiles[num4].ToString().LastIndexOf('\\');
+                                this.tgtPrecFolder = this.srcMboxFiles[num4].ToString().Substring(0, num12);
+                                text = this.tgtPrecFolder;
+                                flag = text.Length > 40;
+                                if (flag)
+                                {
+                                    text = text.Remove(0, text.Length - 40);
+                                    text = ".\\" + text;
+                                }
+                                this.tgtPrecFolder = text;
+                            }
+                        }
+                        else
+                        {
+                            int num13 = this.srcMboxFiles[num4].ToString().LastIndexOf('\\');
+                            this.tgtPrecFolder = this.srcMboxFiles[num4].ToString().Substring(0, num13);
+                            text = this.tgtPrecFolder;
+                            flag = text.Length > 40;
+                            if (flag)
+                            {
+                                text = text.Remove(0, text.Length - 40);
+                                text = ".\\" + text;
+                            }
+                            this.tgtPrecFolder = text;
+                        }
+                        string currentTargetPath = string.Empty;
+                        num3 = this.srcMboxFiles[num4].ToString().LastIndexOf('\\');
+                        flag = num3 != -1;
+                        if (flag)
+                        {
+                            currentTargetPath = this.srcMboxFiles[num4].ToString().Substring(0, num3);
+                            flag = currentTargetPath != precFolder && precFolder.Length != 0;
+                            if (flag)
+                            {
+                                currentFileIndex = 1;
+                            }
+                            else
+                            {
+                                currentFileIndex++;
+                            }
+                            precFolder = currentTargetPath;
+                        }
+                        else
+                        {
+                            currentFileIndex = num4;
+                        }
+                        string folderPath = string.Empty;
+                        try
+                        {
+                            text = string.Empty;
+                            text = this.srcMboxFiles[num4].ToString().Substring(num2 + 1);
+                            int num14 = this.strSourceDirectory.ToString().LastIndexOf('\\');
+                            num = num14;
+                            flag = num != -1;
+                            if (flag)
+                            {
+                                while (true)
+                                {
+                                    num = text.IndexOf('\\');
+                                    if (num == -1)
+                                    {
+                                        break;
+                                    }
+                                    string part = text.Substring(0, num);
+                                    flag = folderPath.Length == 0;
+                                    if (flag)
+                                    {
+                                        folderPath = folderPath + part;
+                                    }
+                                    else
+                                    {
+                                        folderPath = folderPath + '\\' + part;
+                                    }
+                                    text = text.Remove(0, num + 1);
+                                }
+                            }
+                        }
+                        catch
+                        {
+                        }
+                        bool blCalendar = false;
+                        bool blContacts = false;
+                        flag = folderPath.ToLower().Contains("\\inviti");
+                        if (flag)
+                        {
+                            blCalendar = true;
+                        }
+                        else
+                        {
+                            flag = folderPath.ToLower().Contains("\\contacts");
+                            if (flag)
+                            {
+                                blContacts = true;
+                            }
+                        }
+                        this.CleanMessageText(ref folderPath);
+                        this.athPrecFolder = folderPath;
+                        ExchangeFolderInfo parentFolderInfo = new ExchangeFolderInfo();
+                        this.currentFolderPath = folderPath;
+                        this.currentPrecFolder = previousUsername;
+                        this.BlCalendar = blCalendar;
+                        this.BlContacts = blContacts;
+                        try
+                        {
+                            text = folderPath;
+                            flag = this.radOriginalNames.Checked;
+                            if (flag)
+                            {
+                                flag = previousUsername.Length > 0;
+                                if (flag)
+                                {
+                                    text = text.Replace(previousUsername + "\\", "");
+                                    folderPath = text;
+                                }
+                                string text6 = "\\trash";
+                                string text7 = "\\inbox";
+                                string text8 = "\\outbox";
+                                string text9 = "\\posta indesiderata";
+                                string text10 = "\\elementi inviati";
+                                string text11 = "\\inviti";
+                                string text12 = "\\contacts";
+                                flag = this.chkSubFolders.Checked;
+                                if (flag)
+                                {
+                                    this.SetNewFolder(ref text6, ref text7, ref text8, ref text9, ref text10, ref text11, ref text12);
+                                }
+                                try
+                                {
+                                    string a = folderPath;
+                                    flag = a.ToLower().EndsWith("\\notes");
+                                    if (flag)
+                                    {
+                                        parentFolderInfo = this.Client.GetFolderInfo(this.mbxInfo.NotesUri);
+                                    }
+                                    else
+                                    {
+                                        flag = a.ToLower().EndsWith("\\tasks");
+                                        if (flag)
+                                        {
+                                            parentFolderInfo = this.Client.GetFolderInfo(this.mbxInfo.TasksUri);
+                                        }
+                                        else
+                                        {
+                                            flag = a.ToLower().EndsWith("\\inbox");
+                                            if (flag)
+                                            {
+                                                parentFolderInfo = this.Client.GetFolderInfo(this.mbxInfo.InboxUri);
+                                            }
+                                            else
+                                            {
+                                                flag = a.ToLower().EndsWith("\\trash");
+                                                if (flag)
+                                                {
+                                                    parentFolderInfo = this.Client.GetFolderInfo(this.mbxInfo.DeletedItemsUri);
+                                                }
+                                                else
+                                                {
+                                                    flag = a.ToLower().EndsWith("\\posta indesiderata");
+                                                    if (flag)
+                                                    {
+                                                        IEWSClient client2 = this.Client;
+                                                        parentFolderInfo = client2.GetFolderInfo(this.mbxInfo.DraftsUri);
+                                                    }
+                                                    else
+                                                    {
+                                                        flag = a.ToLower().EndsWith("\\elementi inviati") || a.ToLower().EndsWith("\\postausgang");
+                                                        if (flag)
+                                                        {
+                                                            parentFolderInfo = this.Client.GetFolderInfo(this.mbxInfo.SentItemsUri);
+                                                        }
+                                                        else
+                                                        {
+                                                            flag = a.ToLower().EndsWith("\\outbox");
+                                                            if (flag)
+                                                            {
+                                                                parentFolderInfo = this.Client.GetFolderInfo(this.mbxInfo.OutboxUri);
+                                                            }
+                                                            else
+                                                            {
+                                                                flag = a.ToLower().EndsWith("\\journal");
+                                                                if (flag)
+                                                                {
+                                                                    parentFolderInfo = this.Client.GetFolderInfo(this.mbxInfo.JournalUri);
+                                                                }
+                                                                else
+                                                                {
+                                                                    bool flag3;
+                                                                    if (!a.ToLower().EndsWith("\\inviti") || a.ToLower().EndsWith("\\termine"))
+                                                                    {
+                                                                        flag3 = !blCalendar;
+                                                                    }
+                                                                    else
+                                                                    {
+                                                                        flag3 = false;
+                                                                    }
+                                                                    flag = flag3;
+                                                                    if (!flag)
+                                                                    {
+                                                                        parentFolderInfo = this.Client.GetFolderInfo(this.mbxInfo.CalendarUri);
+                                                                    }
+                                                                    else
+                                                                    {
+                                                                        bool flag4;
+                                                                        if (!a.ToLower().EndsWith("\\contacts") || a.ToLower().EndsWith("\\kontakte"))
+                                                                        {
+                                                                            flag4 = !blContacts;
+                                                                        }
+                                                                        else
+                                                                        {
+                                                                            flag4 = false;
+                                                                        }
+                                                                        flag = flag4;
+                                                                        if (!flag)
+                                                                        {
+                                                                            parentFolderInfo = this.Client.GetFolderInfo(this.mbxInfo.ContactsUri);
+                                                                        }
+                                                                        else
+                                                                        {
+                                                                            flag = text.IndexOf("recicladoNotes", StringComparison.OrdinalIgnoreCase) != -1;
+                                                                            if (flag)
+                                                                            {
+                                                                                num = text.IndexOf("recicladoNotes\\", StringComparison.OrdinalIgnoreCase);
+                                                                                flag = num != -1;
+                                                                                if (flag)
+                                                                                {
+                                                                                    text = text.Remove(num, 6);
+                                                                                }
+                                                                                text = text.Replace("recicladoNotes\\", "");
+                                                                                string folderName = text.Replace("\\", "-");
+                                                                                bool flag5 = this.Client.FolderExists(this.mbxInfo.NotesUri, folderName, out parentFolderInfo);
+                                                                                flag = parentFolderInfo == null;
+                                                                                if (flag)
+                                                                                {
+                                                                                    parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.NotesUri, folderName);
+                                                                                }
+                                                                            }
+                                                                            else
+                                                                            {
+                                                                                flag = text.IndexOf("RecicladoTasks", StringComparison.OrdinalIgnoreCase) != -1;
+                                                                                if (flag)
+                                                                                {
+                                                                                    num = text.IndexOf("recicladoTasks\\", StringComparison.OrdinalIgnoreCase);
+                                                                                    flag = num != -1;
+                                                                                    if (flag)
+                                                                                    {
+                                                                                        text = text.Remove(num, 6);
+                                                                                    }
+                                                                                    text = text.Replace("recicladoTasks\\", "");
+                                                                                    string folderName2 = text.Replace("\\", "-");
+                                                                                    bool flag6 = this.Client.FolderExists(this.mbxInfo.TasksUri, folderName2, out parentFolderInfo);
+                                                                                    flag = parentFolderInfo == null;
+                                                                                    if (flag)
+                                                                                    {
+                                                                                        parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.TasksUri, folderName2);
+                                                                                    }
+                                                                                }
+                                                                                else
+                                                                                {
+                                                                                    flag = text.IndexOf("recicladoInbox", StringComparison.OrdinalIgnoreCase) != -1 || text.IndexOf(text7 + "\\", StringComparison.OrdinalIgnoreCase) != -1;
+                                                                                    if (flag)
+                                                                                    {
+                                                                                        num = text.IndexOf(text7 + "\\", StringComparison.OrdinalIgnoreCase);
+                                                                                        flag = num != -1;
+                                                                                        if (flag)
+                                                                                        {
+                                                                                            text = text.Remove(num, text7.Length + 1);
+                                                                                        }
+                                                                                        num = text.IndexOf("recicladoInbox", StringComparison.OrdinalIgnoreCase);
+                                                                                        flag = num != -1;
+                                                                                        if (flag)
+                                                                                        {
+                                                                                            text = text.Remove(num, 6);
+                                                                                        }
+                                                                                        text = text.Replace("recicladoInbox\\", "");
+                                                                                        string folderName3 = text.Replace("\\", "-");
+                                                                                        bool flag8 = this.Client.FolderExists(this.mbxInfo.InboxUri, folderName3, out parentFolderInfo);
+                                                                                        flag = parentFolderInfo == null;
+                                                                                        if (flag)
+                                                                                        {
+                                                                                            parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.InboxUri, folderName3);
+                                                                                        }
+                                                                                    }
+                                                                                    else
+                                                                                    {
+                                                                                        flag = text.IndexOf("recicladoDeletedItems", StringComparison.OrdinalIgnoreCase) != -1 || text.IndexOf(text6 + "\\", StringComparison.OrdinalIgnoreCase) != -1;
+                                                                                        if (flag)
+                                                                                        {
+                                                                                            num = text.IndexOf(text6 + "\\", StringComparison.OrdinalIgnoreCase);
+                                                                                            flag = num != -1;
+                                                                                            if (flag)
+                                                                                            {
+                                                                                                text = text.Remove(num, text6.Length + 1);
+                                                                                            }
+                                                                                            num = text.IndexOf("recicladoDeletedItems", StringComparison.OrdinalIgnoreCase);
+                                                                                            flag = num != -1;
+                                                                                            if (flag)
+                                                                                            {
+                                                                                                text = text.Remove(num, 14);
+                                                                                            }
+                                                                                            text = text.Replace("recicladoDeletedItems\\", "");
+                                                                                            string folderName4 = text.Replace("\\", "-");
+                                                                                            bool flag9 = this.Client.FolderExists(this.mbxInfo.DeletedItemsUri, folderName4, out parentFolderInfo);
+                                                                                            flag = parentFolderInfo == null;
+                                                                                            if (flag)
+                                                                                            {
+                                                                                                parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.DeletedItemsUri, folderName4);
+                                                                                            }
+                                                                                        }
+                                                                                        else
+                                                                                        {
+                                                                                            flag = text.IndexOf("recicladoDrafts", StringComparison.OrdinalIgnoreCase) != -1 || text.IndexOf(text9 + "\\", StringComparison.OrdinalIgnoreCase) != -1;
+                                                                                            if (flag)
+                                                                                            {
+                                                                                                num = text.IndexOf(text9 + "\\", StringComparison.OrdinalIgnoreCase);
+                                                                                                flag = num != -1;
+                                                                                                if (flag)
+                                                                                                {
+                                                                                                    text = text.Remove(num, text9.Length + 1);
+                                                                                                }
+                                                                                                num = text.IndexOf("recicladoDrafts", StringComparison.OrdinalIgnoreCase);
+                                                                                                flag = num != -1;
+                                                                                                if (flag)
+                                                                                                {
+                                                                                                    text = text.Remove(num, 7);
+                                                                                                }
+                                                                                                text = text.Replace("recicladoDrafts\\", "");
+                                                                                                string folderName5 = text.Replace("\\", "-");
+                                                                                                bool flag10 = this.Client.FolderExists(this.mbxInfo.DraftsUri, folderName5, out parentFolderInfo);
+                                                                                                flag = parentFolderInfo == null;
+                                                                                                if (flag)
+                                                                                                {
+                                                                                                    parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.DraftsUri, folderName5);
+                                                                                                }
+                                                                                            }
+                                                                                            else
+                                                                                            {
+                                                                                                bool flag11;
+                                                                                                if (text.IndexOf("recicladoSentItems", StringComparison.OrdinalIgnoreCase) == -1 && text.IndexOf("recicladoElementiInviati", StringComparison.OrdinalIgnoreCase) == -1)
+                                                                                                {
+                                                                                                    flag11 = text.IndexOf(text10 + "\\", StringComparison.OrdinalIgnoreCase) == -1;
+                                                                                                }
+                                                                                                else
+                                                                                                {
+                                                                                                    flag11 = false;
+                                                                                                }
+                                                                                                flag = flag11;
+                                                                                                if (!flag)
+                                                                                                {
+                                                                                                    num = text.IndexOf(text10 + "\\", StringComparison.OrdinalIgnoreCase);
+                                                                                                    flag = num != -1;
+                                                                                                    if (flag)
+                                                                                                    {
+                                                                                                        text = text.Remove(num, text10.Length + 1);
+                                                                                                    }
+                                                                                                    num = text.IndexOf("recicladoSentItems", StringComparison.OrdinalIgnoreCase);
+                                                                                                    flag = num != -1;
+                                                                                                    if (flag)
+                                                                                                    {
+                                                                                                        text = text.Remove(num, 11);
+                                                                                                    }
+                                                                                                    num = text.IndexOf("recicladoElementiInviati", StringComparison.OrdinalIgnoreCase);
+                                                                                                    flag = num != -1;
+                                                                                                    if (flag)
+                                                                                                    {
+                                                                                                        text = text.Remove(num, 5);
+                                                                                                    }
+                                                                                                    text = text.Replace("recicladoSentItems\\", "");
+                                                                                                    string folderName6 = text.Replace("\\", "-");
+                                                                                                    bool flag13 = this.Client.FolderExists(this.mbxInfo.SentItemsUri, folderName6, out parentFolderInfo);
+                                                                                                    flag = parentFolderInfo == null;
+                                                                                                    if (flag)
+                                                                                                    {
+                                                                                                        parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.SentItemsUri, folderName6);
+                                                                                                    }
+                                                                                                }
+                                                                                                else
+                                                                                                {
+                                                                                                    flag = text.IndexOf("recicladoOutbox", StringComparison.OrdinalIgnoreCase) != -1;
+                                                                                                    if (flag)
+                                                                                                    {
+                                                                                                        num = text.IndexOf("recicladoOutbox", StringComparison.OrdinalIgnoreCase);
+                                                                                                        flag = num != -1;
+                                                                                                        if (flag)
+                                                                                                        {
+                                                                                                            text = text.Remove(num, 7);
+                                                                                                        }
+                                                                                                        text = text.Replace("recicladoOutbox\\", "");
+                                                                                                        string folderName7 = text.Replace("\\", "-");
+                                                                                                        bool flag14 = this.Client.FolderExists(this.mbxInfo.OutboxUri, folderName7, out parentFolderInfo);
+                                                                                                        flag = parentFolderInfo == null;
+                                                                                                        if (flag)
+                                                                                                        {
+                                                                                                            parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.OutboxUri, folderName7);
+                                                                                                        }
+                                                                                                    }
+                                                                                                    else
+                                                                                                    {
+                                                                                                        flag = text.IndexOf("recicladoJournal", StringComparison.OrdinalIgnoreCase) != -1;
+                                                                                                        if (flag)
+                                                                                                        {
+                                                                                                            num = text.IndexOf("recicladoJournal", StringComparison.OrdinalIgnoreCase);
+                                                                                                            flag = num != -1;
+                                                                                                            if (flag)
+                                                                                                            {
+                                                                                                                text = text.Remove(num, 8);
+                                                                                                            }
+                                                                                                            text = text.Replace("recicladoJournal\\", "");
+                                                                                                            string folderName8 = text.Replace("\\", "-");
+                                                                                                            bool flag15 = this.Client.FolderExists(this.mbxInfo.JournalUri, folderName8, out parentFolderInfo);
+                                                                                                            flag = parentFolderInfo == null;
+                                                                                                            if (flag)
+                                                                                                            {
+                                                                                                                parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.JournalUri, folderName8);
+                                                                                                            }
+                                                                                                        }
+                                                                                                        else
+                                                                                                        {
+                                                                                                            flag = text.IndexOf("recicladoJunkE-Mail", StringComparison.OrdinalIgnoreCase) != -1;
+                                                                                                            if (flag)
+                                                                                                            {
+                                                                                                                num = text.IndexOf("recicladoJunkE-Mail", StringComparison.OrdinalIgnoreCase);
+                                                                                                                flag = num != -1;
+                                                                                                                if (flag)
+                                                                                                                {
+                                                                                                                    text = text.Remove(num, 12);
+                                                                                                                }
+                                                                                                                text = text.Replace("recicladoJunkE-Mail\\", "");
+                                                                                                                string folderName9 = text.Replace("\\", "-");
+                                                                                                                bool flag16 = this.Client.FolderExists(this.mbxInfo.JunkeMailsUri, folderName9, out parentFolderInfo);
+                                                                                                                flag = parentFolderInfo == null;
+                                                                                                                if (flag)
+                                                                                                                {
+                                                                                                                    parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.JunkeMailsUri, folderName9);
+                                                                                                                }
+                                                                                                            }
+                                                                                                            else
+                                                                                                            {
+                                                                                                                flag = text.IndexOf("recicladoCalendars", StringComparison.OrdinalIgnoreCase) != -1 || text.IndexOf(text11 + "\\", StringComparison.OrdinalIgnoreCase) != -1;
+                                                                                                                if (flag)
+                                                                                                                {
+                                                                                                                    num = text.IndexOf(text11 + "\\", StringComparison.OrdinalIgnoreCase);
+                                                                                                                    flag = num != -1;
+                                                                                                                    if (flag)
+                                                                                                                    {
+                                                                                                                        text = text.Remove(num, text11.Length + 1);
+                                                                                                                    }
+                                                                                                                    num = text.IndexOf("recicladoCalendars", StringComparison.OrdinalIgnoreCase);
+                                                                                                                    flag = num != -1;
+                                                                                                                    if (flag)
+                                                                                                                    {
+                                                                                                                        text = text.Remove(num, 9);
+                                                                                                                    }
+                                                                                                                    text = text.Replace("recicladoCalendars\\", "");
+                                                                                                                    string folderName10 = text.Replace("\\", "-");
+                                                                                                                    bool flag18 = this.Client.FolderExists(this.mbxInfo.CalendarUri, folderName10, out parentFolderInfo);
+                                                                                                                    flag = parentFolderInfo == null;
+                                                                                                                    if (flag)
+                                                                                                                    {
+                                                                                                                        this.Client.UseSlashAsFolderSeparator = false;
+                                                                                                                        parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.CalendarUri, folderName10, ExchangeFolderType.Appointments);
+                                                                                                                        this.Client.UseSlashAsFolderSeparator = true;
+                                                                                                                    }
+                                                                                                                }
+                                                                                                                else
+                                                                                                                {
+                                                                                                                    flag = text.IndexOf("recicladoContacts", StringComparison.OrdinalIgnoreCase) != -1 || text.IndexOf(text12 + "\\", StringComparison.OrdinalIgnoreCase) != -1;
+                                                                                                                    if (flag)
+                                                                                                                    {
+                                                                                                                        num = text.IndexOf(text12 + "\\", StringComparison.OrdinalIgnoreCase);
+                                                                                                                        flag = num != -1;
+                                                                                                                        if (flag)
+                                                                                                                        {
+                                                                                                                            text = text.Remove(num, text12.Length + 1);
+                                                                                                                        }
+                                                                                                                        num = text.IndexOf("recicladoContacts", StringComparison.OrdinalIgnoreCase);
+                                                                                                                        flag = num != -1;
+                                                                                                                        if (flag)
+                                                                                                                        {
+                                                                                                                            text = text.Remove(num, 9);
+                                                                                                                        }
+                                                                                                                        text = text.Replace("recicladoContacts\\", "");
+                                                                                                                        string folderName11 = text.Replace("\\", "-");
+                                                                                                                        bool flag20 = this.Client.FolderExists(this.mbxInfo.ContactsUri, folderName11, out parentFolderInfo);
+                                                                                                                        flag = parentFolderInfo == null;
+                                                                                                                        if (flag)
+                                                                                                                        {
+                                                                                                                            this.Client.UseSlashAsFolderSeparator = false;
+                                                                                                                            parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.ContactsUri, folderName11, ExchangeFolderType.Contacts);
+                                                                                                                            this.Client.UseSlashAsFolderSeparator = true;
+                                                                                                                        }
+                                                                                                                    }
+                                                                                                                    else
+                                                                                                                    {
+                                                                                                                        string folderName = text.Replace("\\", "-");
+                                                                                                                        try
+                                                                                                                        {
+                                                                                                                            bool flag21 = this.Client.FolderExists(this.mbxInfo.RootUri, folderName, out parentFolderInfo);
+                                                                                                                            flag = parentFolderInfo == null;
+                                                                                                                            if (flag)
+                                                                                                                            {
+                                                                                                                                parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.RootUri, folderName);
+                                                                                                                            }
+                                                                                                                        }
+                                                                                                                        catch
+                                                                                                                        {
+                                                                                                                        }
+                                                                                                                    }
+                                                                                                                }
+                                                                                                            }
+                                                                                                        }
+                                                                                                    }
+                                                                                                }
+                                                                                            }
+                                                                                        }
+                                                                                    }
+                                                                                }
+                                                                            }
+                                                                        }
+                                                                    }
+                                                                }
+                                                            }
+                                                        }
+                                                    }
+                                                }
+                                            }
+                                        }
+                                    }
+                                }
+                                catch
+                                {
+                                }
+                            }
+                            else
+                            {
+                                flag = blCalendar;
+                                if (flag)
+                                {
+                                    string folderName = text.Replace("\\", "-");
+                                    string a = this.strTargetRootFolder + "-" + folderName;
+                                    bool flag22 = this.Client.FolderExists(this.mbxInfo.CalendarUri, a, out parentFolderInfo);
+                                    flag = parentFolderInfo == null;
+                                    if (flag)
+                                    {
+                                        this.Client.UseSlashAsFolderSeparator = false;
+                                        parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.CalendarUri, a, ExchangeFolderType.Appointments);
+                                        this.Client.UseSlashAsFolderSeparator = true;
+                                    }
+                                }
+                                else
+                                {
+                                    flag = blContacts;
+                                    if (flag)
+                                    {
+                                        string folderName = text.Replace("\\", "-");
+                                        string a = this.strTargetRootFolder + "-" + folderName;
+                                        bool flag23 = this.Client.FolderExists(this.mbxInfo.ContactsUri, a, out parentFolderInfo);
+                                        flag = parentFolderInfo == null;
+                                        if (flag)
+                                        {
+                                            this.Client.UseSlashAsFolderSeparator = false;
+                                            parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.ContactsUri, a, ExchangeFolderType.Contacts);
+                                            this.Client.UseSlashAsFolderSeparator = true;
+                                        }
+                                    }
+                                    else
+                                    {
+                                        string folderName = text.Replace("\\", "-");
+                                        string a = this.strTargetRootFolder + "-" + folderName;
+                                        parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.RootUri, a);
+                                    }
+                                }
+                            }
+                        }
+                        catch
+                        {
+                        }
+                        await this.ReadFolderStructure(currentFileIndex, 11, null, "", this.srcFoldersList[num4].ToString(), "", parentFolderInfo, null, null, null, this.srcMboxFiles[num4].ToString());
+                    }
+                    catch
+                    {
+                    }
+                }
+                string text13 = string.Empty;
+                flag = this.export2PstOnly;
+                if (flag)
+                {
+                    string text14 = "__EXPORT__TO__PST__";
+                    text13 = text14;
+                }
+                else
+                {
+                    text13 = "\\\\Information Store\\";
+                }
+                string text15 = this.txtTargetRootFolder.Text.Trim();
+                string mbxName = text15;
+                flag = this.radOriginalNames.Checked;
+                if (flag)
+                {
+                    mbxName = string.Empty;
+                }
+                string strRes = text13 + mbxName;
+                try
+                {
+                    string text16 = "\\\\Information Store\\" + mbxName;
+                    this.SaveToLogFile(text16);
+                    flag = this.export2PstOnly;
+                    if (flag)
+                    {
+                        this.SaveToLogFile("__PST_EXPORT_CHECKED__");
+                    }
+                    else
+                    {
+                        this.SaveToLogFile("__PST_EXPORT_UNCHECKED__");
+                    }
+                }
+                catch
+                {
+                }
+                this.ResetCursor();
+                DialogResult dialogResult = MainWindow.TopMostMessageBox.Show(strRes, this.strMessageTitle);
+                flag = this.initialstrucutrefound;
+                if (flag)
+                {
+                    strRes = "INITIALSTRUCTUREFOUND";
+                    DialogResult dialogResult2 = MainWindow.TopMostMessageBox.Show(strRes, this.strMessageTitle);
+                }
+                string logFile = this.configPath + "\\IMPORT_LOG.txt";
+                flag = File.Exists(logFile);
+                if (flag)
+                {
+                    Process.Start("notepad.exe", logFile);
+                }
+            }
+            catch (Exception ex)
+            {
+                DialogResult dialogResult2 = MessageBox.Show(ex.Message);
+                this.ResetCursor();
+            }
+        }
+    }
+}

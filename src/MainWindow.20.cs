@@ -1,0 +1,762 @@
+using Codec;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using Aspose.Email;
+using Aspose.Email.Clients;
+using Aspose.Email.Clients.Exchange;
+using Aspose.Email.Clients.Exchange.WebService;
+using Aspose.Email.Mapi;
+using Microsoft.Identity.Client;
+using Microsoft.Win32;
+namespace WLMConverter
+{
+	public partial class MainWindow : Form
+	{
+		private partial struct ConvertAsyncStateMachine : IAsyncStateMachine
+		{
+			void IAsyncStateMachine.MoveNext()
+			{
+				try
+				{
+					IEWSClient client;
+					string rootUri;
+					string mailbox;
+					string userFolder;
+					int slashIndex;
+					ExchangeMailboxInfo mailboxInfo;
+					string newMailbox;
+					string logText;
+					string remainder;
+					string prefix;
+					string relativePath;
+					int lastSlash;
+					string topPath;
+					string folderPart;
+					string folderPath;
+					string trashName;
+					string inboxName;
+					string outboxName;
+					string draftsName;
+					string sentName;
+					string calendarName;
+					string contactsName;
+					string currentPath;
+					string folderName;
+					string fullName;
+					string pathSeparator = StringDecoder.DecodeString(3097);
+					string nameSeparator = StringDecoder.DecodeString(20815);
+					bool resuming = State == 0;
+					try
+					{
+						if (!resuming)
+						{
+							string[] array = new string[1]
+							{
+								Owner.textBox_Destination.Text.ToString()
+							};
+							ProfileName = string.Concat(array);
+							ServerUrl = string.Empty;
+							ItemIndex = Owner.strSourceDirectory.ToString().LastIndexOf('\\');
+							if (ItemIndex != -1)
+							{
+								ServerUrl = Owner.strSourceDirectory.ToString().Substring(ItemIndex + 1);
+							}
+							ProfileName = ProfileName + nameSeparator + ServerUrl;
+							Owner.destinationPathDirectory = ProfileName;
+							if (!Owner.ckbox_PST.Checked)
+							{
+								client = Owner.Client;
+								rootUri = Owner.exchangeMailboxInfo.RootUri;
+								Owner.exchangeFolderInfo = client.CreateFolder(rootUri, ProfileName);
+							}
+							FolderName = string.Empty;
+							FolderPath = string.Empty;
+							ReplaceExisting = true;
+							Total = Owner.strSourceDirectory.Length;
+							CurrentItem = string.Empty;
+							Processed = 0;
+							Skipped = 0;
+						}
+						for (; resuming || Skipped < Owner.srcMboxFiles.Count; Skipped++)
+						{
+							if (!resuming)
+							{
+								if (Owner.ckbox_PST.Checked)
+								{
+									try
+									{
+										mailbox = string.Empty;
+										userFolder = Owner.srcMboxFiles[Skipped].ToString();
+										userFolder = userFolder.Substring(Owner.strSourceDirectory.Length + 1);
+										slashIndex = userFolder.IndexOf('\\');
+										if (slashIndex != -1)
+										{
+											userFolder = userFolder.Substring(0, slashIndex);
+										}
+										if (userFolder == "")
+										{
+											continue;
+										}
+										for (int i = 0; i < Owner.pstUserFolders.Count; i++)
+										{
+											try
+											{
+												if (userFolder.IndexOf(Owner.pstUserFolders[i], 0, userFolder.Length, StringComparison.OrdinalIgnoreCase) == 0)
+												{
+													mailbox = Owner.pstUserAlias[i];
+													break;
+												}
+											}
+											catch
+											{
+											}
+										}
+										if (mailbox == StringDecoder.DecodeString(6214))
+										{
+											continue;
+										}
+										try
+										{
+											try
+											{
+												Owner.Client.ImpersonateUser(ItemChoice.SmtpAddress, mailbox);
+											}
+											catch (Exception)
+											{
+											}
+											mailboxInfo = Owner.Client.GetMailboxInfo(mailbox);
+											Owner.exchangeMailboxInfo = mailboxInfo;
+											newMailbox = mailbox;
+											if (newMailbox != FolderPath)
+											{
+												if (newMailbox.Length > 0)
+												{
+													try
+													{
+														logText = string.Empty;
+														logText = StringDecoder.DecodeString(41436) + StringDecoder.DecodeString(17121) + userFolder;
+														Owner.WriteLog(logText);
+														logText = StringDecoder.DecodeString(41739) + StringDecoder.DecodeString(17121) + newMailbox;
+														Owner.WriteLog(logText);
+													}
+													catch
+													{
+													}
+												}
+												FolderName = userFolder;
+												FolderPath = newMailbox;
+											}
+										}
+										catch (Exception)
+										{
+											continue;
+										}
+										client = Owner.Client;
+										rootUri = Owner.exchangeMailboxInfo.RootUri;
+										if (Owner.ckbox_MigrateSource.Checked)
+										{
+											try
+											{
+												remainder = string.Empty;
+												prefix = string.Empty;
+												for (int j = 0; j < Owner.srcMboxFiles.Count; j++)
+												{
+													string mboxFile = Owner.srcMboxFiles[j].ToString();
+													ItemIndex = mboxFile.IndexOf('\\', Total);
+													if (ItemIndex != -1)
+													{
+														remainder = Owner.srcMboxFiles[j].ToString().Substring(ItemIndex + 1);
+														if (j > 0)
+														{
+															if (remainder.IndexOf(prefix, 0) != 0)
+															{
+																ReplaceExisting = false;
+																break;
+															}
+														}
+														else
+														{
+															prefix = remainder;
+															ItemIndex = prefix.IndexOf(pathSeparator, 0);
+															if (ItemIndex != -1)
+															{
+																prefix = prefix.Substring(0, ItemIndex);
+															}
+														}
+													}
+												}
+											}
+											catch
+											{
+											}
+											Owner.exchangeFolderInfo = client.GetFolderInfo(rootUri);
+										}
+										else
+										{
+											client.FolderExists(rootUri, ProfileName, out Owner.exchangeFolderInfo);
+											if (Owner.exchangeFolderInfo == null)
+											{
+												Owner.exchangeFolderInfo = client.CreateFolder(rootUri, ProfileName);
+											}
+										}
+									}
+									catch
+									{
+									}
+								}
+								if (Owner.isCancelled)
+								{
+									break;
+								}
+							}
+							try
+							{
+								TaskAwaiter<int> taskAwaiter;
+								if (resuming)
+								{
+									taskAwaiter = awaiter;
+									awaiter = default(TaskAwaiter<int>);
+									State = -1;
+									resuming = false;
+								}
+								else
+								{
+									string mboxFile = Owner.srcMboxFiles[Skipped].ToString();
+									try
+									{
+										if (Owner.sourceFolderPath.Length == 0)
+										{
+											int separatorIndex = Owner.srcMboxFiles[Skipped].ToString().IndexOf(pathSeparator, 3);
+											if (separatorIndex != -1)
+											{
+												string sourceDirectory = Owner.srcMboxFiles[Skipped].ToString().Substring(0, separatorIndex);
+												Owner.strSourceDirectory = sourceDirectory;
+												Total = Owner.strSourceDirectory.Length;
+											}
+											else
+											{
+												Owner.strSourceDirectory = Owner.srcMboxFiles[Skipped].ToString().Substring(0, 3);
+												Total = Owner.strSourceDirectory.Length;
+											}
+										}
+									}
+									catch
+									{
+									}
+									ServerUrl = string.Empty;
+									string sourceText = Owner.strSourceDirectory.ToString();
+									ItemIndex = sourceText.LastIndexOf('\\');
+									if (ItemIndex != -1)
+									{
+										ServerUrl = Owner.strSourceDirectory.ToString().Substring(ItemIndex + 1);
+									}
+									Owner.relativeFolderPathSwap = string.Empty;
+									if (Total + 1 < mboxFile.Length)
+									{
+										string[] parts = new string[1]
+										{
+											mboxFile.Substring(Total + 1)
+										};
+										relativePath = string.Concat(parts);
+										lastSlash = relativePath.LastIndexOf(pathSeparator);
+										if (lastSlash != -1)
+										{
+											relativePath = relativePath.Substring(0, lastSlash);
+											Owner.relativeFolderPathSwap = relativePath;
+											int topLength = mboxFile.LastIndexOf('\\');
+											Owner.strSourceDirectoryTop = mboxFile.Substring(0, topLength);
+											topPath = Owner.strSourceDirectoryTop;
+											if (topPath.Length > 40)
+											{
+												topPath = topPath.Remove(0, topPath.Length - 40);
+												topPath = StringDecoder.DecodeString(6214) + topPath;
+											}
+											Owner.strSourceDirectoryTop = topPath;
+										}
+									}
+									else
+									{
+										int topLength = mboxFile.LastIndexOf('\\');
+										Owner.strSourceDirectoryTop = mboxFile.Substring(0, topLength);
+										topPath = Owner.strSourceDirectoryTop;
+										if (topPath.Length > 40)
+										{
+											topPath = topPath.Remove(0, topPath.Length - 40);
+											topPath = StringDecoder.DecodeString(6214) + topPath;
+										}
+										Owner.strSourceDirectoryTop = topPath;
+									}
+									Password = string.Empty;
+									RetryCount = mboxFile.LastIndexOf('\\');
+									if (RetryCount != -1)
+									{
+										Password = mboxFile.Substring(0, RetryCount);
+										if (Password == CurrentItem || CurrentItem.Length == 0)
+										{
+											Processed++;
+										}
+										else
+										{
+											Processed = 1;
+										}
+										CurrentItem = Password;
+									}
+									else
+									{
+										Processed = Skipped;
+									}
+									UserName = string.Empty;
+									try
+									{
+										relativePath = string.Empty;
+										relativePath = mboxFile.Substring(Total + 1);
+										ItemIndex = Owner.strSourceDirectory.ToString().LastIndexOf('\\');
+										if (ItemIndex != -1)
+										{
+											for (ItemIndex = relativePath.IndexOf('\\'); ItemIndex != -1; ItemIndex = relativePath.IndexOf('\\'))
+											{
+												folderPart = relativePath.Substring(0, ItemIndex);
+												if (UserName.Length == 0)
+												{
+													UserName = UserName + folderPart;
+												}
+												else
+												{
+													UserName = UserName + "\\" + folderPart;
+												}
+												relativePath = relativePath.Remove(0, ItemIndex + 1);
+											}
+										}
+									}
+									catch
+									{
+									}
+									IncludeSubfolders = false;
+									CreateMissing = false;
+									if (UserName.ToLower().Contains(StringDecoder.DecodeString(27592)))
+									{
+										IncludeSubfolders = true;
+									}
+									else if (UserName.ToLower().Contains(StringDecoder.DecodeString(6221)))
+									{
+										CreateMissing = true;
+									}
+									Owner.CleanMessageText(ref UserName);
+									Owner.relativeFolderPathSwap = UserName;
+									TargetFolder = new ExchangeFolderInfo();
+									try
+									{
+										folderPath = UserName;
+										if (Owner.ckbox_MigrateSource.Checked)
+										{
+											if (FolderName.Length > 0)
+											{
+												folderPath = folderPath.Replace(FolderName + pathSeparator, "");
+												UserName = folderPath;
+											}
+											trashName = StringDecoder.DecodeString(27518);
+											inboxName = StringDecoder.DecodeString(23543);
+											outboxName = StringDecoder.DecodeString(27545);
+											draftsName = StringDecoder.DecodeString(27558);
+											sentName = StringDecoder.DecodeString(27571);
+											calendarName = StringDecoder.DecodeString(27592);
+											contactsName = StringDecoder.DecodeString(6221);
+											if (Owner.ckbox_MigrateExchange.Checked)
+											{
+												Owner.SwapFolderNames(ref trashName, ref inboxName, ref outboxName, ref draftsName, ref sentName, ref calendarName, ref contactsName);
+											}
+											try
+											{
+												currentPath = UserName;
+												if (currentPath.ToLower().EndsWith(StringDecoder.DecodeString(27648)))
+												{
+													TargetFolder = Owner.Client.GetFolderInfo(Owner.exchangeMailboxInfo.NotesUri);
+												}
+												else if (currentPath.ToLower().EndsWith(StringDecoder.DecodeString(27620)))
+												{
+													TargetFolder = Owner.Client.GetFolderInfo(Owner.exchangeMailboxInfo.TasksUri);
+												}
+												else if (currentPath.ToLower().EndsWith(StringDecoder.DecodeString(23543)))
+												{
+													TargetFolder = Owner.Client.GetFolderInfo(Owner.exchangeMailboxInfo.InboxUri);
+												}
+												else if (currentPath.ToLower().EndsWith(StringDecoder.DecodeString(27518)))
+												{
+													TargetFolder = Owner.Client.GetFolderInfo(Owner.exchangeMailboxInfo.DeletedItemsUri);
+												}
+												else if (currentPath.ToLower().EndsWith(StringDecoder.DecodeString(27558)))
+												{
+													TargetFolder = Owner.Client.GetFolderInfo(Owner.exchangeMailboxInfo.DraftsUri);
+												}
+												else if (currentPath.ToLower().EndsWith(StringDecoder.DecodeString(27571)) || currentPath.ToLower().EndsWith(StringDecoder.DecodeString(27659)))
+												{
+													TargetFolder = Owner.Client.GetFolderInfo(Owner.exchangeMailboxInfo.SentItemsUri);
+												}
+												else if (currentPath.ToLower().EndsWith(StringDecoder.DecodeString(27545)))
+												{
+													TargetFolder = Owner.Client.GetFolderInfo(Owner.exchangeMailboxInfo.OutboxUri);
+												}
+												else if (currentPath.ToLower().EndsWith(StringDecoder.DecodeString(30601)))
+												{
+													TargetFolder = Owner.Client.GetFolderInfo(Owner.exchangeMailboxInfo.JournalUri);
+												}
+												else if ((currentPath.ToLower().EndsWith(StringDecoder.DecodeString(27592)) && !currentPath.ToLower().EndsWith(StringDecoder.DecodeString(30616))) || IncludeSubfolders)
+												{
+													TargetFolder = Owner.Client.GetFolderInfo(Owner.exchangeMailboxInfo.CalendarUri);
+												}
+												else if ((currentPath.ToLower().EndsWith(StringDecoder.DecodeString(6221)) && !currentPath.ToLower().EndsWith(StringDecoder.DecodeString(30635))) || CreateMissing)
+												{
+													TargetFolder = Owner.Client.GetFolderInfo(Owner.exchangeMailboxInfo.ContactsUri);
+												}
+												else if (folderPath.IndexOf(StringDecoder.DecodeString(30654), StringComparison.OrdinalIgnoreCase) != -1)
+												{
+													slashIndex = folderPath.IndexOf(StringDecoder.DecodeString(30667), StringComparison.OrdinalIgnoreCase);
+													if (slashIndex != -1)
+													{
+														folderPath = folderPath.Remove(slashIndex, 6);
+													}
+													folderPath = folderPath.Replace(StringDecoder.DecodeString(30667), "");
+													folderName = folderPath.Replace(pathSeparator, nameSeparator);
+													Owner.Client.FolderExists(Owner.exchangeMailboxInfo.NotesUri, folderName, out TargetFolder);
+													if (TargetFolder == null)
+													{
+														TargetFolder = Owner.Client.CreateFolder(Owner.exchangeMailboxInfo.NotesUri, folderName);
+													}
+												}
+												else if (folderPath.IndexOf(StringDecoder.DecodeString(30680), StringComparison.OrdinalIgnoreCase) != -1)
+												{
+													slashIndex = folderPath.IndexOf(StringDecoder.DecodeString(30693), StringComparison.OrdinalIgnoreCase);
+													if (slashIndex != -1)
+													{
+														folderPath = folderPath.Remove(slashIndex, 6);
+													}
+													folderPath = folderPath.Replace(StringDecoder.DecodeString(30693), "");
+													folderName = folderPath.Replace(pathSeparator, nameSeparator);
+													Owner.Client.FolderExists(Owner.exchangeMailboxInfo.TasksUri, folderName, out TargetFolder);
+													if (TargetFolder == null)
+													{
+														TargetFolder = Owner.Client.CreateFolder(Owner.exchangeMailboxInfo.TasksUri, folderName);
+													}
+												}
+												else if (folderPath.IndexOf(StringDecoder.DecodeString(30706), StringComparison.OrdinalIgnoreCase) != -1 || folderPath.IndexOf(inboxName + pathSeparator, StringComparison.OrdinalIgnoreCase) != -1)
+												{
+													slashIndex = folderPath.IndexOf(inboxName + pathSeparator, StringComparison.OrdinalIgnoreCase);
+													if (slashIndex != -1)
+													{
+														folderPath = folderPath.Remove(slashIndex, inboxName.Length + 1);
+													}
+													slashIndex = folderPath.IndexOf(StringDecoder.DecodeString(30706), StringComparison.OrdinalIgnoreCase);
+													if (slashIndex != -1)
+													{
+														folderPath = folderPath.Remove(slashIndex, 6);
+													}
+													folderPath = folderPath.Replace(StringDecoder.DecodeString(30719), "");
+													folderName = folderPath.Replace(pathSeparator, nameSeparator);
+													Owner.Client.FolderExists(Owner.exchangeMailboxInfo.InboxUri, folderName, out TargetFolder);
+													if (TargetFolder == null)
+													{
+														TargetFolder = Owner.Client.CreateFolder(Owner.exchangeMailboxInfo.InboxUri, folderName);
+													}
+												}
+												else if (folderPath.IndexOf(StringDecoder.DecodeString(30732), StringComparison.OrdinalIgnoreCase) != -1 || folderPath.IndexOf(trashName + pathSeparator, StringComparison.OrdinalIgnoreCase) != -1)
+												{
+													slashIndex = folderPath.IndexOf(trashName + pathSeparator, StringComparison.OrdinalIgnoreCase);
+													if (slashIndex != -1)
+													{
+														folderPath = folderPath.Remove(slashIndex, trashName.Length + 1);
+													}
+													slashIndex = folderPath.IndexOf(StringDecoder.DecodeString(30732), StringComparison.OrdinalIgnoreCase);
+													if (slashIndex != -1)
+													{
+														folderPath = folderPath.Remove(slashIndex, 14);
+													}
+													folderPath = folderPath.Replace(StringDecoder.DecodeString(30761), "");
+													folderName = folderPath.Replace(pathSeparator, nameSeparator);
+													Owner.Client.FolderExists(Owner.exchangeMailboxInfo.DeletedItemsUri, folderName, out TargetFolder);
+													if (TargetFolder == null)
+													{
+														TargetFolder = Owner.Client.CreateFolder(Owner.exchangeMailboxInfo.DeletedItemsUri, folderName);
+													}
+												}
+												else if (folderPath.IndexOf(StringDecoder.DecodeString(30790), StringComparison.OrdinalIgnoreCase) != -1 || folderPath.IndexOf(draftsName + pathSeparator, StringComparison.OrdinalIgnoreCase) != -1)
+												{
+													slashIndex = folderPath.IndexOf(draftsName + pathSeparator, StringComparison.OrdinalIgnoreCase);
+													if (slashIndex != -1)
+													{
+														folderPath = folderPath.Remove(slashIndex, draftsName.Length + 1);
+													}
+													slashIndex = folderPath.IndexOf(StringDecoder.DecodeString(30790), StringComparison.OrdinalIgnoreCase);
+													if (slashIndex != -1)
+													{
+														folderPath = folderPath.Remove(slashIndex, 7);
+													}
+													folderPath = folderPath.Replace(StringDecoder.DecodeString(30805), "");
+													folderName = folderPath.Replace(pathSeparator, nameSeparator);
+													Owner.Client.FolderExists(Owner.exchangeMailboxInfo.DraftsUri, folderName, out TargetFolder);
+													if (TargetFolder == null)
+													{
+														TargetFolder = Owner.Client.CreateFolder(Owner.exchangeMailboxInfo.DraftsUri, folderName);
+													}
+												}
+												else if (folderPath.IndexOf(StringDecoder.DecodeString(30820), StringComparison.OrdinalIgnoreCase) != -1 || folderPath.IndexOf(StringDecoder.DecodeString(30843), StringComparison.OrdinalIgnoreCase) != -1 || folderPath.IndexOf(sentName + pathSeparator, StringComparison.OrdinalIgnoreCase) != -1)
+												{
+													slashIndex = folderPath.IndexOf(sentName + pathSeparator, StringComparison.OrdinalIgnoreCase);
+													if (slashIndex != -1)
+													{
+														folderPath = folderPath.Remove(slashIndex, sentName.Length + 1);
+													}
+													slashIndex = folderPath.IndexOf(StringDecoder.DecodeString(30820), StringComparison.OrdinalIgnoreCase);
+													if (slashIndex != -1)
+													{
+														folderPath = folderPath.Remove(slashIndex, 11);
+													}
+													slashIndex = folderPath.IndexOf(StringDecoder.DecodeString(30843), StringComparison.OrdinalIgnoreCase);
+													if (slashIndex != -1)
+													{
+														folderPath = folderPath.Remove(slashIndex, 5);
+													}
+													folderPath = folderPath.Replace(StringDecoder.DecodeString(30854), "");
+													folderName = folderPath.Replace(pathSeparator, nameSeparator);
+													Owner.Client.FolderExists(Owner.exchangeMailboxInfo.SentItemsUri, folderName, out TargetFolder);
+													if (TargetFolder == null)
+													{
+														TargetFolder = Owner.Client.CreateFolder(Owner.exchangeMailboxInfo.SentItemsUri, folderName);
+													}
+												}
+												else if (folderPath.IndexOf(StringDecoder.DecodeString(30877), StringComparison.OrdinalIgnoreCase) != -1)
+												{
+													slashIndex = folderPath.IndexOf(StringDecoder.DecodeString(30877), StringComparison.OrdinalIgnoreCase);
+													if (slashIndex != -1)
+													{
+														folderPath = folderPath.Remove(slashIndex, 7);
+													}
+													folderPath = folderPath.Replace(StringDecoder.DecodeString(30892), "");
+													folderName = folderPath.Replace(pathSeparator, nameSeparator);
+													Owner.Client.FolderExists(Owner.exchangeMailboxInfo.OutboxUri, folderName, out TargetFolder);
+													if (TargetFolder == null)
+													{
+														TargetFolder = Owner.Client.CreateFolder(Owner.exchangeMailboxInfo.OutboxUri, folderName);
+													}
+												}
+												else if (folderPath.IndexOf(StringDecoder.DecodeString(30907), StringComparison.OrdinalIgnoreCase) != -1)
+												{
+													slashIndex = folderPath.IndexOf(StringDecoder.DecodeString(30907), StringComparison.OrdinalIgnoreCase);
+													if (slashIndex != -1)
+													{
+														folderPath = folderPath.Remove(slashIndex, 8);
+													}
+													folderPath = folderPath.Replace(StringDecoder.DecodeString(30924), "");
+													folderName = folderPath.Replace(pathSeparator, nameSeparator);
+													Owner.Client.FolderExists(Owner.exchangeMailboxInfo.JournalUri, folderName, out TargetFolder);
+													if (TargetFolder == null)
+													{
+														TargetFolder = Owner.Client.CreateFolder(Owner.exchangeMailboxInfo.JournalUri, folderName);
+													}
+												}
+												else if (folderPath.IndexOf(StringDecoder.DecodeString(30941), StringComparison.OrdinalIgnoreCase) != -1)
+												{
+													slashIndex = folderPath.IndexOf(StringDecoder.DecodeString(30941), StringComparison.OrdinalIgnoreCase);
+													if (slashIndex != -1)
+													{
+														folderPath = folderPath.Remove(slashIndex, 12);
+													}
+													folderPath = folderPath.Replace(StringDecoder.DecodeString(30966), "");
+													folderName = folderPath.Replace(pathSeparator, nameSeparator);
+													Owner.Client.FolderExists(Owner.exchangeMailboxInfo.JunkeMailsUri, folderName, out TargetFolder);
+													if (TargetFolder == null)
+													{
+														IEWSClient junkClient = Owner.Client;
+														string junkeMailsUri = Owner.exchangeMailboxInfo.JunkeMailsUri;
+														TargetFolder = junkClient.CreateFolder(junkeMailsUri, folderName);
+													}
+												}
+												else if (folderPath.IndexOf(StringDecoder.DecodeString(30989), StringComparison.OrdinalIgnoreCase) != -1 || folderPath.IndexOf(calendarName + pathSeparator, StringComparison.OrdinalIgnoreCase) != -1)
+												{
+													slashIndex = folderPath.IndexOf(calendarName + pathSeparator, StringComparison.OrdinalIgnoreCase);
+													if (slashIndex != -1)
+													{
+														folderPath = folderPath.Remove(slashIndex, calendarName.Length + 1);
+													}
+													slashIndex = folderPath.IndexOf(StringDecoder.DecodeString(30989), StringComparison.OrdinalIgnoreCase);
+													if (slashIndex != -1)
+													{
+														folderPath = folderPath.Remove(slashIndex, 9);
+													}
+													folderPath = folderPath.Replace(StringDecoder.DecodeString(31008), "");
+													folderName = folderPath.Replace(pathSeparator, nameSeparator);
+													Owner.Client.FolderExists(Owner.exchangeMailboxInfo.CalendarUri, folderName, out TargetFolder);
+													if (TargetFolder == null)
+													{
+														Owner.Client.UseSlashAsFolderSeparator = false;
+														TargetFolder = Owner.Client.CreateFolder(Owner.exchangeMailboxInfo.CalendarUri, folderName, ExchangeFolderType.Appointment);
+														Owner.Client.UseSlashAsFolderSeparator = true;
+													}
+												}
+												else if (folderPath.IndexOf(StringDecoder.DecodeString(31027), StringComparison.OrdinalIgnoreCase) != -1 || folderPath.IndexOf(contactsName + pathSeparator, StringComparison.OrdinalIgnoreCase) != -1)
+												{
+													slashIndex = folderPath.IndexOf(contactsName + pathSeparator, StringComparison.OrdinalIgnoreCase);
+													if (slashIndex != -1)
+													{
+														folderPath = folderPath.Remove(slashIndex, contactsName.Length + 1);
+													}
+													slashIndex = folderPath.IndexOf(StringDecoder.DecodeString(31027), StringComparison.OrdinalIgnoreCase);
+													if (slashIndex != -1)
+													{
+														folderPath = folderPath.Remove(slashIndex, 9);
+													}
+													folderPath = folderPath.Replace(StringDecoder.DecodeString(31046), "");
+													folderName = folderPath.Replace(pathSeparator, nameSeparator);
+													Owner.Client.FolderExists(Owner.exchangeMailboxInfo.ContactsUri, folderName, out TargetFolder);
+													if (TargetFolder == null)
+													{
+														Owner.Client.UseSlashAsFolderSeparator = false;
+														IEWSClient contactsClient = Owner.Client;
+														string contactsUri = Owner.exchangeMailboxInfo.ContactsUri;
+														TargetFolder = contactsClient.CreateFolder(contactsUri, folderName, ExchangeFolderType.Contact);
+														Owner.Client.UseSlashAsFolderSeparator = true;
+													}
+												}
+												else
+												{
+													folderName = folderPath.Replace(pathSeparator, nameSeparator);
+													try
+													{
+														Owner.Client.FolderExists(Owner.exchangeMailboxInfo.RootUri, folderName, out TargetFolder);
+														if (TargetFolder == null)
+														{
+															TargetFolder = Owner.Client.CreateFolder(Owner.exchangeMailboxInfo.RootUri, folderName);
+														}
+													}
+													catch
+													{
+													}
+												}
+											}
+											catch
+											{
+											}
+										}
+										else if (IncludeSubfolders)
+										{
+											folderName = folderPath.Replace(pathSeparator, nameSeparator);
+											fullName = Owner.destinationPathDirectory + nameSeparator + folderName;
+											Owner.Client.FolderExists(Owner.exchangeMailboxInfo.CalendarUri, fullName, out TargetFolder);
+											if (TargetFolder == null)
+											{
+												Owner.Client.UseSlashAsFolderSeparator = false;
+												TargetFolder = Owner.Client.CreateFolder(Owner.exchangeMailboxInfo.CalendarUri, fullName, ExchangeFolderType.Appointment);
+												Owner.Client.UseSlashAsFolderSeparator = true;
+											}
+										}
+										else if (CreateMissing)
+										{
+											folderName = folderPath.Replace(pathSeparator, nameSeparator);
+											fullName = Owner.destinationPathDirectory + nameSeparator + folderName;
+											Owner.Client.FolderExists(Owner.exchangeMailboxInfo.ContactsUri, fullName, out TargetFolder);
+											if (TargetFolder == null)
+											{
+												Owner.Client.UseSlashAsFolderSeparator = false;
+												IEWSClient contactsClient = Owner.Client;
+												string contactsUri = Owner.exchangeMailboxInfo.ContactsUri;
+												TargetFolder = contactsClient.CreateFolder(contactsUri, fullName, ExchangeFolderType.Contact);
+												Owner.Client.UseSlashAsFolderSeparator = true;
+											}
+										}
+										else
+										{
+											folderName = folderPath.Replace(pathSeparator, nameSeparator);
+											fullName = Owner.destinationPathDirectory + nameSeparator + folderName;
+											IEWSClient rootClient = Owner.Client;
+											TargetFolder = rootClient.CreateFolder(Owner.exchangeMailboxInfo.RootUri, fullName);
+										}
+									}
+									catch
+									{
+									}
+									taskAwaiter = Owner.ReadFolderStructure(Processed, 24, null, "", Owner.srcFoldersList[Skipped].ToString(), "", TargetFolder, null, null, null, Owner.srcMboxFiles[Skipped].ToString()).GetAwaiter();
+									if (!taskAwaiter.IsCompleted)
+									{
+										State = 0;
+										awaiter = taskAwaiter;
+										Builder.AwaitUnsafeOnCompleted(ref taskAwaiter, ref this);
+										return;
+									}
+								}
+								taskAwaiter.GetResult();
+							}
+							catch
+							{
+							}
+						}
+						ExchangeUrl = string.Empty;
+						if (Owner.isCancelled)
+						{
+							ExchangeUrl = StringDecoder.DecodeString(37953);
+						}
+						else
+						{
+							ExchangeUrl = StringDecoder.DecodeString(37992);
+						}
+						DomainName = Owner.textBox_Destination.Text.Trim();
+						if (Owner.ckbox_MigrateSource.Checked)
+						{
+							DomainName = string.Empty;
+						}
+						string summary = ExchangeUrl;
+						string destinationLabel = StringDecoder.DecodeString(41790);
+						ExchangeUrl = string.Concat(summary, destinationLabel + DomainName);
+						try
+						{
+							logText = StringDecoder.DecodeString(41942) + DomainName;
+							Owner.WriteLog(logText);
+							if (Owner.isCancelled)
+							{
+								string[] list = new string[1];
+								list[0] = StringDecoder.DecodeString(38167);
+								Owner.WriteLog(string.Concat(list));
+							}
+							else
+							{
+								string[] list = new string[1];
+								list[0] = StringDecoder.DecodeString(38222);
+								Owner.WriteLog(string.Concat(list));
+							}
+						}
+						catch
+						{
+						}
+						Owner.PlayNotificationSound();
+						TopMostMessageBox.Show(ExchangeUrl, Owner.messageTitle);
+						if (Owner.hasWarnings)
+						{
+							ExchangeUrl = StringDecoder.DecodeString(38307);
+							TopMostMessageBox.Show(ExchangeUrl, Owner.messageTitle);
+						}
+						MailAddress = Owner.logFolderPath + StringDecoder.DecodeString(3734);
+						if (File.Exists(MailAddress))
+						{
+							Process.Start(StringDecoder.DecodeString(38559), MailAddress);
+						}
+					}
+					catch (Exception ex)
+					{
+						MessageBox.Show(ex.Message);
+						Owner.PlayNotificationSound();
+					}
+				}
+				catch (Exception exception)
+				{
+					State = -2;
+					Builder.SetException(exception);
+					return;
+				}
+				State = -2;
+				Builder.SetResult();
+			}
+		}
+	}
+}

@@ -1,0 +1,12 @@
+namespace WLMConverter
+{
+    public enum OPIMType
+    {
+        MBox,
+        VCard,
+        Text,
+        Directory,
+        Info,
+        PkgInfo
+    }
+}
