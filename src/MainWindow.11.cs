@@ -10,13 +10,9 @@ using Codec;
 using Microsoft.Identity.Client;
 
 using System.Collections.Generic;
-using EseView;
 
-using NReco.PdfGenerator;
 using System.Data;
 
-using iTextSharp.text;
-using iTextSharp.text.pdf;
 
 
 namespace WLMConverter

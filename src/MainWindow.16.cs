@@ -10,10 +10,6 @@ using Attachment = Aspose.Email.Attachment;
 using Aspose.Email.Storage.Pst;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
-using NReco.PdfGenerator;
-using iTextSharp.text;
-using iTextSharp.text.pdf;
-using iTextSharp.text.xml.simpleparser;
 using Codec;
 namespace WLMConverter
 {

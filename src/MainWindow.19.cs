@@ -17,13 +17,10 @@ using Aspose.Email.Clients;
 using Chilkat;
 using Microsoft.Win32;
 using MailBee;
-using MailBee.Mime;
 using System.Web;
 using Aspose.Words;
-using NReco.PdfGenerator;
 using System.Security;
 using System.Security.Cryptography;
-using iTextSharp.text.pdf;
 using System.Linq;
 
 namespace WLMConverter

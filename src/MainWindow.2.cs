@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Windows.Forms;
-using NReco.PdfGenerator;
 using Chilkat;
 
 using Microsoft.Win32;

@@ -1,4 +1,3 @@
-using Aspose.Html.Saving;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
