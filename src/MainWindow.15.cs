@@ -23,7 +23,7 @@ namespace WLMConverter
         private bool fileSelected;
         private bool attachmentsSaved = false;
         private string outputRoot;
-        private bool ConfirmedOption = false;
+        private bool stopRequested = false;
         private string processArguments = "";
         private string MessageCaption;
 
@@ -337,7 +337,7 @@ namespace WLMConverter
         }
 
         /// <summary>
-        /// Yes sets ConfirmedOption; No clears it, so the last answer always wins.
+        /// Yes sets stopRequested; No clears it, so the last answer always wins.
         /// </summary>
         private void AskConfirmation(object sender, EventArgs e)
         {
@@ -347,11 +347,11 @@ namespace WLMConverter
 
             if (result == System.Windows.Forms.DialogResult.Yes)
             {
-                ConfirmedOption = true;
+                stopRequested = true;
             }
             else
             {
-                ConfirmedOption = false;
+                stopRequested = false;
             }
         }
     }

@@ -37,7 +37,7 @@ namespace WLMConverter
                     }
 
                     string foldername = string.Empty;
-                    int index = strFolder.ToString().LastIndexOf('\\');
+                    int index = strFolder.ToString().LastIndexOf(Path.DirectorySeparatorChar);
                     if (!(index == -1))
                     {
                         foldername = strFolder.ToString().Substring(index + 1);
@@ -139,13 +139,13 @@ namespace WLMConverter
                                     }
                                     if (folderpath.Length > 0)
                                     {
-                                        object objAddFolder = tvFolders.Invoke(new Add(Add1), new object[] { MainNode, strFolderPath, 22, 22 });
+                                        object objAddFolder = folderTree.Invoke(new Add(Add1), new object[] { MainNode, strFolderPath, 22, 22 });
                                     }
                                     else
                                     {
-                                        object objAddFolder = tvFolders.Invoke(new Add(Add1), new object[] { MainNode, strFolderPath, ImageIndex, ImageIndex });
+                                        object objAddFolder = folderTree.Invoke(new Add(Add1), new object[] { MainNode, strFolderPath, ImageIndex, ImageIndex });
                                     }
-                                    node = LastAddedNode;
+                                    node = currentNode;
                                     node.Tag = strFolder + "\\"; // This is for getting the folder path from right directory
                                 }
                                 LoadDirectoryNodes(strFolder, node);
@@ -167,7 +167,7 @@ namespace WLMConverter
             try
             {
                 System.Windows.Forms.TreeNode MainNode;
-                if (!tvFolders.InvokeRequired)
+                if (!folderTree.InvokeRequired)
                 {
                     if ((!IsChangeFolder & rbtnIndFile.Checked & IsMetaFileLoaded))
                     {
@@ -178,18 +178,18 @@ namespace WLMConverter
                     lblDataStatus.Visible = false;
                     cancelStep1 = false;
                     btnCancelStep1.Visible = false;
-                    tvFolders.Sort();
-                    if (tvFolders.Nodes.Count > 0)
+                    folderTree.Sort();
+                    if (folderTree.Nodes.Count > 0)
                     {
-                        strSelectedNodeName = tvFolders.Nodes[0].FullPath;
-                        tvFolders.SelectedNode = tvFolders.Nodes[0];
-                        bool b1 = tvFolders.Focus();
+                        strSelectedNodeName = folderTree.Nodes[0].FullPath;
+                        folderTree.SelectedNode = folderTree.Nodes[0];
+                        bool b1 = folderTree.Focus();
                         if (rbtnIndFile.Checked)
                         {
                             try
                             {
-                                tvFolders.SelectedNode.Expand();
-                                MainNode = tvFolders.SelectedNode.FirstNode;
+                                folderTree.SelectedNode.Expand();
+                                MainNode = folderTree.SelectedNode.FirstNode;
                                 MainNode.Expand();
                             }
                             catch
@@ -198,14 +198,14 @@ namespace WLMConverter
                         }
                         else
                         {
-                            tvFolders.ExpandAll();
+                            folderTree.ExpandAll();
                         }
                     }
                     else
                     {
                         strSelectedNodeName = strSourceDirectory;
-                        tvFolders.ExpandAll();
-                        bool b2 = tvFolders.Focus();
+                        folderTree.ExpandAll();
+                        bool b2 = folderTree.Focus();
                     }
                 }
                 else
@@ -234,8 +234,8 @@ namespace WLMConverter
         {
             if (!(((e.RowIndex < 0) || !(e.ColumnIndex == 2))))
             {
-                cmsDelete.Tag = e.RowIndex;
-                cmsDelete.Show(Cursor.Position);
+                accountsMenu.Tag = e.RowIndex;
+                accountsMenu.Show(Cursor.Position);
             }
         }
 
@@ -243,7 +243,7 @@ namespace WLMConverter
         {
             bool b = true;
             SelectedNSFFiles.Clear();
-            foreach (System.Windows.Forms.DataGridViewRow row in dataGridView1.Rows)
+            foreach (System.Windows.Forms.DataGridViewRow row in resultsGrid.Rows)
             {
                 try
                 {
@@ -278,18 +278,18 @@ namespace WLMConverter
             {
                 string strMessage = "Names.nsf file is already added, please select different folder without Names.nsf file.";
                 MessageBoxButtons buttons = MessageBoxButtons.OK;
-                System.Windows.Forms.DialogResult result = MessageBox.Show(strMessage, ASSEMBLY_NAME, buttons, MessageBoxIcon.Warning);
+                System.Windows.Forms.DialogResult result = MessageBox.Show(strMessage, MessageCaption, buttons, MessageBoxIcon.Warning);
                 return;
             }
             else
             {
                 PleasewaitToolStripMenuItem.Enabled = false;
-                tbctlConversion.SelectedIndex = 0;
-                if (iOutputFormat == 31)
+                mainTabs.SelectedIndex = 0;
+                if (ProviderType == 31)
                 {
                     ShowCompletedMessage();
                 }
-                else if ((iOutputFormat == 32 | iOutputFormat == 33))
+                else if ((ProviderType == 32 | ProviderType == 33))
                 {
                     ShowCompletedMessageMac();
                 }
@@ -298,20 +298,20 @@ namespace WLMConverter
 
         private void OnResetClick(System.Object sender, System.EventArgs e)
         {
-            tbctlConversion.SelectedIndex = 0;
+            mainTabs.SelectedIndex = 0;
             tbtnCopyOutput.Visible = false;
             lblPstPath.Visible = false;
             lblPstPath.Text = "";
-            strOutputFilePath = StringDecoder.DecodeString(5674);
+            statusText = StringDecoder.DecodeString(5674);
             btnSelectOutputPath.Enabled = false;
             btnSelectOutputPath.Visible = false;
             lblInfo.Visible = false;
             lblSplitPSTValue.Visible = false;
-            txtOutputPath.Visible = false;
+            FolderNameBox.Visible = false;
             btnStop.Visible = false;
             pl_DestPath.Visible = true;
             lblPSTPath.Visible = true;
-            if (iOutputFormat == 31)
+            if (ProviderType == 31)
             {
                 chkExisting.Visible = false;
                 rdoContentIndexSubfolder.Visible = false;
@@ -325,20 +325,20 @@ namespace WLMConverter
             rdoContentIndexSubfolder.Enabled = true;
             btnMoreOptions.Enabled = true;
             btnBack.Enabled = true;
-            lblOptionMessage.Text = StringDecoder.DecodeString(2806);
+            ConvertButton.Text = StringDecoder.DecodeString(2806);
         }
 
         private void OnTabSelected(System.Object sender, System.EventArgs e)
         {
-            string strTabText = tbctlConversion.SelectedTab.Text.Trim();
+            string strTabText = mainTabs.SelectedTab.Text.Trim();
             if (strTabText == StringDecoder.DecodeString(2760))
             {
-                lblOptionMessage.Text = StringDecoder.DecodeString(2789);
-                if ((iOutputFormat == 31 | iOutputFormat == 32 | iOutputFormat == 33))
+                ConvertButton.Text = StringDecoder.DecodeString(2789);
+                if ((ProviderType == 31 | ProviderType == 32 | ProviderType == 33))
                 {
-                    if (chkKeepFolders.Checked)
+                    if (mailboxCheckBox.Checked)
                     {
-                        lblOptionMessage.Text = StringDecoder.DecodeString(2806);
+                        ConvertButton.Text = StringDecoder.DecodeString(2806);
                     }
                 }
             }
@@ -346,13 +346,13 @@ namespace WLMConverter
 
         private void OnOptionCheckedChanged(System.Object sender, System.EventArgs e)
         {
-            if (chkKeepFolders.Checked)
+            if (mailboxCheckBox.Checked)
             {
-                lblOptionMessage.Text = StringDecoder.DecodeString(2806);
+                ConvertButton.Text = StringDecoder.DecodeString(2806);
             }
             else
             {
-                lblOptionMessage.Text = StringDecoder.DecodeString(2745);
+                ConvertButton.Text = StringDecoder.DecodeString(2745);
             }
         }
 
@@ -360,24 +360,24 @@ namespace WLMConverter
         {
             if (chkNameFormat.Checked)
             {
-                cbxNameFormat.Enabled = true;
+                accountSelector.Enabled = true;
             }
             else
             {
-                cbxNameFormat.Enabled = false;
+                accountSelector.Enabled = false;
             }
         }
 
         private void OnFormatSelectionChanged(System.Object sender, System.EventArgs e)
         {
-            iNameFormat = cbxNameFormat.SelectedIndex;
+            comboSelectedIndex = accountSelector.SelectedIndex;
         }
 
         private void OnSourceSelected(System.Object sender, System.EventArgs e)
         {
             btnBrowseFolder.Enabled = false;
             btnBrowseFile.Enabled = false;
-            txtSourcePath.Text = cbxSourceLocation.Text;
+            folderPathBox.Text = cbxSourceLocation.Text;
             IsChangeFolder = false;
             strSourceDirectory = cbxSourceLocation.Text;
         }
@@ -386,7 +386,7 @@ namespace WLMConverter
         {
             btnBrowseFolder.Enabled = true;
             btnBrowseFile.Enabled = true;
-            txtSourcePath.Text = string.Empty;
+            folderPathBox.Text = string.Empty;
             strSourceDirectory = string.Empty;
         }
 
@@ -395,72 +395,72 @@ namespace WLMConverter
             string strDate;
             string strFileName;
             string strPath;
-            if (iOutputFormat == 0)
+            if (ProviderType == 0)
             {
                 System.DateTime dtNow;
-                if (chkApply.Checked)
+                if (useCustomCheck.Checked)
                 {
-                    txtOutputPath.Text = string.Empty;
-                    fbdOutputFolder.SelectedPath = string.Empty;
+                    FolderNameBox.Text = string.Empty;
+                    folderDialog.SelectedPath = string.Empty;
                     dtNow = System.DateTime.Now;
                     strDate = dtNow.ToString(StringDecoder.DecodeString(23554));
-                    strFileName = strFilePrefix + StringDecoder.DecodeString(5671) + strDate;
-                    sfdOutputFile.FileName = strFileName;
+                    strFileName = basePath + StringDecoder.DecodeString(5671) + strDate;
+                    saveDialog.FileName = strFileName;
                     strPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-                    strPath += string.Concat("\\", strFilePrefix, StringDecoder.DecodeString(5671), strDate);
-                    txtOutputPath.Text = strPath;
-                    strOutputFilePath = StringDecoder.DecodeString(5764);
+                    strPath += string.Concat("\\", basePath, StringDecoder.DecodeString(5671), strDate);
+                    FolderNameBox.Text = strPath;
+                    statusText = StringDecoder.DecodeString(5764);
                 }
                 else
                 {
-                    strOutputFilePath = StringDecoder.DecodeString(5764);
+                    statusText = StringDecoder.DecodeString(5764);
                     dtNow = System.DateTime.Now;
                     strDate = dtNow.ToString(StringDecoder.DecodeString(23554));
-                    strFileName = strFilePrefix + StringDecoder.DecodeString(5671) + strDate;
-                    sfdOutputFile.FileName = strFileName;
-                    txtOutputPath.Text = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-                    txtOutputPath.Text = txtOutputPath.Text + "\\" + strFileName + StringDecoder.DecodeString(15549);
+                    strFileName = basePath + StringDecoder.DecodeString(5671) + strDate;
+                    saveDialog.FileName = strFileName;
+                    FolderNameBox.Text = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
+                    FolderNameBox.Text = FolderNameBox.Text + "\\" + strFileName + StringDecoder.DecodeString(15549);
                 }
             }
         }
 
         private void OnAdvancedToggled(System.Object sender, System.EventArgs e)
         {
-            if (chkAdvancedOptions.Checked)
+            if (useDefaultCheck.Checked)
             {
-                lblDateFrom.Visible = true;
-                dtpDateFrom.Visible = true;
+                dateCheck.Visible = true;
+                fromDatePicker.Visible = true;
                 lblDateTo.Visible = true;
-                dtpDateTo.Visible = true;
-                lblFromFilter.Visible = true;
-                txtFromFilter.Visible = true;
-                lblToFilter.Visible = true;
-                txtToFilter.Visible = true;
-                lblSubjectFilter.Visible = true;
-                txtSubjectFilter.Visible = true;
-                lblBodyFilter.Visible = true;
-                txtBodyFilter.Visible = true;
-                lblAttachmentFilter.Visible = true;
-                txtAttachmentFilter.Visible = true;
+                toDatePicker.Visible = true;
+                nameCheck.Visible = true;
+                nameFilter.Visible = true;
+                toCheck.Visible = true;
+                toFilter.Visible = true;
+                subjectCheck.Visible = true;
+                subjectFilter.Visible = true;
+                extraFilterCheck.Visible = true;
+                extraFilterBox.Visible = true;
+                otherFilterCheck.Visible = true;
+                otherFilterBox.Visible = true;
                 lblFolderFilter.Visible = true;
                 txtFolderFilter.Visible = true;
             }
             else
             {
-                lblDateFrom.Visible = false;
-                dtpDateFrom.Visible = false;
+                dateCheck.Visible = false;
+                fromDatePicker.Visible = false;
                 lblDateTo.Visible = false;
-                dtpDateTo.Visible = false;
-                lblFromFilter.Visible = false;
-                txtFromFilter.Visible = false;
-                lblToFilter.Visible = false;
-                txtToFilter.Visible = false;
-                lblSubjectFilter.Visible = false;
-                txtSubjectFilter.Visible = false;
-                lblBodyFilter.Visible = false;
-                txtBodyFilter.Visible = false;
-                lblAttachmentFilter.Visible = false;
-                txtAttachmentFilter.Visible = false;
+                toDatePicker.Visible = false;
+                nameCheck.Visible = false;
+                nameFilter.Visible = false;
+                toCheck.Visible = false;
+                toFilter.Visible = false;
+                subjectCheck.Visible = false;
+                subjectFilter.Visible = false;
+                extraFilterCheck.Visible = false;
+                extraFilterBox.Visible = false;
+                otherFilterCheck.Visible = false;
+                otherFilterBox.Visible = false;
                 lblFolderFilter.Visible = false;
                 txtFolderFilter.Visible = false;
             }
@@ -468,22 +468,22 @@ namespace WLMConverter
 
         private void OnModeChanged(System.Object sender, System.EventArgs e)
         {
-            iTargetFormat = cbxTargetFormat.SelectedIndex;
+            iTargetFormat = typeCombo.SelectedIndex;
             if (iTargetFormat == 0)
             {
-                chkApply.Visible = true;
+                useCustomCheck.Visible = true;
             }
             else
             {
-                chkApply.Visible = false;
+                useCustomCheck.Visible = false;
             }
         }
 
         private void AddRootNode()
         {
-            int iNodeIndex = tvFolders.Nodes.Add(tnRoot);
-            tvFolders.Nodes[0].Expand();
-            tvFolders.Nodes[0].Nodes[0].Expand();
+            int iNodeIndex = folderTree.Nodes.Add(tnRoot);
+            folderTree.Nodes[0].Expand();
+            folderTree.Nodes[0].Nodes[0].Expand();
         }
 
         private static bool AcceptAnyCertificate(object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors)

@@ -26,7 +26,7 @@ namespace WLMConverter
     public partial class MainWindow : Form
     {
 
-        private class FileRecord
+        private partial class FileRecord
         {
         }
 
@@ -83,7 +83,7 @@ namespace WLMConverter
                     string strText = StringDecoder.DecodeString(37227);
                     MessageBoxButtons buttons = MessageBoxButtons.OK;
                     DialogResult result = MessageBox.Show(strText, MessageCaption, buttons, MessageBoxIcon.Exclamation);
-                    disaleBtn();
+                    hideLoading();
                     return;
                 }
 
@@ -92,13 +92,13 @@ namespace WLMConverter
                     string strText = StringDecoder.DecodeString(37280);
                     MessageBoxButtons buttons = MessageBoxButtons.OK;
                     DialogResult result = MessageBox.Show(strText, MessageCaption, buttons, MessageBoxIcon.Exclamation);
-                    disaleBtn();
+                    hideLoading();
                     return;
                 }
 
                 try
                 {
-                    if (FetchMailboxesCheck.Checked)
+                    if (mailboxCheckBox.Checked)
                     {
                         ApplySearchState(0);
                     }
@@ -165,18 +165,18 @@ namespace WLMConverter
                         string strText = StringDecoder.DecodeString(37862);
                         MessageBoxButtons buttons = MessageBoxButtons.OK;
                         DialogResult result = MessageBox.Show(strText, MessageCaption, buttons, MessageBoxIcon.Exclamation);
-                        disaleBtn();
+                        hideLoading();
                         return;
                     }
 
 
                     // Kept for the conversion step and any later mailbox choice.
-                    CurrentMailboxInfo = mailboxInfo;
+                    mailboxInfo = mailboxInfo;
 
                     // If the mailbox list loads, this returns before runningProcess, so conversion
                     // does not start here. If listing throws, the error is ignored and conversion
                     // starts directly.
-                    if (FetchMailboxesCheck.Checked)
+                    if (mailboxCheckBox.Checked)
                     {
                         try
                         {
@@ -200,7 +200,7 @@ namespace WLMConverter
                         string strText = StringDecoder.DecodeString(37862);
                         MessageBoxButtons buttons = MessageBoxButtons.OK;
                         DialogResult result = MessageBox.Show(strText, MessageCaption, buttons, MessageBoxIcon.Exclamation);
-                        disaleBtn();
+                        hideLoading();
                         return;
                     }
                 }
@@ -213,7 +213,7 @@ namespace WLMConverter
                 string strText = StringDecoder.DecodeString(20935);
                 MessageBoxButtons buttons = MessageBoxButtons.OK;
                 DialogResult result = MessageBox.Show(strText, MessageCaption, buttons, MessageBoxIcon.Exclamation);
-                disaleBtn();
+                hideLoading();
             }
 
 

@@ -18,7 +18,7 @@ namespace WLMConverter
 
                 bool bSuccess = true;
 
-                if (cbUseOpenSource.Checked)
+                if (GmailCheckBox.Checked)
                 {
                     try
                     {
@@ -29,22 +29,22 @@ namespace WLMConverter
                     {
                         MessageBoxButtons buttons = MessageBoxButtons.OK;
                         DialogResult result;
-                        result = MessageBox.Show(Codec.StringDecoder.DecodeString(21665), strAppTitle, buttons, MessageBoxIcon.Error);
+                        result = MessageBox.Show(Codec.StringDecoder.DecodeString(21665), MessageCaption, buttons, MessageBoxIcon.Error);
                         return;
                     }
 
                     chIMAP.Ssl = true;
-                    chIMAP.Port = npPort;
-                    bSuccess = chIMAP.Connect(strEmailServer);
+                    chIMAP.Port = ServerPort;
+                    bSuccess = chIMAP.Connect(ServerHost);
 
                     if (bSuccess == true)
                     {
-                        bSuccess = chIMAP.Login(strEmailAdminAccount, strEmailAdminPassword);
+                        bSuccess = chIMAP.Login(UserName, Password);
                     }
                 }
-                else if (openSourceImapClientToUse == 0)
+                else if (ConnectionResult == 0)
                 {
-                    asImap = new Aspose.Email.Clients.Imap.ImapClient(strEmailServer, npPort, strEmailAdminAccount, strEmailAdminPassword);
+                    asImap = new Aspose.Email.Clients.Imap.ImapClient(ServerHost, ServerPort, UserName, Password);
                     asImap.Timeout = 400000;
                 }
                 else
@@ -52,16 +52,16 @@ namespace WLMConverter
                     try
                     {
                         msIMAP = new MailBee.ImapMail.Imap();
-                        if (msIMAP.Connect(strEmailServer, npPort) == true)
+                        if (msIMAP.Connect(ServerHost, ServerPort) == true)
                         {
-                            if (msIMAP.Login(strEmailAdminAccount, strEmailAdminPassword) == true)
+                            if (msIMAP.Login(UserName, Password) == true)
                             {
                                 try
                                 {
                                     if (bEnableImapLog == true)
                                     {
                                         msIMAP.Log.Enabled = true;
-                                        msIMAP.Log.Filename = DirExportRootPath + Codec.StringDecoder.DecodeString(38979);
+                                        msIMAP.Log.Filename = outputFolder + Codec.StringDecoder.DecodeString(38979);
                                         msIMAP.Log.MaxSize = 5 * 1024 * 1024;
                                     }
                                 }
@@ -126,7 +126,7 @@ namespace WLMConverter
 
                                 try
                                 {
-                                    folderFullPathOnImap = edFolder.Text + '\\' + folderFullPathOnImap;
+                                    folderFullPathOnImap = FolderNameBox.Text + '\\' + folderFullPathOnImap;
                                     if (folderFullPathOnImap.Length > 5)
                                     {
                                         s = folderFullPathOnImap.Substring(folderFullPathOnImap.Length - 5, 5);
@@ -140,7 +140,7 @@ namespace WLMConverter
                             }
                             else
                             {
-                                folderFullPathOnImap = edFolder.Text;
+                                folderFullPathOnImap = FolderNameBox.Text;
                             }
                         }
 
@@ -151,7 +151,7 @@ namespace WLMConverter
                             string str = srcMboxFiles[jj].ToString();
                             folderFullPathOnDevice = str.Substring(cnt + 1);
 
-                            if ((lsSources.Count == 1) && (cbIgnoreDirHierarchy.Checked == true))
+                            if ((ListSelectedPath.Count == 1) && (cbIgnoreDirHierarchy.Checked == true))
                             {
                                 pos = folderFullPathOnDevice.IndexOf('\\');
                                 if (pos != -1)
@@ -197,38 +197,38 @@ namespace WLMConverter
                             }
                         }
 
-                        if (cbUseOpenSource.Checked)
+                        if (GmailCheckBox.Checked)
                         {
                             if (bSuccess == true)
                             {
-                                if (bCancelled)
+                                if (stopRequested)
                                     break;
 
                                 objIMAP = chIMAP;
                                 folderFullPathOnImap = folderFullPathOnImap.Replace(Codec.StringDecoder.DecodeString(38996), "");
 
-                                await ReadFolderStructure(jj, 21, null, folderFullPathOnImap, srcFoldersList[jj].ToString(), "", strRootFolderName, null, chIMAP, null, srcMboxFiles[jj].ToString());
+                                await ReadFolderStructure(jj, 21, null, folderFullPathOnImap, srcFoldersList[jj].ToString(), "", targetRootFolderName, null, chIMAP, null, srcMboxFiles[jj].ToString());
                             }
                         }
                         else
                         {
-                            if (bCancelled)
+                            if (stopRequested)
                                 break;
 
-                            if (openSourceImapClientToUse == 0)
+                            if (ConnectionResult == 0)
                             {
                                 try
                                 {
                                     if (cbIgnoreDirHierarchy.Checked == false)
                                     {
-                                        if (asImap.ExistFolder(edFolder.Text.ToString()) == false)
+                                        if (asImap.ExistFolder(FolderNameBox.Text.ToString()) == false)
                                         {
-                                            asImap.CreateFolder(edFolder.Text.ToString());
+                                            asImap.CreateFolder(FolderNameBox.Text.ToString());
                                         }
                                     }
                                     else
                                     {
-                                        asImap.DeleteFolder(edFolder.Text.ToString());
+                                        asImap.DeleteFolder(FolderNameBox.Text.ToString());
                                     }
                                 }
                                 catch
@@ -242,16 +242,16 @@ namespace WLMConverter
                                 {
                                     if (cbIgnoreDirHierarchy.Checked == false)
                                     {
-                                        MailBee.ImapMail.FolderCollection folders = msIMAP.DownloadFolders(false, null, edFolder.Text.ToString());
+                                        MailBee.ImapMail.FolderCollection folders = msIMAP.DownloadFolders(false, null, FolderNameBox.Text.ToString());
 
                                         if (folders.Count == 0)
                                         {
-                                            bool bRes = msIMAP.CreateFolder(edFolder.Text.ToString());
+                                            bool bRes = msIMAP.CreateFolder(FolderNameBox.Text.ToString());
                                         }
                                     }
                                     else
                                     {
-                                        bool bRes = msIMAP.DeleteFolder(edFolder.Text.ToString());
+                                        bool bRes = msIMAP.DeleteFolder(FolderNameBox.Text.ToString());
                                     }
                                 }
                                 catch
@@ -261,18 +261,18 @@ namespace WLMConverter
                             }
                             objIMAP2 = asImap;
 
-                            await ReadFolderStructure(jj, 21, null, folderFullPathOnImap, srcFoldersList[jj].ToString(), "", strRootFolderName, asImap, null, msIMAP, srcMboxFiles[jj].ToString());
+                            await ReadFolderStructure(jj, 21, null, folderFullPathOnImap, srcFoldersList[jj].ToString(), "", targetRootFolderName, asImap, null, msIMAP, srcMboxFiles[jj].ToString());
                         }
                     }
                     catch (Exception err)
                     {
                         MessageBox.Show(err.Message);
-                        EnableControls();
+                        hideLoading();
                         return;
                     }
                 }
 
-                if (cbUseOpenSource.Checked)
+                if (GmailCheckBox.Checked)
                 {
                     try
                     {
@@ -287,7 +287,7 @@ namespace WLMConverter
                 {
                     try
                     {
-                        if (openSourceImapClientToUse == 0)
+                        if (ConnectionResult == 0)
                             asImap.Dispose();
                         else
                             msIMAP.Disconnect();
@@ -300,64 +300,64 @@ namespace WLMConverter
 
                 string status;
 
-                if (bCancelled)
+                if (stopRequested)
                     status = Codec.StringDecoder.DecodeString(37953);
                 else
                     status = Codec.StringDecoder.DecodeString(37992);
 
-                string outdir = edFolder.Text.Trim();
+                string outdir = FolderNameBox.Text.Trim();
 
                 if (cbIgnoreDirHierarchy.Checked == true)
                 {
                     outdir = "";
-                    if (languageId == 15)
+                    if (ProviderType == 15)
                     {
                         status = status + Codec.StringDecoder.DecodeString(39007) + outdir;
                     }
-                    else if (languageId == 16)
+                    else if (ProviderType == 16)
                     {
                         status = status + Codec.StringDecoder.DecodeString(39171) + outdir;
                     }
-                    else if (languageId == 34)
+                    else if (ProviderType == 34)
                     {
                         status = status + Codec.StringDecoder.DecodeString(39335) + outdir;
                     }
-                    else if (languageId == 35)
+                    else if (ProviderType == 35)
                     {
                         status = status + Codec.StringDecoder.DecodeString(39503) + outdir;
                     }
-                    else if (languageId == 36)
+                    else if (ProviderType == 36)
                     {
                         status = status + Codec.StringDecoder.DecodeString(39675) + outdir;
                     }
-                    else if (languageId == 37)
+                    else if (ProviderType == 37)
                     {
                         status = status + Codec.StringDecoder.DecodeString(39859) + outdir;
                     }
                 }
                 else
                 {
-                    if (languageId == 15)
+                    if (ProviderType == 15)
                     {
                         status += Codec.StringDecoder.DecodeString(40011) + outdir;
                     }
-                    else if (languageId == 16)
+                    else if (ProviderType == 16)
                     {
                         status += Codec.StringDecoder.DecodeString(40143) + outdir;
                     }
-                    else if (languageId == 34)
+                    else if (ProviderType == 34)
                     {
                         status += Codec.StringDecoder.DecodeString(40275) + outdir;
                     }
-                    else if (languageId == 35)
+                    else if (ProviderType == 35)
                     {
                         status += Codec.StringDecoder.DecodeString(40411) + outdir;
                     }
-                    else if (languageId == 36)
+                    else if (ProviderType == 36)
                     {
                         status += Codec.StringDecoder.DecodeString(40551) + outdir;
                     }
-                    else if (languageId == 37)
+                    else if (ProviderType == 37)
                     {
                         status += Codec.StringDecoder.DecodeString(40703) + outdir;
                     }
@@ -366,42 +366,42 @@ namespace WLMConverter
                 try
                 {
                     string logText = "";
-                    if (languageId == 15)
+                    if (ProviderType == 15)
                         logText = Codec.StringDecoder.DecodeString(40822) + outdir;
-                    else if (languageId == 16)
+                    else if (ProviderType == 16)
                         logText = Codec.StringDecoder.DecodeString(40853) + outdir;
-                    else if (languageId == 34)
+                    else if (ProviderType == 34)
                         logText = Codec.StringDecoder.DecodeString(40884) + outdir;
-                    else if (languageId == 35)
+                    else if (ProviderType == 35)
                         logText = Codec.StringDecoder.DecodeString(40919) + outdir;
-                    else if (languageId == 36)
+                    else if (ProviderType == 36)
                         logText = Codec.StringDecoder.DecodeString(40958) + outdir;
-                    else if (languageId == 37)
+                    else if (ProviderType == 37)
                         logText = Codec.StringDecoder.DecodeString(41009) + outdir;
 
-                    WriteLog(logText);
+                    AppendLineToFile(logText);
 
-                    if (bCancelled)
-                        WriteLog(Codec.StringDecoder.DecodeString(38167));
+                    if (stopRequested)
+                        AppendLineToFile(Codec.StringDecoder.DecodeString(38167));
                     else
-                        WriteLog(Codec.StringDecoder.DecodeString(38222));
+                        AppendLineToFile(Codec.StringDecoder.DecodeString(38222));
                 }
                 catch
                 {
 
                 }
 
-                EnableControls();
+                hideLoading();
 
-                DialogResult result0 = TopMostMessageBox.Show(status, strAppTitle);
+                DialogResult result0 = TopMostMessageBox.Show(status, MessageCaption);
 
-                if (bShowFollowUpMessage)
+                if (hasWarnings)
                 {
                     status = Codec.StringDecoder.DecodeString(41038);
-                    TopMostMessageBox.Show(status, strAppTitle);
+                    TopMostMessageBox.Show(status, MessageCaption);
                 }
 
-                string tempFile = DirExportRootPath + Codec.StringDecoder.DecodeString(3734);
+                string tempFile = outputFolder + Codec.StringDecoder.DecodeString(3734);
 
                 if (System.IO.File.Exists(tempFile))
                 {
@@ -411,7 +411,7 @@ namespace WLMConverter
             catch (Exception ee)
             {
                 MessageBox.Show(ee.Message);
-                EnableControls();
+                hideLoading();
             }
         }
     }

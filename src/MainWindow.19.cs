@@ -31,7 +31,7 @@ namespace WLMConverter
         {
             try
             {
-                string strTargetRoot = this.txtTargetRootFolder.Text.ToString();
+                string strTargetRoot = this.FolderNameBox.Text.ToString();
                 string strTargetFolderMigrated = string.Empty;
                 int num = this.strSourceDirectory.ToString().LastIndexOf('\\');
                 bool flag = num != -1;
@@ -41,13 +41,13 @@ namespace WLMConverter
                 }
                 string text = strTargetRoot + "-" + strTargetFolderMigrated;
                 strTargetRoot = text;
-                this.strTargetRootFolder = strTargetRoot;
-                flag = !this.chkImpersonateUsers.Checked;
+                this.targetRootFolderName = strTargetRoot;
+                flag = !this.mailboxCheckBox.Checked;
                 if (flag)
                 {
                     IEWSClient client = this.Client;
-                    string rootUri = this.mbxInfo.RootUri;
-                    this.targetRootFolderInfo = client.CreateFolder(rootUri, strTargetRoot);
+                    string rootUri = this.mailboxInfo.RootUri;
+                    this.exchangeFolderInfo = client.CreateFolder(rootUri, strTargetRoot);
                 }
                 string previousUsername = string.Empty;
                 string previousReceiverName = string.Empty;
@@ -58,7 +58,7 @@ namespace WLMConverter
                 int num3 = 0;
                 for (int num4 = 0; num4 < this.srcMboxFiles.Count; num4++)
                 {
-                    flag = !this.chkImpersonateUsers.Checked;
+                    flag = !this.mailboxCheckBox.Checked;
                     if (!flag)
                     {
                         try
@@ -77,14 +77,14 @@ namespace WLMConverter
                             {
                                 continue;
                             }
-                            for (int i = 0; i < this.userNames.Count; i++)
+                            for (int i = 0; i < this.accountAddresses.Count; i++)
                             {
                                 try
                                 {
-                                    flag = username.IndexOf(this.userNames[i], 0, username.Length, StringComparison.OrdinalIgnoreCase) == 0;
+                                    flag = username.IndexOf(this.accountAddresses[i], 0, username.Length, StringComparison.OrdinalIgnoreCase) == 0;
                                     if (flag)
                                     {
-                                        receiverName = this.translatedNames[i];
+                                        receiverName = this.GetTargetMailbox(i);
                                         break;
                                     }
                                 }
@@ -106,10 +106,10 @@ namespace WLMConverter
                                 }
                                 catch (Exception ex)
                                 {
-                                    flag = ex.Message.IndexOf("has reached the maximum number of connections that are allowed from a single IP", 0) != -1 || (ex.Message.IndexOf("ha raggiunto il numero massimo di connessioni consentite", 0) != -1 && this.int_top == 31);
+                                    flag = ex.Message.IndexOf("has reached the maximum number of connections that are allowed from a single IP", 0) != -1 || (ex.Message.IndexOf("ha raggiunto il numero massimo di connessioni consentite", 0) != -1 && this.ProviderType == 31);
                                     if (flag)
                                     {
-                                        this.CheckReloadTokens();
+                                        this.ConnectToExchange();
                                     }
                                     else
                                     {
@@ -118,7 +118,7 @@ namespace WLMConverter
                                     this.Client.ImpersonateUser(ItemChoice.SmtpAddress, receiverName);
                                     this.ImpersonatedUser = receiverName;
                                 }
-                                this.mbxInfo = this.Client.GetMailboxInfo(receiverName);
+                                this.mailboxInfo = this.Client.GetMailboxInfo(receiverName);
                                 string text2 = receiverName;
                                 flag = text2 != previousReceiverName;
                                 if (flag)
@@ -130,9 +130,9 @@ namespace WLMConverter
                                         {
                                             string str = string.Empty;
                                             str = "ReceiverName;" + "\\\\Information Store\\" + username;
-                                            this.SaveToLogFile(str);
+                                            this.AppendLineToFile(str);
                                             str = "ConvertedName;" + "\\\\Information Store\\" + text2;
-                                            this.SaveToLogFile(str);
+                                            this.AppendLineToFile(str);
                                         }
                                         catch
                                         {
@@ -147,8 +147,8 @@ namespace WLMConverter
                                 continue;
                             }
                             IEWSClient client = this.Client;
-                            string rootUri2 = this.mbxInfo.RootUri;
-                            flag = this.radOriginalNames.Checked;
+                            string rootUri2 = this.mailboxInfo.RootUri;
+                            flag = this.MapToDefaultFoldersCheck.Checked;
                             if (flag)
                             {
                                 try
@@ -190,15 +190,15 @@ namespace WLMConverter
                                 catch
                                 {
                                 }
-                                this.targetRootFolderInfo = client.GetFolderInfo(rootUri2);
+                                this.exchangeFolderInfo = client.GetFolderInfo(rootUri2);
                             }
                             else
                             {
-                                bool flag2 = client.FolderExists(rootUri2, strTargetRoot, out this.targetRootFolderInfo);
-                                flag = this.targetRootFolderInfo == null;
+                                bool flag2 = client.FolderExists(rootUri2, strTargetRoot, out this.exchangeFolderInfo);
+                                flag = this.exchangeFolderInfo == null;
                                 if (flag)
                                 {
-                                    this.targetRootFolderInfo = client.CreateFolder(rootUri2, strTargetRoot);
+                                    this.exchangeFolderInfo = client.CreateFolder(rootUri2, strTargetRoot);
                                 }
                             }
                         }
@@ -215,7 +215,7 @@ namespace WLMConverter
                         }
                         try
                         {
-                            flag = this.currentTargetRootPath.Length == 0;
+                            flag = this.sourceRoot.Length == 0;
                             if (flag)
                             {
                                 num = this.srcMboxFiles[num4].ToString().IndexOf('\\', 3);
@@ -366,7 +366,7 @@ namespace WLMConverter
                         try
                         {
                             text = folderPath;
-                            flag = this.radOriginalNames.Checked;
+                            flag = this.MapToDefaultFoldersCheck.Checked;
                             if (flag)
                             {
                                 flag = previousUsername.Length > 0;
@@ -382,10 +382,10 @@ namespace WLMConverter
                                 string text10 = "\\elementi inviati";
                                 string text11 = "\\inviti";
                                 string text12 = "\\contacts";
-                                flag = this.chkSubFolders.Checked;
+                                flag = this.sourceCheckBox.Checked;
                                 if (flag)
                                 {
-                                    this.SetNewFolder(ref text6, ref text7, ref text8, ref text9, ref text10, ref text11, ref text12);
+                                    this.LoadStageTexts(ref text6, ref text7, ref text8, ref text9, ref text10, ref text11, ref text12);
                                 }
                                 try
                                 {
@@ -393,28 +393,28 @@ namespace WLMConverter
                                     flag = a.ToLower().EndsWith("\\notes");
                                     if (flag)
                                     {
-                                        parentFolderInfo = this.Client.GetFolderInfo(this.mbxInfo.NotesUri);
+                                        parentFolderInfo = this.Client.GetFolderInfo(this.mailboxInfo.NotesUri);
                                     }
                                     else
                                     {
                                         flag = a.ToLower().EndsWith("\\tasks");
                                         if (flag)
                                         {
-                                            parentFolderInfo = this.Client.GetFolderInfo(this.mbxInfo.TasksUri);
+                                            parentFolderInfo = this.Client.GetFolderInfo(this.mailboxInfo.TasksUri);
                                         }
                                         else
                                         {
                                             flag = a.ToLower().EndsWith("\\inbox");
                                             if (flag)
                                             {
-                                                parentFolderInfo = this.Client.GetFolderInfo(this.mbxInfo.InboxUri);
+                                                parentFolderInfo = this.Client.GetFolderInfo(this.mailboxInfo.InboxUri);
                                             }
                                             else
                                             {
                                                 flag = a.ToLower().EndsWith("\\trash");
                                                 if (flag)
                                                 {
-                                                    parentFolderInfo = this.Client.GetFolderInfo(this.mbxInfo.DeletedItemsUri);
+                                                    parentFolderInfo = this.Client.GetFolderInfo(this.mailboxInfo.DeletedItemsUri);
                                                 }
                                                 else
                                                 {
@@ -422,28 +422,28 @@ namespace WLMConverter
                                                     if (flag)
                                                     {
                                                         IEWSClient client2 = this.Client;
-                                                        parentFolderInfo = client2.GetFolderInfo(this.mbxInfo.DraftsUri);
+                                                        parentFolderInfo = client2.GetFolderInfo(this.mailboxInfo.DraftsUri);
                                                     }
                                                     else
                                                     {
                                                         flag = a.ToLower().EndsWith("\\elementi inviati") || a.ToLower().EndsWith("\\postausgang");
                                                         if (flag)
                                                         {
-                                                            parentFolderInfo = this.Client.GetFolderInfo(this.mbxInfo.SentItemsUri);
+                                                            parentFolderInfo = this.Client.GetFolderInfo(this.mailboxInfo.SentItemsUri);
                                                         }
                                                         else
                                                         {
                                                             flag = a.ToLower().EndsWith("\\outbox");
                                                             if (flag)
                                                             {
-                                                                parentFolderInfo = this.Client.GetFolderInfo(this.mbxInfo.OutboxUri);
+                                                                parentFolderInfo = this.Client.GetFolderInfo(this.mailboxInfo.OutboxUri);
                                                             }
                                                             else
                                                             {
                                                                 flag = a.ToLower().EndsWith("\\journal");
                                                                 if (flag)
                                                                 {
-                                                                    parentFolderInfo = this.Client.GetFolderInfo(this.mbxInfo.JournalUri);
+                                                                    parentFolderInfo = this.Client.GetFolderInfo(this.mailboxInfo.JournalUri);
                                                                 }
                                                                 else
                                                                 {
@@ -459,7 +459,7 @@ namespace WLMConverter
                                                                     flag = flag3;
                                                                     if (!flag)
                                                                     {
-                                                                        parentFolderInfo = this.Client.GetFolderInfo(this.mbxInfo.CalendarUri);
+                                                                        parentFolderInfo = this.Client.GetFolderInfo(this.mailboxInfo.CalendarUri);
                                                                     }
                                                                     else
                                                                     {
@@ -475,7 +475,7 @@ namespace WLMConverter
                                                                         flag = flag4;
                                                                         if (!flag)
                                                                         {
-                                                                            parentFolderInfo = this.Client.GetFolderInfo(this.mbxInfo.ContactsUri);
+                                                                            parentFolderInfo = this.Client.GetFolderInfo(this.mailboxInfo.ContactsUri);
                                                                         }
                                                                         else
                                                                         {
@@ -490,11 +490,11 @@ namespace WLMConverter
                                                                                 }
                                                                                 text = text.Replace("recicladoNotes\\", "");
                                                                                 string folderName = text.Replace("\\", "-");
-                                                                                bool flag5 = this.Client.FolderExists(this.mbxInfo.NotesUri, folderName, out parentFolderInfo);
+                                                                                bool flag5 = this.Client.FolderExists(this.mailboxInfo.NotesUri, folderName, out parentFolderInfo);
                                                                                 flag = parentFolderInfo == null;
                                                                                 if (flag)
                                                                                 {
-                                                                                    parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.NotesUri, folderName);
+                                                                                    parentFolderInfo = this.Client.CreateFolder(this.mailboxInfo.NotesUri, folderName);
                                                                                 }
                                                                             }
                                                                             else
@@ -510,11 +510,11 @@ namespace WLMConverter
                                                                                     }
                                                                                     text = text.Replace("recicladoTasks\\", "");
                                                                                     string folderName2 = text.Replace("\\", "-");
-                                                                                    bool flag6 = this.Client.FolderExists(this.mbxInfo.TasksUri, folderName2, out parentFolderInfo);
+                                                                                    bool flag6 = this.Client.FolderExists(this.mailboxInfo.TasksUri, folderName2, out parentFolderInfo);
                                                                                     flag = parentFolderInfo == null;
                                                                                     if (flag)
                                                                                     {
-                                                                                        parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.TasksUri, folderName2);
+                                                                                        parentFolderInfo = this.Client.CreateFolder(this.mailboxInfo.TasksUri, folderName2);
                                                                                     }
                                                                                 }
                                                                                 else
@@ -536,11 +536,11 @@ namespace WLMConverter
                                                                                         }
                                                                                         text = text.Replace("recicladoInbox\\", "");
                                                                                         string folderName3 = text.Replace("\\", "-");
-                                                                                        bool flag8 = this.Client.FolderExists(this.mbxInfo.InboxUri, folderName3, out parentFolderInfo);
+                                                                                        bool flag8 = this.Client.FolderExists(this.mailboxInfo.InboxUri, folderName3, out parentFolderInfo);
                                                                                         flag = parentFolderInfo == null;
                                                                                         if (flag)
                                                                                         {
-                                                                                            parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.InboxUri, folderName3);
+                                                                                            parentFolderInfo = this.Client.CreateFolder(this.mailboxInfo.InboxUri, folderName3);
                                                                                         }
                                                                                     }
                                                                                     else
@@ -562,11 +562,11 @@ namespace WLMConverter
                                                                                             }
                                                                                             text = text.Replace("recicladoDeletedItems\\", "");
                                                                                             string folderName4 = text.Replace("\\", "-");
-                                                                                            bool flag9 = this.Client.FolderExists(this.mbxInfo.DeletedItemsUri, folderName4, out parentFolderInfo);
+                                                                                            bool flag9 = this.Client.FolderExists(this.mailboxInfo.DeletedItemsUri, folderName4, out parentFolderInfo);
                                                                                             flag = parentFolderInfo == null;
                                                                                             if (flag)
                                                                                             {
-                                                                                                parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.DeletedItemsUri, folderName4);
+                                                                                                parentFolderInfo = this.Client.CreateFolder(this.mailboxInfo.DeletedItemsUri, folderName4);
                                                                                             }
                                                                                         }
                                                                                         else
@@ -588,11 +588,11 @@ namespace WLMConverter
                                                                                                 }
                                                                                                 text = text.Replace("recicladoDrafts\\", "");
                                                                                                 string folderName5 = text.Replace("\\", "-");
-                                                                                                bool flag10 = this.Client.FolderExists(this.mbxInfo.DraftsUri, folderName5, out parentFolderInfo);
+                                                                                                bool flag10 = this.Client.FolderExists(this.mailboxInfo.DraftsUri, folderName5, out parentFolderInfo);
                                                                                                 flag = parentFolderInfo == null;
                                                                                                 if (flag)
                                                                                                 {
-                                                                                                    parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.DraftsUri, folderName5);
+                                                                                                    parentFolderInfo = this.Client.CreateFolder(this.mailboxInfo.DraftsUri, folderName5);
                                                                                                 }
                                                                                             }
                                                                                             else
@@ -629,11 +629,11 @@ namespace WLMConverter
                                                                                                     }
                                                                                                     text = text.Replace("recicladoSentItems\\", "");
                                                                                                     string folderName6 = text.Replace("\\", "-");
-                                                                                                    bool flag13 = this.Client.FolderExists(this.mbxInfo.SentItemsUri, folderName6, out parentFolderInfo);
+                                                                                                    bool flag13 = this.Client.FolderExists(this.mailboxInfo.SentItemsUri, folderName6, out parentFolderInfo);
                                                                                                     flag = parentFolderInfo == null;
                                                                                                     if (flag)
                                                                                                     {
-                                                                                                        parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.SentItemsUri, folderName6);
+                                                                                                        parentFolderInfo = this.Client.CreateFolder(this.mailboxInfo.SentItemsUri, folderName6);
                                                                                                     }
                                                                                                 }
                                                                                                 else
@@ -649,11 +649,11 @@ namespace WLMConverter
                                                                                                         }
                                                                                                         text = text.Replace("recicladoOutbox\\", "");
                                                                                                         string folderName7 = text.Replace("\\", "-");
-                                                                                                        bool flag14 = this.Client.FolderExists(this.mbxInfo.OutboxUri, folderName7, out parentFolderInfo);
+                                                                                                        bool flag14 = this.Client.FolderExists(this.mailboxInfo.OutboxUri, folderName7, out parentFolderInfo);
                                                                                                         flag = parentFolderInfo == null;
                                                                                                         if (flag)
                                                                                                         {
-                                                                                                            parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.OutboxUri, folderName7);
+                                                                                                            parentFolderInfo = this.Client.CreateFolder(this.mailboxInfo.OutboxUri, folderName7);
                                                                                                         }
                                                                                                     }
                                                                                                     else
@@ -669,11 +669,11 @@ namespace WLMConverter
                                                                                                             }
                                                                                                             text = text.Replace("recicladoJournal\\", "");
                                                                                                             string folderName8 = text.Replace("\\", "-");
-                                                                                                            bool flag15 = this.Client.FolderExists(this.mbxInfo.JournalUri, folderName8, out parentFolderInfo);
+                                                                                                            bool flag15 = this.Client.FolderExists(this.mailboxInfo.JournalUri, folderName8, out parentFolderInfo);
                                                                                                             flag = parentFolderInfo == null;
                                                                                                             if (flag)
                                                                                                             {
-                                                                                                                parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.JournalUri, folderName8);
+                                                                                                                parentFolderInfo = this.Client.CreateFolder(this.mailboxInfo.JournalUri, folderName8);
                                                                                                             }
                                                                                                         }
                                                                                                         else
@@ -689,11 +689,11 @@ namespace WLMConverter
                                                                                                                 }
                                                                                                                 text = text.Replace("recicladoJunkE-Mail\\", "");
                                                                                                                 string folderName9 = text.Replace("\\", "-");
-                                                                                                                bool flag16 = this.Client.FolderExists(this.mbxInfo.JunkeMailsUri, folderName9, out parentFolderInfo);
+                                                                                                                bool flag16 = this.Client.FolderExists(this.mailboxInfo.JunkeMailsUri, folderName9, out parentFolderInfo);
                                                                                                                 flag = parentFolderInfo == null;
                                                                                                                 if (flag)
                                                                                                                 {
-                                                                                                                    parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.JunkeMailsUri, folderName9);
+                                                                                                                    parentFolderInfo = this.Client.CreateFolder(this.mailboxInfo.JunkeMailsUri, folderName9);
                                                                                                                 }
                                                                                                             }
                                                                                                             else
@@ -715,12 +715,12 @@ namespace WLMConverter
                                                                                                                     }
                                                                                                                     text = text.Replace("recicladoCalendars\\", "");
                                                                                                                     string folderName10 = text.Replace("\\", "-");
-                                                                                                                    bool flag18 = this.Client.FolderExists(this.mbxInfo.CalendarUri, folderName10, out parentFolderInfo);
+                                                                                                                    bool flag18 = this.Client.FolderExists(this.mailboxInfo.CalendarUri, folderName10, out parentFolderInfo);
                                                                                                                     flag = parentFolderInfo == null;
                                                                                                                     if (flag)
                                                                                                                     {
                                                                                                                         this.Client.UseSlashAsFolderSeparator = false;
-                                                                                                                        parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.CalendarUri, folderName10, ExchangeFolderType.Appointments);
+                                                                                                                        parentFolderInfo = this.Client.CreateFolder(this.mailboxInfo.CalendarUri, folderName10, ExchangeFolderType.Appointments);
                                                                                                                         this.Client.UseSlashAsFolderSeparator = true;
                                                                                                                     }
                                                                                                                 }
@@ -743,12 +743,12 @@ namespace WLMConverter
                                                                                                                         }
                                                                                                                         text = text.Replace("recicladoContacts\\", "");
                                                                                                                         string folderName11 = text.Replace("\\", "-");
-                                                                                                                        bool flag20 = this.Client.FolderExists(this.mbxInfo.ContactsUri, folderName11, out parentFolderInfo);
+                                                                                                                        bool flag20 = this.Client.FolderExists(this.mailboxInfo.ContactsUri, folderName11, out parentFolderInfo);
                                                                                                                         flag = parentFolderInfo == null;
                                                                                                                         if (flag)
                                                                                                                         {
                                                                                                                             this.Client.UseSlashAsFolderSeparator = false;
-                                                                                                                            parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.ContactsUri, folderName11, ExchangeFolderType.Contacts);
+                                                                                                                            parentFolderInfo = this.Client.CreateFolder(this.mailboxInfo.ContactsUri, folderName11, ExchangeFolderType.Contacts);
                                                                                                                             this.Client.UseSlashAsFolderSeparator = true;
                                                                                                                         }
                                                                                                                     }
@@ -757,11 +757,11 @@ namespace WLMConverter
                                                                                                                         string folderName = text.Replace("\\", "-");
                                                                                                                         try
                                                                                                                         {
-                                                                                                                            bool flag21 = this.Client.FolderExists(this.mbxInfo.RootUri, folderName, out parentFolderInfo);
+                                                                                                                            bool flag21 = this.Client.FolderExists(this.mailboxInfo.RootUri, folderName, out parentFolderInfo);
                                                                                                                             flag = parentFolderInfo == null;
                                                                                                                             if (flag)
                                                                                                                             {
-                                                                                                                                parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.RootUri, folderName);
+                                                                                                                                parentFolderInfo = this.Client.CreateFolder(this.mailboxInfo.RootUri, folderName);
                                                                                                                             }
                                                                                                                         }
                                                                                                                         catch
@@ -799,13 +799,13 @@ namespace WLMConverter
                                 if (flag)
                                 {
                                     string folderName = text.Replace("\\", "-");
-                                    string a = this.strTargetRootFolder + "-" + folderName;
-                                    bool flag22 = this.Client.FolderExists(this.mbxInfo.CalendarUri, a, out parentFolderInfo);
+                                    string a = this.targetRootFolderName + "-" + folderName;
+                                    bool flag22 = this.Client.FolderExists(this.mailboxInfo.CalendarUri, a, out parentFolderInfo);
                                     flag = parentFolderInfo == null;
                                     if (flag)
                                     {
                                         this.Client.UseSlashAsFolderSeparator = false;
-                                        parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.CalendarUri, a, ExchangeFolderType.Appointments);
+                                        parentFolderInfo = this.Client.CreateFolder(this.mailboxInfo.CalendarUri, a, ExchangeFolderType.Appointments);
                                         this.Client.UseSlashAsFolderSeparator = true;
                                     }
                                 }
@@ -815,21 +815,21 @@ namespace WLMConverter
                                     if (flag)
                                     {
                                         string folderName = text.Replace("\\", "-");
-                                        string a = this.strTargetRootFolder + "-" + folderName;
-                                        bool flag23 = this.Client.FolderExists(this.mbxInfo.ContactsUri, a, out parentFolderInfo);
+                                        string a = this.targetRootFolderName + "-" + folderName;
+                                        bool flag23 = this.Client.FolderExists(this.mailboxInfo.ContactsUri, a, out parentFolderInfo);
                                         flag = parentFolderInfo == null;
                                         if (flag)
                                         {
                                             this.Client.UseSlashAsFolderSeparator = false;
-                                            parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.ContactsUri, a, ExchangeFolderType.Contacts);
+                                            parentFolderInfo = this.Client.CreateFolder(this.mailboxInfo.ContactsUri, a, ExchangeFolderType.Contacts);
                                             this.Client.UseSlashAsFolderSeparator = true;
                                         }
                                     }
                                     else
                                     {
                                         string folderName = text.Replace("\\", "-");
-                                        string a = this.strTargetRootFolder + "-" + folderName;
-                                        parentFolderInfo = this.Client.CreateFolder(this.mbxInfo.RootUri, a);
+                                        string a = this.targetRootFolderName + "-" + folderName;
+                                        parentFolderInfo = this.Client.CreateFolder(this.mailboxInfo.RootUri, a);
                                     }
                                 }
                             }
@@ -854,9 +854,9 @@ namespace WLMConverter
                 {
                     text13 = "\\\\Information Store\\";
                 }
-                string text15 = this.txtTargetRootFolder.Text.Trim();
+                string text15 = this.FolderNameBox.Text.Trim();
                 string mbxName = text15;
-                flag = this.radOriginalNames.Checked;
+                flag = this.MapToDefaultFoldersCheck.Checked;
                 if (flag)
                 {
                     mbxName = string.Empty;
@@ -865,29 +865,29 @@ namespace WLMConverter
                 try
                 {
                     string text16 = "\\\\Information Store\\" + mbxName;
-                    this.SaveToLogFile(text16);
+                    this.AppendLineToFile(text16);
                     flag = this.export2PstOnly;
                     if (flag)
                     {
-                        this.SaveToLogFile("__PST_EXPORT_CHECKED__");
+                        this.AppendLineToFile("__PST_EXPORT_CHECKED__");
                     }
                     else
                     {
-                        this.SaveToLogFile("__PST_EXPORT_UNCHECKED__");
+                        this.AppendLineToFile("__PST_EXPORT_UNCHECKED__");
                     }
                 }
                 catch
                 {
                 }
                 this.ResetCursor();
-                DialogResult dialogResult = MainWindow.TopMostMessageBox.Show(strRes, this.strMessageTitle);
+                DialogResult dialogResult = MainWindow.TopMostMessageBox.Show(strRes, this.MessageCaption);
                 flag = this.initialstrucutrefound;
                 if (flag)
                 {
                     strRes = "INITIALSTRUCTUREFOUND";
-                    DialogResult dialogResult2 = MainWindow.TopMostMessageBox.Show(strRes, this.strMessageTitle);
+                    DialogResult dialogResult2 = MainWindow.TopMostMessageBox.Show(strRes, this.MessageCaption);
                 }
-                string logFile = this.configPath + "\\IMPORT_LOG.txt";
+                string logFile = this.outputFolder + "\\IMPORT_LOG.txt";
                 flag = File.Exists(logFile);
                 if (flag)
                 {

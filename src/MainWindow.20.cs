@@ -56,7 +56,7 @@ namespace WLMConverter
 						{
 							string[] array = new string[1]
 							{
-								Owner.textBox_Destination.Text.ToString()
+								Owner.FolderNameBox.Text.ToString()
 							};
 							ProfileName = string.Concat(array);
 							ServerUrl = string.Empty;
@@ -66,11 +66,11 @@ namespace WLMConverter
 								ServerUrl = Owner.strSourceDirectory.ToString().Substring(ItemIndex + 1);
 							}
 							ProfileName = ProfileName + nameSeparator + ServerUrl;
-							Owner.destinationPathDirectory = ProfileName;
-							if (!Owner.ckbox_PST.Checked)
+							Owner.targetRootFolderName = ProfileName;
+							if (!Owner.mailboxCheckBox.Checked)
 							{
 								client = Owner.Client;
-								rootUri = Owner.exchangeMailboxInfo.RootUri;
+								rootUri = Owner.mailboxInfo.RootUri;
 								Owner.exchangeFolderInfo = client.CreateFolder(rootUri, ProfileName);
 							}
 							FolderName = string.Empty;
@@ -85,7 +85,7 @@ namespace WLMConverter
 						{
 							if (!resuming)
 							{
-								if (Owner.ckbox_PST.Checked)
+								if (Owner.mailboxCheckBox.Checked)
 								{
 									try
 									{
@@ -101,13 +101,13 @@ namespace WLMConverter
 										{
 											continue;
 										}
-										for (int i = 0; i < Owner.pstUserFolders.Count; i++)
+										for (int i = 0; i < Owner.accountAddresses.Count; i++)
 										{
 											try
 											{
-												if (userFolder.IndexOf(Owner.pstUserFolders[i], 0, userFolder.Length, StringComparison.OrdinalIgnoreCase) == 0)
+												if (userFolder.IndexOf(Owner.accountAddresses[i], 0, userFolder.Length, StringComparison.OrdinalIgnoreCase) == 0)
 												{
-													mailbox = Owner.pstUserAlias[i];
+													mailbox = Owner.GetTargetMailbox(i);
 													break;
 												}
 											}
@@ -129,7 +129,7 @@ namespace WLMConverter
 											{
 											}
 											mailboxInfo = Owner.Client.GetMailboxInfo(mailbox);
-											Owner.exchangeMailboxInfo = mailboxInfo;
+											Owner.mailboxInfo = mailboxInfo;
 											newMailbox = mailbox;
 											if (newMailbox != FolderPath)
 											{
@@ -139,9 +139,9 @@ namespace WLMConverter
 													{
 														logText = string.Empty;
 														logText = StringDecoder.DecodeString(41436) + StringDecoder.DecodeString(17121) + userFolder;
-														Owner.WriteLog(logText);
+														Owner.AppendLineToFile(logText);
 														logText = StringDecoder.DecodeString(41739) + StringDecoder.DecodeString(17121) + newMailbox;
-														Owner.WriteLog(logText);
+														Owner.AppendLineToFile(logText);
 													}
 													catch
 													{
@@ -156,8 +156,8 @@ namespace WLMConverter
 											continue;
 										}
 										client = Owner.Client;
-										rootUri = Owner.exchangeMailboxInfo.RootUri;
-										if (Owner.ckbox_MigrateSource.Checked)
+										rootUri = Owner.mailboxInfo.RootUri;
+										if (Owner.MapToDefaultFoldersCheck.Checked)
 										{
 											try
 											{
@@ -208,7 +208,7 @@ namespace WLMConverter
 									{
 									}
 								}
-								if (Owner.isCancelled)
+								if (Owner.stopRequested)
 								{
 									break;
 								}
@@ -228,7 +228,7 @@ namespace WLMConverter
 									string mboxFile = Owner.srcMboxFiles[Skipped].ToString();
 									try
 									{
-										if (Owner.sourceFolderPath.Length == 0)
+										if (Owner.sourceRoot.Length == 0)
 										{
 											int separatorIndex = Owner.srcMboxFiles[Skipped].ToString().IndexOf(pathSeparator, 3);
 											if (separatorIndex != -1)
@@ -351,7 +351,7 @@ namespace WLMConverter
 									try
 									{
 										folderPath = UserName;
-										if (Owner.ckbox_MigrateSource.Checked)
+										if (Owner.MapToDefaultFoldersCheck.Checked)
 										{
 											if (FolderName.Length > 0)
 											{
@@ -365,52 +365,52 @@ namespace WLMConverter
 											sentName = StringDecoder.DecodeString(27571);
 											calendarName = StringDecoder.DecodeString(27592);
 											contactsName = StringDecoder.DecodeString(6221);
-											if (Owner.ckbox_MigrateExchange.Checked)
+											if (Owner.sourceCheckBox.Checked)
 											{
-												Owner.SwapFolderNames(ref trashName, ref inboxName, ref outboxName, ref draftsName, ref sentName, ref calendarName, ref contactsName);
+												Owner.LoadStageTexts(ref trashName, ref inboxName, ref outboxName, ref draftsName, ref sentName, ref calendarName, ref contactsName);
 											}
 											try
 											{
 												currentPath = UserName;
 												if (currentPath.ToLower().EndsWith(StringDecoder.DecodeString(27648)))
 												{
-													TargetFolder = Owner.Client.GetFolderInfo(Owner.exchangeMailboxInfo.NotesUri);
+													TargetFolder = Owner.Client.GetFolderInfo(Owner.mailboxInfo.NotesUri);
 												}
 												else if (currentPath.ToLower().EndsWith(StringDecoder.DecodeString(27620)))
 												{
-													TargetFolder = Owner.Client.GetFolderInfo(Owner.exchangeMailboxInfo.TasksUri);
+													TargetFolder = Owner.Client.GetFolderInfo(Owner.mailboxInfo.TasksUri);
 												}
 												else if (currentPath.ToLower().EndsWith(StringDecoder.DecodeString(23543)))
 												{
-													TargetFolder = Owner.Client.GetFolderInfo(Owner.exchangeMailboxInfo.InboxUri);
+													TargetFolder = Owner.Client.GetFolderInfo(Owner.mailboxInfo.InboxUri);
 												}
 												else if (currentPath.ToLower().EndsWith(StringDecoder.DecodeString(27518)))
 												{
-													TargetFolder = Owner.Client.GetFolderInfo(Owner.exchangeMailboxInfo.DeletedItemsUri);
+													TargetFolder = Owner.Client.GetFolderInfo(Owner.mailboxInfo.DeletedItemsUri);
 												}
 												else if (currentPath.ToLower().EndsWith(StringDecoder.DecodeString(27558)))
 												{
-													TargetFolder = Owner.Client.GetFolderInfo(Owner.exchangeMailboxInfo.DraftsUri);
+													TargetFolder = Owner.Client.GetFolderInfo(Owner.mailboxInfo.DraftsUri);
 												}
 												else if (currentPath.ToLower().EndsWith(StringDecoder.DecodeString(27571)) || currentPath.ToLower().EndsWith(StringDecoder.DecodeString(27659)))
 												{
-													TargetFolder = Owner.Client.GetFolderInfo(Owner.exchangeMailboxInfo.SentItemsUri);
+													TargetFolder = Owner.Client.GetFolderInfo(Owner.mailboxInfo.SentItemsUri);
 												}
 												else if (currentPath.ToLower().EndsWith(StringDecoder.DecodeString(27545)))
 												{
-													TargetFolder = Owner.Client.GetFolderInfo(Owner.exchangeMailboxInfo.OutboxUri);
+													TargetFolder = Owner.Client.GetFolderInfo(Owner.mailboxInfo.OutboxUri);
 												}
 												else if (currentPath.ToLower().EndsWith(StringDecoder.DecodeString(30601)))
 												{
-													TargetFolder = Owner.Client.GetFolderInfo(Owner.exchangeMailboxInfo.JournalUri);
+													TargetFolder = Owner.Client.GetFolderInfo(Owner.mailboxInfo.JournalUri);
 												}
 												else if ((currentPath.ToLower().EndsWith(StringDecoder.DecodeString(27592)) && !currentPath.ToLower().EndsWith(StringDecoder.DecodeString(30616))) || IncludeSubfolders)
 												{
-													TargetFolder = Owner.Client.GetFolderInfo(Owner.exchangeMailboxInfo.CalendarUri);
+													TargetFolder = Owner.Client.GetFolderInfo(Owner.mailboxInfo.CalendarUri);
 												}
 												else if ((currentPath.ToLower().EndsWith(StringDecoder.DecodeString(6221)) && !currentPath.ToLower().EndsWith(StringDecoder.DecodeString(30635))) || CreateMissing)
 												{
-													TargetFolder = Owner.Client.GetFolderInfo(Owner.exchangeMailboxInfo.ContactsUri);
+													TargetFolder = Owner.Client.GetFolderInfo(Owner.mailboxInfo.ContactsUri);
 												}
 												else if (folderPath.IndexOf(StringDecoder.DecodeString(30654), StringComparison.OrdinalIgnoreCase) != -1)
 												{
@@ -421,10 +421,10 @@ namespace WLMConverter
 													}
 													folderPath = folderPath.Replace(StringDecoder.DecodeString(30667), "");
 													folderName = folderPath.Replace(pathSeparator, nameSeparator);
-													Owner.Client.FolderExists(Owner.exchangeMailboxInfo.NotesUri, folderName, out TargetFolder);
+													Owner.Client.FolderExists(Owner.mailboxInfo.NotesUri, folderName, out TargetFolder);
 													if (TargetFolder == null)
 													{
-														TargetFolder = Owner.Client.CreateFolder(Owner.exchangeMailboxInfo.NotesUri, folderName);
+														TargetFolder = Owner.Client.CreateFolder(Owner.mailboxInfo.NotesUri, folderName);
 													}
 												}
 												else if (folderPath.IndexOf(StringDecoder.DecodeString(30680), StringComparison.OrdinalIgnoreCase) != -1)
@@ -436,10 +436,10 @@ namespace WLMConverter
 													}
 													folderPath = folderPath.Replace(StringDecoder.DecodeString(30693), "");
 													folderName = folderPath.Replace(pathSeparator, nameSeparator);
-													Owner.Client.FolderExists(Owner.exchangeMailboxInfo.TasksUri, folderName, out TargetFolder);
+													Owner.Client.FolderExists(Owner.mailboxInfo.TasksUri, folderName, out TargetFolder);
 													if (TargetFolder == null)
 													{
-														TargetFolder = Owner.Client.CreateFolder(Owner.exchangeMailboxInfo.TasksUri, folderName);
+														TargetFolder = Owner.Client.CreateFolder(Owner.mailboxInfo.TasksUri, folderName);
 													}
 												}
 												else if (folderPath.IndexOf(StringDecoder.DecodeString(30706), StringComparison.OrdinalIgnoreCase) != -1 || folderPath.IndexOf(inboxName + pathSeparator, StringComparison.OrdinalIgnoreCase) != -1)
@@ -456,10 +456,10 @@ namespace WLMConverter
 													}
 													folderPath = folderPath.Replace(StringDecoder.DecodeString(30719), "");
 													folderName = folderPath.Replace(pathSeparator, nameSeparator);
-													Owner.Client.FolderExists(Owner.exchangeMailboxInfo.InboxUri, folderName, out TargetFolder);
+													Owner.Client.FolderExists(Owner.mailboxInfo.InboxUri, folderName, out TargetFolder);
 													if (TargetFolder == null)
 													{
-														TargetFolder = Owner.Client.CreateFolder(Owner.exchangeMailboxInfo.InboxUri, folderName);
+														TargetFolder = Owner.Client.CreateFolder(Owner.mailboxInfo.InboxUri, folderName);
 													}
 												}
 												else if (folderPath.IndexOf(StringDecoder.DecodeString(30732), StringComparison.OrdinalIgnoreCase) != -1 || folderPath.IndexOf(trashName + pathSeparator, StringComparison.OrdinalIgnoreCase) != -1)
@@ -476,10 +476,10 @@ namespace WLMConverter
 													}
 													folderPath = folderPath.Replace(StringDecoder.DecodeString(30761), "");
 													folderName = folderPath.Replace(pathSeparator, nameSeparator);
-													Owner.Client.FolderExists(Owner.exchangeMailboxInfo.DeletedItemsUri, folderName, out TargetFolder);
+													Owner.Client.FolderExists(Owner.mailboxInfo.DeletedItemsUri, folderName, out TargetFolder);
 													if (TargetFolder == null)
 													{
-														TargetFolder = Owner.Client.CreateFolder(Owner.exchangeMailboxInfo.DeletedItemsUri, folderName);
+														TargetFolder = Owner.Client.CreateFolder(Owner.mailboxInfo.DeletedItemsUri, folderName);
 													}
 												}
 												else if (folderPath.IndexOf(StringDecoder.DecodeString(30790), StringComparison.OrdinalIgnoreCase) != -1 || folderPath.IndexOf(draftsName + pathSeparator, StringComparison.OrdinalIgnoreCase) != -1)
@@ -496,10 +496,10 @@ namespace WLMConverter
 													}
 													folderPath = folderPath.Replace(StringDecoder.DecodeString(30805), "");
 													folderName = folderPath.Replace(pathSeparator, nameSeparator);
-													Owner.Client.FolderExists(Owner.exchangeMailboxInfo.DraftsUri, folderName, out TargetFolder);
+													Owner.Client.FolderExists(Owner.mailboxInfo.DraftsUri, folderName, out TargetFolder);
 													if (TargetFolder == null)
 													{
-														TargetFolder = Owner.Client.CreateFolder(Owner.exchangeMailboxInfo.DraftsUri, folderName);
+														TargetFolder = Owner.Client.CreateFolder(Owner.mailboxInfo.DraftsUri, folderName);
 													}
 												}
 												else if (folderPath.IndexOf(StringDecoder.DecodeString(30820), StringComparison.OrdinalIgnoreCase) != -1 || folderPath.IndexOf(StringDecoder.DecodeString(30843), StringComparison.OrdinalIgnoreCase) != -1 || folderPath.IndexOf(sentName + pathSeparator, StringComparison.OrdinalIgnoreCase) != -1)
@@ -521,10 +521,10 @@ namespace WLMConverter
 													}
 													folderPath = folderPath.Replace(StringDecoder.DecodeString(30854), "");
 													folderName = folderPath.Replace(pathSeparator, nameSeparator);
-													Owner.Client.FolderExists(Owner.exchangeMailboxInfo.SentItemsUri, folderName, out TargetFolder);
+													Owner.Client.FolderExists(Owner.mailboxInfo.SentItemsUri, folderName, out TargetFolder);
 													if (TargetFolder == null)
 													{
-														TargetFolder = Owner.Client.CreateFolder(Owner.exchangeMailboxInfo.SentItemsUri, folderName);
+														TargetFolder = Owner.Client.CreateFolder(Owner.mailboxInfo.SentItemsUri, folderName);
 													}
 												}
 												else if (folderPath.IndexOf(StringDecoder.DecodeString(30877), StringComparison.OrdinalIgnoreCase) != -1)
@@ -536,10 +536,10 @@ namespace WLMConverter
 													}
 													folderPath = folderPath.Replace(StringDecoder.DecodeString(30892), "");
 													folderName = folderPath.Replace(pathSeparator, nameSeparator);
-													Owner.Client.FolderExists(Owner.exchangeMailboxInfo.OutboxUri, folderName, out TargetFolder);
+													Owner.Client.FolderExists(Owner.mailboxInfo.OutboxUri, folderName, out TargetFolder);
 													if (TargetFolder == null)
 													{
-														TargetFolder = Owner.Client.CreateFolder(Owner.exchangeMailboxInfo.OutboxUri, folderName);
+														TargetFolder = Owner.Client.CreateFolder(Owner.mailboxInfo.OutboxUri, folderName);
 													}
 												}
 												else if (folderPath.IndexOf(StringDecoder.DecodeString(30907), StringComparison.OrdinalIgnoreCase) != -1)
@@ -551,10 +551,10 @@ namespace WLMConverter
 													}
 													folderPath = folderPath.Replace(StringDecoder.DecodeString(30924), "");
 													folderName = folderPath.Replace(pathSeparator, nameSeparator);
-													Owner.Client.FolderExists(Owner.exchangeMailboxInfo.JournalUri, folderName, out TargetFolder);
+													Owner.Client.FolderExists(Owner.mailboxInfo.JournalUri, folderName, out TargetFolder);
 													if (TargetFolder == null)
 													{
-														TargetFolder = Owner.Client.CreateFolder(Owner.exchangeMailboxInfo.JournalUri, folderName);
+														TargetFolder = Owner.Client.CreateFolder(Owner.mailboxInfo.JournalUri, folderName);
 													}
 												}
 												else if (folderPath.IndexOf(StringDecoder.DecodeString(30941), StringComparison.OrdinalIgnoreCase) != -1)
@@ -566,11 +566,11 @@ namespace WLMConverter
 													}
 													folderPath = folderPath.Replace(StringDecoder.DecodeString(30966), "");
 													folderName = folderPath.Replace(pathSeparator, nameSeparator);
-													Owner.Client.FolderExists(Owner.exchangeMailboxInfo.JunkeMailsUri, folderName, out TargetFolder);
+													Owner.Client.FolderExists(Owner.mailboxInfo.JunkeMailsUri, folderName, out TargetFolder);
 													if (TargetFolder == null)
 													{
 														IEWSClient junkClient = Owner.Client;
-														string junkeMailsUri = Owner.exchangeMailboxInfo.JunkeMailsUri;
+														string junkeMailsUri = Owner.mailboxInfo.JunkeMailsUri;
 														TargetFolder = junkClient.CreateFolder(junkeMailsUri, folderName);
 													}
 												}
@@ -588,11 +588,11 @@ namespace WLMConverter
 													}
 													folderPath = folderPath.Replace(StringDecoder.DecodeString(31008), "");
 													folderName = folderPath.Replace(pathSeparator, nameSeparator);
-													Owner.Client.FolderExists(Owner.exchangeMailboxInfo.CalendarUri, folderName, out TargetFolder);
+													Owner.Client.FolderExists(Owner.mailboxInfo.CalendarUri, folderName, out TargetFolder);
 													if (TargetFolder == null)
 													{
 														Owner.Client.UseSlashAsFolderSeparator = false;
-														TargetFolder = Owner.Client.CreateFolder(Owner.exchangeMailboxInfo.CalendarUri, folderName, ExchangeFolderType.Appointment);
+														TargetFolder = Owner.Client.CreateFolder(Owner.mailboxInfo.CalendarUri, folderName, ExchangeFolderType.Appointment);
 														Owner.Client.UseSlashAsFolderSeparator = true;
 													}
 												}
@@ -610,12 +610,12 @@ namespace WLMConverter
 													}
 													folderPath = folderPath.Replace(StringDecoder.DecodeString(31046), "");
 													folderName = folderPath.Replace(pathSeparator, nameSeparator);
-													Owner.Client.FolderExists(Owner.exchangeMailboxInfo.ContactsUri, folderName, out TargetFolder);
+													Owner.Client.FolderExists(Owner.mailboxInfo.ContactsUri, folderName, out TargetFolder);
 													if (TargetFolder == null)
 													{
 														Owner.Client.UseSlashAsFolderSeparator = false;
 														IEWSClient contactsClient = Owner.Client;
-														string contactsUri = Owner.exchangeMailboxInfo.ContactsUri;
+														string contactsUri = Owner.mailboxInfo.ContactsUri;
 														TargetFolder = contactsClient.CreateFolder(contactsUri, folderName, ExchangeFolderType.Contact);
 														Owner.Client.UseSlashAsFolderSeparator = true;
 													}
@@ -625,10 +625,10 @@ namespace WLMConverter
 													folderName = folderPath.Replace(pathSeparator, nameSeparator);
 													try
 													{
-														Owner.Client.FolderExists(Owner.exchangeMailboxInfo.RootUri, folderName, out TargetFolder);
+														Owner.Client.FolderExists(Owner.mailboxInfo.RootUri, folderName, out TargetFolder);
 														if (TargetFolder == null)
 														{
-															TargetFolder = Owner.Client.CreateFolder(Owner.exchangeMailboxInfo.RootUri, folderName);
+															TargetFolder = Owner.Client.CreateFolder(Owner.mailboxInfo.RootUri, folderName);
 														}
 													}
 													catch
@@ -643,25 +643,25 @@ namespace WLMConverter
 										else if (IncludeSubfolders)
 										{
 											folderName = folderPath.Replace(pathSeparator, nameSeparator);
-											fullName = Owner.destinationPathDirectory + nameSeparator + folderName;
-											Owner.Client.FolderExists(Owner.exchangeMailboxInfo.CalendarUri, fullName, out TargetFolder);
+											fullName = Owner.targetRootFolderName + nameSeparator + folderName;
+											Owner.Client.FolderExists(Owner.mailboxInfo.CalendarUri, fullName, out TargetFolder);
 											if (TargetFolder == null)
 											{
 												Owner.Client.UseSlashAsFolderSeparator = false;
-												TargetFolder = Owner.Client.CreateFolder(Owner.exchangeMailboxInfo.CalendarUri, fullName, ExchangeFolderType.Appointment);
+												TargetFolder = Owner.Client.CreateFolder(Owner.mailboxInfo.CalendarUri, fullName, ExchangeFolderType.Appointment);
 												Owner.Client.UseSlashAsFolderSeparator = true;
 											}
 										}
 										else if (CreateMissing)
 										{
 											folderName = folderPath.Replace(pathSeparator, nameSeparator);
-											fullName = Owner.destinationPathDirectory + nameSeparator + folderName;
-											Owner.Client.FolderExists(Owner.exchangeMailboxInfo.ContactsUri, fullName, out TargetFolder);
+											fullName = Owner.targetRootFolderName + nameSeparator + folderName;
+											Owner.Client.FolderExists(Owner.mailboxInfo.ContactsUri, fullName, out TargetFolder);
 											if (TargetFolder == null)
 											{
 												Owner.Client.UseSlashAsFolderSeparator = false;
 												IEWSClient contactsClient = Owner.Client;
-												string contactsUri = Owner.exchangeMailboxInfo.ContactsUri;
+												string contactsUri = Owner.mailboxInfo.ContactsUri;
 												TargetFolder = contactsClient.CreateFolder(contactsUri, fullName, ExchangeFolderType.Contact);
 												Owner.Client.UseSlashAsFolderSeparator = true;
 											}
@@ -669,9 +669,9 @@ namespace WLMConverter
 										else
 										{
 											folderName = folderPath.Replace(pathSeparator, nameSeparator);
-											fullName = Owner.destinationPathDirectory + nameSeparator + folderName;
+											fullName = Owner.targetRootFolderName + nameSeparator + folderName;
 											IEWSClient rootClient = Owner.Client;
-											TargetFolder = rootClient.CreateFolder(Owner.exchangeMailboxInfo.RootUri, fullName);
+											TargetFolder = rootClient.CreateFolder(Owner.mailboxInfo.RootUri, fullName);
 										}
 									}
 									catch
@@ -693,7 +693,7 @@ namespace WLMConverter
 							}
 						}
 						ExchangeUrl = string.Empty;
-						if (Owner.isCancelled)
+						if (Owner.stopRequested)
 						{
 							ExchangeUrl = StringDecoder.DecodeString(37953);
 						}
@@ -701,8 +701,8 @@ namespace WLMConverter
 						{
 							ExchangeUrl = StringDecoder.DecodeString(37992);
 						}
-						DomainName = Owner.textBox_Destination.Text.Trim();
-						if (Owner.ckbox_MigrateSource.Checked)
+						DomainName = Owner.FolderNameBox.Text.Trim();
+						if (Owner.MapToDefaultFoldersCheck.Checked)
 						{
 							DomainName = string.Empty;
 						}
@@ -712,31 +712,31 @@ namespace WLMConverter
 						try
 						{
 							logText = StringDecoder.DecodeString(41942) + DomainName;
-							Owner.WriteLog(logText);
-							if (Owner.isCancelled)
+							Owner.AppendLineToFile(logText);
+							if (Owner.stopRequested)
 							{
 								string[] list = new string[1];
 								list[0] = StringDecoder.DecodeString(38167);
-								Owner.WriteLog(string.Concat(list));
+								Owner.AppendLineToFile(string.Concat(list));
 							}
 							else
 							{
 								string[] list = new string[1];
 								list[0] = StringDecoder.DecodeString(38222);
-								Owner.WriteLog(string.Concat(list));
+								Owner.AppendLineToFile(string.Concat(list));
 							}
 						}
 						catch
 						{
 						}
 						Owner.PlayNotificationSound();
-						TopMostMessageBox.Show(ExchangeUrl, Owner.messageTitle);
+						TopMostMessageBox.Show(ExchangeUrl, Owner.MessageCaption);
 						if (Owner.hasWarnings)
 						{
 							ExchangeUrl = StringDecoder.DecodeString(38307);
-							TopMostMessageBox.Show(ExchangeUrl, Owner.messageTitle);
+							TopMostMessageBox.Show(ExchangeUrl, Owner.MessageCaption);
 						}
-						MailAddress = Owner.logFolderPath + StringDecoder.DecodeString(3734);
+						MailAddress = Owner.outputFolder + StringDecoder.DecodeString(3734);
 						if (File.Exists(MailAddress))
 						{
 							Process.Start(StringDecoder.DecodeString(38559), MailAddress);

@@ -25,7 +25,7 @@ namespace WLMConverter
 						}
 						try
 						{
-							if (this.strSingleDirectory.Length == 0)
+							if (this.sourceRoot.Length == 0)
 							{
 								int mailIndex = this.srcMboxFiles[FileIndex].ToString().IndexOf("\\Mail\\", 3);
 								if (mailIndex != -1)
@@ -74,7 +74,7 @@ namespace WLMConverter
 							TargetDirectory = SourceFolderName;
 							try
 							{
-								TargetDirectory = this.txtTopLevelDir.Text + "\\" + TargetDirectory;
+								TargetDirectory = this.FolderNameBox.Text + "\\" + TargetDirectory;
 								if (!Directory.Exists(TargetDirectory))
 								{
 									Directory.CreateDirectory(TargetDirectory);
@@ -86,7 +86,7 @@ namespace WLMConverter
 						}
 						else
 						{
-							TargetDirectory = this.txtTopLevelDir.Text;
+							TargetDirectory = this.FolderNameBox.Text;
 						}
 						if (SourceDirectoryLength == 3)
 						{
@@ -149,30 +149,30 @@ namespace WLMConverter
 				{
 					StatusMessage = "Conversion complete!\n\n" + this.langTXT[1] + ":\n";
 				}
-				StatusMessage = StatusMessage + (Codec.StringDecoder.DecodeString(38061) + this.txtTopLevelDir.Text.Trim());
+				StatusMessage = StatusMessage + (Codec.StringDecoder.DecodeString(38061) + this.FolderNameBox.Text.Trim());
 				try
 				{
-					string message = "The conversion options you used were as follows:\n\n" + this.txtTopLevelDir.Text.Trim();
-					this.ShowMessage(message);
+					string message = "The conversion options you used were as follows:\n\n" + this.FolderNameBox.Text.Trim();
+					this.AppendLineToFile(message);
 					if (this.CreateSingleFile)
 					{
-						this.ShowMessage("Create a Single Folder: Yes");
+						this.AppendLineToFile("Create a Single Folder: Yes");
 					}
 					else
 					{
-						this.ShowMessage("Create a Single Folder: No");
+						this.AppendLineToFile("Create a Single Folder: No");
 					}
 				}
 				catch
 				{
 				}
-				string OutputPath = this.txtTopLevelDir.Text;
-				this.EnableButtons();
-				MainWindow.TopMostMessageBox.Show(StatusMessage, this.strConverterName);
-				if (this.ExtractAttachments)
+				string OutputPath = this.FolderNameBox.Text;
+				this.hideLoading();
+				MainWindow.TopMostMessageBox.Show(StatusMessage, this.MessageCaption);
+				if (this.attachmentsSaved)
 				{
 					StatusMessage = "NOTE: Any attachments you have included have been saved to their original directory.";
-					MainWindow.TopMostMessageBox.Show(StatusMessage, this.strConverterName);
+					MainWindow.TopMostMessageBox.Show(StatusMessage, this.MessageCaption);
 				}
 				string ReportPath = this.emlxFileToOpen + "\\" + "Aliases.txt";
 				if (File.Exists(ReportPath))

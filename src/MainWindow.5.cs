@@ -593,7 +593,7 @@ namespace WLMConverter
 		if (!OwnerPanel.InvokeRequired)
 		{
 		    ConvertButton.Enabled = true;
-		    WorkerThread = new Thread(new ThreadStart(StartConversionAsync));
+		    WorkerThread = new Thread(() => Button2_Click(this, EventArgs.Empty));
 		    ConvertButton.Text = Codec.StringDecoder.DecodeString(3100);
 		    CancelButton.Enabled = false;
 		    UserNameBox.Enabled = false;
@@ -624,7 +624,7 @@ namespace WLMConverter
 		if (!OwnerPanel.InvokeRequired)
 		{
 		    ConvertButton.Enabled = true;
-		    WorkerThread = new Thread(new ThreadStart(StartConversionAsync));
+		    WorkerThread = new Thread(() => Button2_Click(this, EventArgs.Empty));
 		    ConvertButton.Text = Codec.StringDecoder.DecodeString(3100);
 		    CancelButton.Enabled = false;
 		    UserNameBox.Enabled = false;
@@ -664,12 +664,12 @@ namespace WLMConverter
 		{
 		    if ((ProviderType == 30) || (ProviderType == 31))
 		    {
-			Office365Option();
+			btn_Start_Click(this, EventArgs.Empty);
 		    } else
 		    {
 			if ((ProviderType == 32) || (ProviderType == 33))
 			{
-			    ExchangeServerOption();
+			    btn_Start_Click(this, EventArgs.Empty);
 			}
 		    }
 		}

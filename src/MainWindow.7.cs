@@ -179,10 +179,10 @@ namespace WLMConverter
         {
             try
             {
-                btnStartExportStoreFolders.Enabled = false;
-                pbStoreExport.Visible = true;
+                ConvertButton.Enabled = false;
+                progressBar.Visible = true;
                 string PST_FilePath = txtPSTPath.Text;
-                string ExportFolder = txtPSTExportFolder.Text;
+                string ExportFolder = FolderNameBox.Text;
                 ExportFolder += @"\ExportPST\";
                 // An existing ExportPST folder is deleted with everything in it, so each run
                 // starts from an empty output tree.
@@ -192,12 +192,12 @@ namespace WLMConverter
                 PersonalStorage personalStorage = PersonalStorage.FromFile(PST_FilePath);
                 // The maximum counts only the root's direct subfolders; nested folders add no
                 // steps.
-                pbStoreExport.Maximum = personalStorage.RootFolder.GetSubFolders().Length;
-                pbStoreExport.Value = 0;
+                progressBar.Maximum = personalStorage.RootFolder.GetSubFolders().Length;
+                progressBar.Value = 0;
                 bool result = await ExportFolderAsync(personalStorage.RootFolder, ExportFolder);
                 if (result) MessageBox.Show(Codec.StringDecoder.DecodeString(23596));
-                btnStartExportStoreFolders.Enabled = true;
-                pbStoreExport.Visible = false;
+                ConvertButton.Enabled = true;
+                progressBar.Visible = false;
             }
             catch (Exception ex)
             {

@@ -22,6 +22,7 @@ namespace WLMConverter
             {
                 mainTabs.SelectedTab.Text = StringDecoder.DecodeString(2687);
                 MessageBox.Show(StringDecoder.DecodeString(2823), MessageCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                return;
             }
             else if (currentStep + 1 == 4)
             {
@@ -371,33 +372,33 @@ namespace WLMConverter
                                 if (!Directory.Exists(FolderNameBox.Text) && ProviderType != 26)
                                     Directory.CreateDirectory(FolderNameBox.Text);
                                 if (ProviderType == 2 || ProviderType == 3)
-                                    WorkerThread = new Thread(new ThreadStart(ProcessPendingFoldersAsync));
+                                    WorkerThread = new Thread(new ThreadStart(ConvertMailboxes));
                                 if (ProviderType == 1)
-                                    WorkerThread = new Thread(new ThreadStart(CreateTargetFoldersAsync));
+                                    WorkerThread = new Thread(new ThreadStart(ConvertMailboxes));
                                 if (ProviderType == 4)
-                                    WorkerThread = new Thread(new ThreadStart(ConvertBodiesAsync));
+                                    WorkerThread = new Thread(new ThreadStart(ConvertMailboxes));
                                 if (ProviderType == 5)
-                                    WorkerThread = new Thread(new ThreadStart(VerifyTargetAsync));
+                                    WorkerThread = new Thread(new ThreadStart(ConvertMailboxes));
                                 if (ProviderType == 6 || ProviderType == 7)
-                                    WorkerThread = new Thread(new ThreadStart(ReportProgressAsync));
+                                    WorkerThread = new Thread(new ThreadStart(ConvertMailboxes));
                                 if (ProviderType == 8)
-                                    WorkerThread = new Thread(new ThreadStart(CleanUpTempFilesAsync));
+                                    WorkerThread = new Thread(new ThreadStart(ConvertMailboxes));
                                 if (ProviderType == 9)
-                                    WorkerThread = new Thread(new ThreadStart(SaveAttachmentsAsync));
+                                    WorkerThread = new Thread(new ThreadStart(ConvertMailboxes));
                                 if (ProviderType == 10)
-                                    WorkerThread = new Thread(new ThreadStart(ExtractHeadersAsync));
+                                    WorkerThread = new Thread(new ThreadStart(ConvertMailboxes));
                                 if (ProviderType == 11)
-                                    WorkerThread = new Thread(new ThreadStart(ProcessPendingFoldersAsync));
+                                    WorkerThread = new Thread(new ThreadStart(ConvertMailboxes));
                                 if (ProviderType == 12)
-                                    WorkerThread = new Thread(new ThreadStart(ConvertMailboxAsync2));
+                                    WorkerThread = new Thread(new ThreadStart(ConvertMailboxes));
                                 if (ProviderType == 13)
-                                    WorkerThread = new Thread(new ThreadStart(CheckExchangeFolderAsync));
+                                    WorkerThread = new Thread(new ThreadStart(ConvertMailboxes));
                                 if (ProviderType == 14)
-                                    WorkerThread = new Thread(new ThreadStart(UploadFoldersAsync));
+                                    WorkerThread = new Thread(new ThreadStart(ConvertMailboxes));
                                 if (ProviderType == 17 || ProviderType == 18 || ProviderType == 19 || ProviderType == 20 || ProviderType == 21)
-                                    WorkerThread = new Thread(new ThreadStart(ConvertMailboxAsync));
+                                    WorkerThread = new Thread(new ThreadStart(ConvertMailboxes));
                                 if (ProviderType == 22)
-                                    WorkerThread = new Thread(new ThreadStart(ValidateOutputPathAsync));
+                                    WorkerThread = new Thread(new ThreadStart(ConvertMailboxes));
                                 // Type 24 derives the store path from the chosen folder plus the
                                 // time and a suffix, then moves the output into a newly created
                                 // subfolder.
@@ -409,11 +410,11 @@ namespace WLMConverter
                                     m_StorePathName = m_StorePathName + StringDecoder.DecodeString(3097) + time24 + StringDecoder.DecodeString(5712);
                                     FolderNameBox.Text = FolderNameBox.Text + StringDecoder.DecodeString(5721);
                                     DirectoryInfo pdi24 = Directory.CreateDirectory(FolderNameBox.Text);
-                                    WorkerThread = new Thread(new ThreadStart(ExportMessagesAsync2));
+                                    WorkerThread = new Thread(new ThreadStart(ConvertMailboxes));
                                 }
                                 if (ProviderType == 25)
                                 {
-                                    WorkerThread = new Thread(new ThreadStart(ImportMessagesAsync));
+                                    WorkerThread = new Thread(new ThreadStart(ConvertMailboxes));
                                 }
                                 // Types 26 and 27 create a file named with the run time, then a
                                 // folder with the same stem plus a suffix, and point FolderNameBox
@@ -437,12 +438,12 @@ namespace WLMConverter
                                     targetPath = finalPath + StringDecoder.DecodeString(3097) + StringDecoder.DecodeString(5736) + time + StringDecoder.DecodeString(5755);
                                     DirectoryInfo pdi = Directory.CreateDirectory(targetPath);
                                     FolderNameBox.Text = targetPath;
-                                    WorkerThread = new Thread(new ThreadStart(BackupPstAsync));
+                                    WorkerThread = new Thread(new ThreadStart(ConvertMailboxes));
                                 }
                                 if (ProviderType == 28)
-                                    WorkerThread = new Thread(new ThreadStart(ExportMessagesAsync));
+                                    WorkerThread = new Thread(new ThreadStart(ConvertMailboxes));
                                 if (ProviderType == 29)
-                                    WorkerThread = new Thread(new ThreadStart(SyncImapFoldersAsync));
+                                    WorkerThread = new Thread(new ThreadStart(ConvertMailboxes));
 
                                 // Controls are locked only when a job type matched.
                                 if (WorkerThread != null)
@@ -501,7 +502,7 @@ namespace WLMConverter
             // background.
             if (currentStep == 3)
             {
-                ConfirmedOption = false;
+                stopRequested = false;
                 if (lstMB2Sel != null)
                     lstMB2Sel.Nodes.Clear();
 
