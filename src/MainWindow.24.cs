@@ -65,13 +65,14 @@ namespace WLMConverter
         /// </summary>
         private void FillTree()
         {
+            strSourceDirectory = folderPathBox.Text;
             tnRoot = new TreeNode(strSourceDirectory);
             try
             {
                 // AddRootNode also expands the root's first child, which does not exist yet.
                 this.Invoke(new ResetHandler(AddRootNode));
             }
-            catch (ArgumentOutOfRangeException)
+            catch (Exception)
             {
             }
             LoadDirectoryNodes(strSourceDirectory, tnRoot);
