@@ -21,43 +21,43 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\042" + vCard001.NameInfo.DisplayNamePrefix + "\042" + ",";
-				vCard = vCard + "\042" + vCard001.NameInfo.GivenName + "\042" + ",";
-				vCard = vCard + "\042" + vCard001.NameInfo.MiddleName + "\042" + ",";
-				vCard = vCard + "\042" + vCard001.NameInfo.Surname + "\042" + ",";
-				vCard = vCard + "\042" + vCard001.NameInfo.Generation + "\042" + ",";
+				vCard = vCard + "\"" + vCard001.NameInfo.DisplayNamePrefix + "\"" + ",";
+				vCard = vCard + "\"" + vCard001.NameInfo.GivenName + "\"" + ",";
+				vCard = vCard + "\"" + vCard001.NameInfo.MiddleName + "\"" + ",";
+				vCard = vCard + "\"" + vCard001.NameInfo.Surname + "\"" + ",";
+				vCard = vCard + "\"" + vCard001.NameInfo.Generation + "\"" + ",";
 			}
 			catch
 			{
 				// Each catch appends as many empty fields as its try block does. This keeps later
 				// columns in place when a section cannot be read.
-				vCard = vCard + "\042" + "\042" + ",";
-				vCard = vCard + "\042" + "\042" + ",";
-				vCard = vCard + "\042" + "\042" + ",";
-				vCard = vCard + "\042" + "\042" + ",";
-				vCard = vCard + "\042" + "\042" + ",";
+				vCard = vCard + "\"" + "\"" + ",";
+				vCard = vCard + "\"" + "\"" + ",";
+				vCard = vCard + "\"" + "\"" + ",";
+				vCard = vCard + "\"" + "\"" + ",";
+				vCard = vCard + "\"" + "\"" + ",";
 			}
 
 			try
 			{
-				vCard = vCard + "\042" + vCard001.ProfessionalInfo.CompanyName + "\042" + ",";
-				vCard = vCard + "\042" + vCard001.ProfessionalInfo.DepartmentName + "\042" + ",";
-				vCard = vCard + "\042" + vCard001.ProfessionalInfo.Title + "\042" + ",";
+				vCard = vCard + "\"" + vCard001.ProfessionalInfo.CompanyName + "\"" + ",";
+				vCard = vCard + "\"" + vCard001.ProfessionalInfo.DepartmentName + "\"" + ",";
+				vCard = vCard + "\"" + vCard001.ProfessionalInfo.Title + "\"" + ",";
 			}
 			catch
 			{
-				vCard = vCard + "\042" + "\042" + ",";
-				vCard = vCard + "\042" + "\042" + ",";
-				vCard = vCard + "\042" + "\042" + ",";
+				vCard = vCard + "\"" + "\"" + ",";
+				vCard = vCard + "\"" + "\"" + ",";
+				vCard = vCard + "\"" + "\"" + ",";
 			}
 
 			try
 			{
-				vCard = vCard + "\042" + vCard001.PhysicalAddresses.WorkAddress.Street + "\042" + ",";
+				vCard = vCard + "\"" + vCard001.PhysicalAddresses.WorkAddress.Street + "\"" + ",";
 			}
 			catch
 			{
-				vCard = vCard + "\042" + "\042" + ",";
+				vCard = vCard + "\"" + "\"" + ",";
 			}
 
 			// Bare commas are empty columns this export does not fill. Their count must not
@@ -67,66 +67,49 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\042" + vCard001.PhysicalAddresses.WorkAddress.City + "\042" + ",";
-				vCard = vCard + "\042" + vCard001.PhysicalAddresses.WorkAddress.StateOrProvince + "\042" + ",";
-				vCard = vCard + "\042" + vCard001.PhysicalAddresses.WorkAddress.PostalCode + "\042" + ",";
-				vCard = vCard + "\042" + vCard001.PhysicalAddresses.WorkAddress.Country + "\042" + ",";
+				vCard = vCard + "\"" + vCard001.PhysicalAddresses.WorkAddress.City + "\"" + ",";
+				vCard = vCard + "\"" + vCard001.PhysicalAddresses.WorkAddress.StateOrProvince + "\"" + ",";
+				vCard = vCard + "\"" + vCard001.PhysicalAddresses.WorkAddress.PostalCode + "\"" + ",";
+				vCard = vCard + "\"" + vCard001.PhysicalAddresses.WorkAddress.Country + "\"" + ",";
 			}
 			catch
 			{
-				vCard = vCard + "\042" + "\042" + ",";
-				vCard = vCard + "\042" + "\042" + ",";
-				vCard = vCard + "\042" + "\042" + ",";
-				vCard = vCard + "\042" + "\042" + ",";
+				vCard = vCard + "\"" + "\"" + ",";
+				vCard = vCard + "\"" + "\"" + ",";
+				vCard = vCard + "\"" + "\"" + ",";
+				vCard = vCard + "\"" + "\"" + ",";
 			}
 
 			try
 			{
-				vCard = vCard + "\042" + vCard001.PhysicalAddresses.HomeAddress.Street + "\042" + ",";
+				vCard = vCard + "\"" + vCard001.PhysicalAddresses.HomeAddress.Street + "\"" + ",";
 			}
 			catch
 			{
-				vCard = vCard + "\042" + "\042" + ",";
+				vCard = vCard + "\"" + "\"" + ",";
 			}
 
-			vCard = vCard + ",";
-			vCard = vCard + ",";
-
-			try
-			{
-				vCard = vCard + "\042" + vCard001.PhysicalAddresses.HomeAddress.City + "\042" + ",";
-				vCard = vCard + "\042" + vCard001.PhysicalAddresses.HomeAddress.StateOrProvince + "\042" + ",";
-				vCard = vCard + "\042" + vCard001.PhysicalAddresses.HomeAddress.PostalCode + "\042" + ",";
-				vCard = vCard + "\042" + vCard001.PhysicalAddresses.HomeAddress.Country + "\042" + ",";
-			}
-			catch
-			{
-				vCard = vCard + "\042" + "\042" + ",";
-				vCard = vCard + "\042" + "\042" + ",";
-				vCard = vCard + "\042" + "\042" + ",";
-				vCard = vCard + "\042" + "\042" + ",";
-			}
-
-			vCard = vCard + ",";
-			vCard = vCard + ",";
-			vCard = vCard + ",";
-			vCard = vCard + ",";
-			vCard = vCard + ",";
-			vCard = vCard + ",";
 			vCard = vCard + ",";
 			vCard = vCard + ",";
 
 			try
 			{
-				vCard = vCard + "\042" + vCard001.ElectronicAddresses.BusinessFax.FaxNumber + "\042" + ",";
-				vCard = vCard + "\042" + vCard001.Telephones.BusinessTelephoneNumber + "\042" + ",";
+				vCard = vCard + "\"" + vCard001.PhysicalAddresses.HomeAddress.City + "\"" + ",";
+				vCard = vCard + "\"" + vCard001.PhysicalAddresses.HomeAddress.StateOrProvince + "\"" + ",";
+				vCard = vCard + "\"" + vCard001.PhysicalAddresses.HomeAddress.PostalCode + "\"" + ",";
+				vCard = vCard + "\"" + vCard001.PhysicalAddresses.HomeAddress.Country + "\"" + ",";
 			}
 			catch
 			{
-				vCard = vCard + "\042" + "\042" + ",";
-				vCard = vCard + "\042" + "\042" + ",";
+				vCard = vCard + "\"" + "\"" + ",";
+				vCard = vCard + "\"" + "\"" + ",";
+				vCard = vCard + "\"" + "\"" + ",";
+				vCard = vCard + "\"" + "\"" + ",";
 			}
 
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
 			vCard = vCard + ",";
 			vCard = vCard + ",";
 			vCard = vCard + ",";
@@ -135,22 +118,39 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\042" + vCard001.Telephones.HomeTelephoneNumber + "\042" + ",";
+				vCard = vCard + "\"" + vCard001.ElectronicAddresses.BusinessFax.FaxNumber + "\"" + ",";
+				vCard = vCard + "\"" + vCard001.Telephones.BusinessTelephoneNumber + "\"" + ",";
 			}
 			catch
 			{
-				vCard = vCard + "\042" + "\042" + ",";
+				vCard = vCard + "\"" + "\"" + ",";
+				vCard = vCard + "\"" + "\"" + ",";
+			}
+
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+			vCard = vCard + ",";
+
+			try
+			{
+				vCard = vCard + "\"" + vCard001.Telephones.HomeTelephoneNumber + "\"" + ",";
+			}
+			catch
+			{
+				vCard = vCard + "\"" + "\"" + ",";
 			}
 			vCard = vCard + ",";
 			vCard = vCard + ",";
 
 			try
 			{
-				vCard = vCard + "\042" + vCard001.Telephones.MobileTelephoneNumber + "\042" + ",";
+				vCard = vCard + "\"" + vCard001.Telephones.MobileTelephoneNumber + "\"" + ",";
 			}
 			catch
 			{
-				vCard = vCard + "\042" + "\042" + ",";
+				vCard = vCard + "\"" + "\"" + ",";
 			}
 
 			vCard = vCard + ",";
@@ -160,12 +160,12 @@ namespace WLMConverter
 			vCard = vCard + ",";
 			vCard = vCard + ",";
 			vCard = vCard + ",";
-			vCard = vCard + "\042" + "" + "\042" + ",";
+			vCard = vCard + "\"" + "" + "\"" + ",";
 			// Fixed value written for every contact, whatever the contact holds.
-			vCard = vCard + "\042" + Codec.StringDecoder.DecodeString(30398) + "\042" + ",";
+			vCard = vCard + "\"" + Codec.StringDecoder.DecodeString(30398) + "\"" + ",";
 			vCard = vCard + ",";
 			vCard = vCard + ",";
-			vCard = vCard + "\042" + Codec.StringDecoder.DecodeString(30398) + "\042" + ",";
+			vCard = vCard + "\"" + Codec.StringDecoder.DecodeString(30398) + "\"" + ",";
 			vCard = vCard + ",";
 			vCard = vCard + ",";
 			vCard = vCard + ",";
@@ -173,16 +173,16 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\042" + vCard001.ElectronicAddresses.Email1.EmailAddress + "\042" + ",";
+				vCard = vCard + "\"" + vCard001.ElectronicAddresses.Email1.EmailAddress + "\"" + ",";
 			}
 			catch
 			{
-				vCard = vCard + "\042" + "\042" + ",";
+				vCard = vCard + "\"" + "\"" + ",";
 			}
 
 			// Fixed value written for every contact.
-			vCard = vCard + "\042" + Codec.StringDecoder.DecodeString(30411) + "\042" + ",";
-			vCard = vCard + "\042" + "" + "\042" + ",";
+			vCard = vCard + "\"" + Codec.StringDecoder.DecodeString(30411) + "\"" + ",";
+			vCard = vCard + "\"" + "" + "\"" + ",";
 			vCard = vCard + ",";
 			vCard = vCard + ",";
 			vCard = vCard + ",";
@@ -192,11 +192,11 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\042" + vCard001.PersonalInfo.Gender + "\042" + ",";
+				vCard = vCard + "\"" + vCard001.PersonalInfo.Gender + "\"" + ",";
 			}
 			catch
 			{
-				vCard = vCard + "\042" + "\042" + ",";
+				vCard = vCard + "\"" + "\"" + ",";
 			}
 
 			vCard = vCard + ",";
@@ -212,11 +212,11 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\042" + vCard001.PersonalInfo.Notes + "\042" + ",";
+				vCard = vCard + "\"" + vCard001.PersonalInfo.Notes + "\"" + ",";
 			}
 			catch
 			{
-				vCard = vCard + "\042" + "\042" + ",";
+				vCard = vCard + "\"" + "\"" + ",";
 			}
 
 			return vCard;
@@ -233,11 +233,11 @@ namespace WLMConverter
 
 			try
 			{
-				vICS = vICS + "\042" + vICS001.Subject + "\042" + ",";
+				vICS = vICS + "\"" + vICS001.Subject + "\"" + ",";
 			}
 			catch
 			{
-				vICS = vICS + "\042" + "\042" + ",";
+				vICS = vICS + "\"" + "\"" + ",";
 			}
 
 			try
@@ -245,32 +245,32 @@ namespace WLMConverter
 				DateTime vDate = System.Convert.ToDateTime(vICS001.StartDate);
 				// A DateTime joined to a string is formatted with the current culture, so the text
 				// differs between machines.
-				vICS = vICS + "\042" + vDate + "\042" + ",";
+				vICS = vICS + "\"" + vDate + "\"" + ",";
 			}
 			catch
 			{
-				vICS = vICS + "\042" + "\042" + ",";
+				vICS = vICS + "\"" + "\"" + ",";
 			}
 
 			try
 			{
 				DateTime vDate = System.Convert.ToDateTime(vICS001.EndDate);
-				vICS = vICS + "\042" + vDate + "\042" + ",";
+				vICS = vICS + "\"" + vDate + "\"" + ",";
 			}
 			catch
 			{
-				vICS = vICS + "\042" + "\042" + ",";
+				vICS = vICS + "\"" + "\"" + ",";
 			}
 
 			try
 			{
 				bool vBol = vICS001.IsAllDay;
 				// The bool is written as True or False.
-				vICS = vICS + "\042" + vBol + "\042" + ",";
+				vICS = vICS + "\"" + vBol + "\"" + ",";
 			}
 			catch
 			{
-				vICS = vICS + "\042" + "\042" + ",";
+				vICS = vICS + "\"" + "\"" + ",";
 			}
 			try
 			{
@@ -279,26 +279,26 @@ namespace WLMConverter
 				// True or False.
 				if (vBol == true)
 				{
-					vICS = vICS + "\042" + Codec.StringDecoder.DecodeString(30427) + "\042" + ",";
+					vICS = vICS + "\"" + Codec.StringDecoder.DecodeString(30427) + "\"" + ",";
 				}
 				else
 				{
-					vICS = vICS + "\042" + Codec.StringDecoder.DecodeString(30432) + "\042" + ",";
+					vICS = vICS + "\"" + Codec.StringDecoder.DecodeString(30432) + "\"" + ",";
 				}
 			}
 			catch
 			{
-				vICS = vICS + "\042" + "\042" + ",";
+				vICS = vICS + "\"" + "\"" + ",";
 			}
 
 			try
 			{
 				string vBol = vICS001.ReminderFileParameter;
-				vICS = vICS + "\042" + vBol + "\042" + ",";
+				vICS = vICS + "\"" + vBol + "\"" + ",";
 			}
 			catch
 			{
-				vICS = vICS + "\042" + "\042" + ",";
+				vICS = vICS + "\"" + "\"" + ",";
 			}
 
 			// Two empty columns, kept so the columns after them stay in place.
@@ -308,11 +308,11 @@ namespace WLMConverter
 			try
 			{
 				string vBol = vICS001.Billing;
-				vICS = vICS + "\042" + vBol + "\042" + ",";
+				vICS = vICS + "\"" + vBol + "\"" + ",";
 			}
 			catch
 			{
-				vICS = vICS + "\042" + "\042" + ",";
+				vICS = vICS + "\"" + "\"" + ",";
 			}
 
 			try
@@ -320,31 +320,31 @@ namespace WLMConverter
 				string[] vBol = vICS001.Categories;
 				// Only the first category is written. A null or empty array throws, and the field
 				// is left empty.
-				vICS = vICS + "\042" + vBol[0] + "\042" + ",";
+				vICS = vICS + "\"" + vBol[0] + "\"" + ",";
 			}
 			catch
 			{
-				vICS = vICS + "\042" + "\042" + ",";
+				vICS = vICS + "\"" + "\"" + ",";
 			}
 
 			try
 			{
 				string vBol = vICS001.Location;
-				vICS = vICS + "\042" + vBol + "\042" + ",";
+				vICS = vICS + "\"" + vBol + "\"" + ",";
 			}
 			catch
 			{
-				vICS = vICS + "\042" + "\042" + ",";
+				vICS = vICS + "\"" + "\"" + ",";
 			}
 
 			try
 			{
 				string vBol = vICS001.Mileage;
-				vICS = vICS + "\042" + vBol + "\042" + ",";
+				vICS = vICS + "\"" + vBol + "\"" + ",";
 			}
 			catch
 			{
-				vICS = vICS + "\042" + "\042" + ",";
+				vICS = vICS + "\"" + "\"" + ",";
 			}
 
 			return vICS;
@@ -361,20 +361,20 @@ namespace WLMConverter
 			try
 			{
 				DateTime vCreateDate = vHTML001.DeliveryTime;
-				vHTML = vHTML + "\042" + vCreateDate + "\042" + ",";
+				vHTML = vHTML + "\"" + vCreateDate + "\"" + ",";
 			}
 			catch
 			{
-				vHTML = vHTML + "\042" + "\042" + ",";
+				vHTML = vHTML + "\"" + "\"" + ",";
 			}
 
 			try
 			{
-				vHTML = vHTML + "\042" + vHTML001.Subject + "\042" + ",";
+				vHTML = vHTML + "\"" + vHTML001.Subject + "\"" + ",";
 			}
 			catch
 			{
-				vHTML = vHTML + "\042" + "\042" + ",";
+				vHTML = vHTML + "\"" + "\"" + ",";
 			}
 
 			try
@@ -389,11 +389,11 @@ namespace WLMConverter
 				{
 					vBODY = vBODY.Remove(32500);
 				}
-				vHTML = vHTML + "\042" + vBODY + "\042" + ",";
+				vHTML = vHTML + "\"" + vBODY + "\"" + ",";
 			}
 			catch
 			{
-				vHTML = vHTML + "\042" + "\042" + ",";
+				vHTML = vHTML + "\"" + "\"" + ",";
 			}
 
 			try
@@ -402,11 +402,11 @@ namespace WLMConverter
 				vCONTENT = vCONTENT.Replace(Codec.StringDecoder.DecodeString(26057), "");
 				// Sender, To and Cc all get the same two replacements.
 				vCONTENT = vCONTENT.Replace(Codec.StringDecoder.DecodeString(30439), Codec.StringDecoder.DecodeString(26138));
-				vHTML = vHTML + "\042" + vCONTENT + "\042" + ",";
+				vHTML = vHTML + "\"" + vCONTENT + "\"" + ",";
 			}
 			catch
 			{
-				vHTML = vHTML + "\042" + "\042" + ",";
+				vHTML = vHTML + "\"" + "\"" + ",";
 			}
 
 			try
@@ -414,11 +414,11 @@ namespace WLMConverter
 				string vCONTENT = vHTML001.DisplayTo;
 				vCONTENT = vCONTENT.Replace(Codec.StringDecoder.DecodeString(26057), "");
 				vCONTENT = vCONTENT.Replace(Codec.StringDecoder.DecodeString(30439), Codec.StringDecoder.DecodeString(26138));
-				vHTML = vHTML + "\042" + vCONTENT + "\042" + ",";
+				vHTML = vHTML + "\"" + vCONTENT + "\"" + ",";
 			}
 			catch
 			{
-				vHTML = vHTML + "\042" + "\042" + ",";
+				vHTML = vHTML + "\"" + "\"" + ",";
 			}
 
 			try
@@ -426,11 +426,11 @@ namespace WLMConverter
 				string vCONTENT = vHTML001.DisplayCc;
 				vCONTENT = vCONTENT.Replace(Codec.StringDecoder.DecodeString(26057), "");
 				vCONTENT = vCONTENT.Replace(Codec.StringDecoder.DecodeString(30439), Codec.StringDecoder.DecodeString(26138));
-				vHTML = vHTML + "\042" + vCONTENT + "\042" + ",";
+				vHTML = vHTML + "\"" + vCONTENT + "\"" + ",";
 			}
 			catch
 			{
-				vHTML = vHTML + "\042" + "\042" + ",";
+				vHTML = vHTML + "\"" + "\"" + ",";
 			}
 
 			try
@@ -453,11 +453,11 @@ namespace WLMConverter
 						vTOTALATTACHMENT = vTOTALATTACHMENT + Codec.StringDecoder.DecodeString(26138);
 					}
 				}
-				vHTML = vHTML + "\042" + vTOTALATTACHMENT + "\042" + ",";
+				vHTML = vHTML + "\"" + vTOTALATTACHMENT + "\"" + ",";
 			}
 			catch
 			{
-				vHTML = vHTML + "\042" + "\042" + ",";
+				vHTML = vHTML + "\"" + "\"" + ",";
 			}
 
 			try
@@ -492,11 +492,11 @@ namespace WLMConverter
 					catch
 					{ }
 				}
-				vHTML = vHTML + "\042" + vTOTALSAVE + "\042" + ",";
+				vHTML = vHTML + "\"" + vTOTALSAVE + "\"" + ",";
 			}
 			catch
 			{
-				vHTML = vHTML + "\042" + "\042" + ",";
+				vHTML = vHTML + "\"" + "\"" + ",";
 			}
 
 			return vHTML;
