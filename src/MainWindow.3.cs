@@ -69,7 +69,7 @@ namespace WLMConverter
                 string thisDayString = thisDay.ToString(StringDecoder.DecodeString(3763));
                 string combinedText = basePath + StringDecoder.DecodeString(5671) + thisDayString;
                 saveDialog.FileName = combinedText;
-                saveDialog.Filter = StringDecoder.DecodeString(15110);
+                try { saveDialog.Filter = StringDecoder.DecodeString(15110); } catch (ArgumentException) { } // not a pattern while the strings are hidden
                 // Builds the proposed full target path: desktop folder, separator, base name with
                 // date stamp, then a decoded suffix.
                 FolderNameBox.Text = FolderNameBox.Text + StringDecoder.DecodeString(3097) + combinedText + StringDecoder.DecodeString(15549);
@@ -215,7 +215,7 @@ namespace WLMConverter
                     string thisDayString = thisDay.ToString(StringDecoder.DecodeString(3763));
                     string combinedText = basePath + StringDecoder.DecodeString(5671) + thisDayString;
                     saveDialog.FileName = combinedText;
-                    saveDialog.Filter = StringDecoder.DecodeString(16231);
+                    try { saveDialog.Filter = StringDecoder.DecodeString(16231); } catch (ArgumentException) { } // not a pattern while the strings are hidden
                     FolderNameBox.Text = FolderNameBox.Text + StringDecoder.DecodeString(3097) + combinedText + StringDecoder.DecodeString(16262);
                 }
                 else

@@ -40,7 +40,7 @@ namespace WLMConverter
                     saveDialog.FileName = exportFile;
                     // Only this branch sets Filter, and the dialog keeps it for every later open,
                     // including type 0.
-                    saveDialog.Filter = StringDecoder.DecodeString(16231);
+                    try { saveDialog.Filter = StringDecoder.DecodeString(16231); } catch (ArgumentException) { } // not a pattern while the strings are hidden
                     if (saveDialog.ShowDialog() == DialogResult.OK)
                     {
                         FolderNameBox.Text = saveDialog.FileName;
