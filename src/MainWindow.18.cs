@@ -14,7 +14,7 @@ namespace WLMConverter
 
                 Chilkat.Imap chIMAP = null;
                 Aspose.Email.Clients.Imap.ImapClient asImap = null;
-                MailBee.ImapMail.Imap msIMAP = new MailBee.ImapMail.Imap();
+                MailBee.ImapMail.Imap msIMAP = null;
 
                 bool bSuccess = true;
 

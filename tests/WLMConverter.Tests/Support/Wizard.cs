@@ -73,8 +73,11 @@ namespace WLMConverter.Tests
         public void Convert()
         {
             Next();
-            Thread worker = Get<Thread>("WorkerThread");
-            Ui.WaitFor(() => Ui.Get<Thread>(Window, "WorkerThread") == null || !Ui.Get<Thread>(Window, "WorkerThread").IsAlive);
+            Ui.WaitFor(() =>
+            {
+                Thread worker = Ui.Get<Thread>(Window, "WorkerThread");
+                return !Ui.Get<System.ComponentModel.BackgroundWorker>(Window, "connectWorker").IsBusy && (worker == null || !worker.IsAlive);
+            });
         }
 
         public void Dispose()
