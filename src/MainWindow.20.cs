@@ -267,7 +267,7 @@ namespace WLMConverter
 										{
 											relativePath = relativePath.Substring(0, lastSlash);
 											Owner.relativeFolderPathSwap = relativePath;
-											int topLength = mboxFile.LastIndexOf('\\');
+											int topLength = mboxFile.LastIndexOf(pathSeparator);
 											Owner.strSourceDirectoryTop = mboxFile.Substring(0, topLength);
 											topPath = Owner.strSourceDirectoryTop;
 											if (topPath.Length > 40)
@@ -280,7 +280,7 @@ namespace WLMConverter
 									}
 									else
 									{
-										int topLength = mboxFile.LastIndexOf('\\');
+										int topLength = mboxFile.LastIndexOf(pathSeparator);
 										Owner.strSourceDirectoryTop = mboxFile.Substring(0, topLength);
 										topPath = Owner.strSourceDirectoryTop;
 										if (topPath.Length > 40)

@@ -55,11 +55,16 @@ namespace WLMConverter
         }
 
         /// <summary>
-        /// Runs the Exchange upload on its own thread, kept in WorkerThread like the other jobs.
+        /// Runs the Exchange upload on its own thread, kept in WorkerThread like the other jobs,
+        /// and puts the buttons back when it has ended.
         /// </summary>
         private void runningProcess()
         {
-            WorkerThread = new Thread(new ThreadStart(ConvertAsync));
+            WorkerThread = new Thread(() =>
+            {
+                ConvertAsync();
+                hideLoading();
+            });
             WorkerThread.Start();
         }
     }
