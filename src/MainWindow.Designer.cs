@@ -750,7 +750,7 @@ namespace WLMConverter {
             this.pl_DestPath.Controls.AddRange(new global::System.Windows.Forms.Control[] {
             this.lblPstPath, this.lblInfo, this.lblSplitPSTValue, this.btnSelectOutputPath, this.chkExisting,
             this.rdoContentIndexSubfolder, this.btnMoreOptions});
-            this.outputPage.Text = "Output";
+            this.outputPage.Text = Codec.StringDecoder.DecodeString(2760);
             this.outputPage.Controls.AddRange(new global::System.Windows.Forms.Control[] {
             this.folderLabel, this.FolderNameBox, this.CancelButton, this.lblPSTPath, this.txtPSTPath, this.storeBrowseButton,
             this.secondaryLabel, this.accountSelector, this.chkNameFormat, this.cbIgnoreDirHierarchy, this.useDefaultCheck,

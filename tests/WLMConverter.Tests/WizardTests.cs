@@ -74,5 +74,36 @@ namespace WLMConverter.Tests
                 Assert.Equal(3, wizard.Get<int>("currentStep"));
             }
         }
+    
+        [Fact]
+        public void ConvertRefusesACheckedFilterWithoutText()
+        {
+            using (Wizard wizard = new Wizard(1))
+            {
+                wizard.LoadTree(MailTree.Create());
+                wizard.Tick("Inbox");
+                wizard.Next();
+                wizard.Do(w =>
+                {
+                    Ui.Get<CheckBox>(w, "useDefaultCheck").Checked = true;
+                    Ui.Get<CheckBox>(w, "subjectCheck").Checked = true;
+                });
+                wizard.Next();
+                Assert.Contains("3252", Ui.Messages);
+                Assert.Null(wizard.Get<System.Threading.Thread>("WorkerThread"));
+            }
+        }
+
+        [Fact]
+        public void ClosingAsksFirst()
+        {
+            using (Wizard wizard = new Wizard(1))
+            {
+                FormClosingEventArgs closing = new FormClosingEventArgs(CloseReason.UserClosing, false);
+                wizard.Do(w => Ui.Call(w, "HandleFormClosing", w, closing));
+                Assert.Contains("Do you want to close this application?", Ui.Messages);
+                Assert.True(closing.Cancel);
+            }
+        }
     }
 }
