@@ -77,6 +77,7 @@ namespace WLMConverter
             }
             LoadDirectoryNodes(strSourceDirectory, tnRoot);
             ExpandTree();
+            this.Invoke(new ResetHandler(() => loadingIndicator.Visible = false));
         }
 
         /// <summary>

@@ -60,6 +60,8 @@ namespace WLMConverter
                 if (stopRequested)
                     break;
                 string extension = Path.GetExtension(file).ToLowerInvariant();
+                // The naming patterns cut the file name at the last backslash.
+                string windowsPath = file.Replace(Path.DirectorySeparatorChar, '\\');
                 try
                 {
                     ShowDetailText(file, false);
@@ -69,12 +71,12 @@ namespace WLMConverter
                         {
                             MailMessage message;
                             while (!stopRequested && (message = reader.ReadNextMessage()) != null)
-                                written += WriteMessage(message, file, written, conversionType, pstFolder, targetPath, folderName, imapFolder, exchangeFolder, asImap, chIMAP, msIMAP);
+                                written += WriteMessage(message, windowsPath, written, conversionType, pstFolder, targetPath, folderName, imapFolder, exchangeFolder, asImap, chIMAP, msIMAP);
                         }
                     }
                     else if (extension == ".eml")
                     {
-                        written += WriteMessage(MailMessage.Load(file), file, written, conversionType, pstFolder, targetPath, folderName, imapFolder, exchangeFolder, asImap, chIMAP, msIMAP);
+                        written += WriteMessage(MailMessage.Load(file), windowsPath, written, conversionType, pstFolder, targetPath, folderName, imapFolder, exchangeFolder, asImap, chIMAP, msIMAP);
                     }
                     else if (conversionType == 19 && extension == ".vcf" && (ProviderType == 6 || ProviderType == 7 || ProviderType == 13))
                     {
