@@ -3,13 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Threading.Tasks;
 using System.Windows.Forms;
-using Aspose.Email;
-using Aspose.Email.Clients.Exchange;
-using Aspose.Email.Mapi;
-using Aspose.Email.Storage.Mbox;
-using Aspose.Email.Storage.Pst;
 using Codec;
 
 namespace WLMConverter

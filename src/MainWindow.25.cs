@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -10,7 +9,6 @@ using Aspose.Email.Clients.Imap;
 using Aspose.Email.Mapi;
 using Aspose.Email.Storage.Mbox;
 using Aspose.Email.Storage.Pst;
-using Codec;
 
 namespace WLMConverter
 {
