@@ -587,7 +587,7 @@ namespace WLMConverter {
             this.btnBrowseFile.Click += new global::System.EventHandler(this.BrowseSourceFolder);
             this.cbxSourceLocation.Location = new global::System.Drawing.Point(12, 44);
             this.cbxSourceLocation.Size = new global::System.Drawing.Size(500, 21);
-            this.cbxSourceLocation.SelectedIndexChanged += new global::System.EventHandler(this.OnSourceSelected);
+            this.cbxSourceLocation.TextChanged += new global::System.EventHandler(this.OnSourceSelected);
             this.clearSourceButton.Location = new global::System.Drawing.Point(520, 42);
             this.clearSourceButton.Size = new global::System.Drawing.Size(90, 24);
             this.clearSourceButton.Text = "Clear";
