@@ -64,6 +64,20 @@ namespace WLMConverter.Tests
         }
 
         [Fact]
+        public void AnAccountFolderTickedWithItsFoldersIsLeftOut()
+        {
+            using (Wizard wizard = new Wizard(1))
+            {
+                wizard.LoadTree(MailTree.Create());
+                wizard.Tick("Acc", "Inbox");
+                wizard.Next();
+
+                string folder = Assert.Single(wizard.Get<List<string>>("srcFoldersList"));
+                Assert.EndsWith("Inbox\\", folder);
+            }
+        }
+
+        [Fact]
         public void NextWithNothingTickedShowsTheMessage()
         {
             using (Wizard wizard = new Wizard(1))
