@@ -318,7 +318,7 @@ namespace WLMConverter
 
                     if (iLength > 0)
                     {
-                        int index = sFiles[0].ToString().LastIndexOf('\\');
+                        int index = sFiles[0].ToString().LastIndexOf(Path.DirectorySeparatorChar);
 
                         if (index != -1)
                         {

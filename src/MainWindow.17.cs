@@ -170,9 +170,6 @@ namespace WLMConverter
                     }
 
 
-                    // Kept for the conversion step and any later mailbox choice.
-                    mailboxInfo = mailboxInfo;
-
                     // If the mailbox list loads, this returns before runningProcess, so conversion
                     // does not start here. If listing throws, the error is ignored and conversion
                     // starts directly.
@@ -183,6 +180,7 @@ namespace WLMConverter
                             contacts = Client.GetMailboxes();
                             MailboxesLoaded = true;
                             ApplySearchState(1);
+                            hideLoading();
                             return;
                         }
                         catch { }

@@ -31,6 +31,7 @@ namespace WLMConverter
         {
             try
             {
+                this.stopRequested = false;
                 string strTargetRoot = this.FolderNameBox.Text.ToString();
                 string strTargetFolderMigrated = string.Empty;
                 int num = this.strSourceDirectory.ToString().LastIndexOf('\\');
@@ -880,6 +881,7 @@ namespace WLMConverter
                 {
                 }
                 this.ResetCursor();
+                this.hideLoading();
                 DialogResult dialogResult = MainWindow.TopMostMessageBox.Show(strRes, this.MessageCaption);
                 flag = this.initialstrucutrefound;
                 if (flag)
@@ -898,6 +900,7 @@ namespace WLMConverter
             {
                 DialogResult dialogResult2 = MessageBox.Show(ex.Message);
                 this.ResetCursor();
+                this.hideLoading();
             }
         }
     }

@@ -107,6 +107,7 @@ namespace WLMConverter
             }
             ConvertButton.Enabled = true;
             ConvertButton.Text = StringDecoder.DecodeString(2745);
+            OnTabSelected(mainTabs, EventArgs.Empty);
             CancelButton.Enabled = true;
             optionCombo.Enabled = true;
             accountSelector.Enabled = accountSelector.Visible;

@@ -97,9 +97,9 @@ namespace WLMConverter
             }
 
             if (conversionType == 11 || conversionType == 24)
-                ShowImportStatus(written);
+                ShowImportStatus(srcFoldersList.IndexOf(sourceFolder) + 1);
             else
-                ShowProgressStatus(written);
+                ShowProgressStatus(srcFoldersList.IndexOf(sourceFolder) + 1);
             AppendLineToFile(folder + ": " + written);
             return written;
         }
@@ -199,7 +199,6 @@ namespace WLMConverter
                         foreach (string name in relative.Split(new[] { '\\', '/' }, StringSplitOptions.RemoveEmptyEntries))
                             storeFolder = storeFolder.AddSubFolder(name);
                         total += await ReadFolderStructure(i, 0, storeFolder, FolderNameBox.Text, srcFoldersList[i], string.Empty, null, null, null, null, srcMboxFiles[i]);
-                        ShowProgressStatus(i + 1);
                     }
                 }
                 AppendLineToFile(FolderNameBox.Text + ": " + total);
@@ -219,11 +218,9 @@ namespace WLMConverter
         /// Option 23: writes each store folder as a folder of .eml files under exportFolder, and
         /// moves the progress one step per folder of the store's root.
         /// </summary>
-        private async Task<bool> ExportFolderAsync(FolderInfo folder, string exportFolder)
+        private Task<bool> ExportFolderAsync(FolderInfo folder, string exportFolder)
         {
-            bool result = ExportFolder(folder, exportFolder, true);
-            hideLoading();
-            return result;
+            return Task.FromResult(ExportFolder(folder, exportFolder, true));
         }
 
         private bool ExportFolder(FolderInfo folder, string exportFolder, bool isRoot)

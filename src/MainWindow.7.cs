@@ -196,13 +196,13 @@ namespace WLMConverter
                 progressBar.Value = 0;
                 bool result = await ExportFolderAsync(personalStorage.RootFolder, ExportFolder);
                 if (result) MessageBox.Show(Codec.StringDecoder.DecodeString(23596));
-                ConvertButton.Enabled = true;
-                progressBar.Visible = false;
+                hideLoading();
             }
             catch (Exception ex)
             {
                 // Errors are appended to a log file in the startup folder and no message is shown.
                 System.IO.File.AppendAllText(Application.StartupPath + @"\PST2EML_Error_Log.txt", ex.Message + ex.StackTrace + ex.Source);
+                hideLoading();
             }
         }
     }

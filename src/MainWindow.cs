@@ -216,6 +216,7 @@ namespace WLMConverter
                     }
                     else
                     {
+                        stopRequested = false;
                         sourceRoot = strSourceDirectory;
                         // The progress maximum is one step per source entry and is set before the
                         // empty check.

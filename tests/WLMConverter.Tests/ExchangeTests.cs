@@ -63,6 +63,7 @@ namespace WLMConverter.Tests
             {
                 Assert.Equal(2, wizard.Get<TabControl>("mainTabs").SelectedIndex);
                 Assert.Equal(2, wizard.Get<DataGridView>("resultsGrid").Rows.Count);
+                Assert.True(wizard.Get<TextBox>("UserNameBox").Enabled);
                 wizard.Do(w =>
                 {
                     DataGridView grid = Ui.Get<DataGridView>(w, "resultsGrid");
@@ -76,6 +77,8 @@ namespace WLMConverter.Tests
                 });
                 Ui.Post(() => Ui.Get<Button>(wizard.Window, "importButton").PerformClick());
                 Ui.WaitForMessage("Information Store");
+                Assert.Equal("2745", wizard.Get<Button>("ConvertButton").Text);
+                Assert.False(wizard.Get<bool>("stopRequested"));
             }
 
             Assert.Equal(3, Directory.GetFiles(Path.Combine(root, "alice"), "*.eml", SearchOption.AllDirectories).Length);

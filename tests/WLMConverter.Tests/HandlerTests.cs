@@ -56,10 +56,14 @@ namespace WLMConverter.Tests
         }
 
         [Fact]
-        public void TheStopQuestionsAnswerReachesTheJob()
+        public void AStopAnsweredWithNoJobRunningLeavesTheNextJobWhole()
         {
+            string output = MailTree.Output();
             using (Wizard wizard = new Wizard(1))
             {
+                wizard.LoadTree(MailTree.Create());
+                wizard.Tick("Inbox");
+                wizard.Next();
                 Ui.Answer = DialogResult.Yes;
                 try
                 {
@@ -71,7 +75,11 @@ namespace WLMConverter.Tests
                 }
                 Assert.Contains("3109", Ui.Messages);
                 Assert.True(wizard.Get<bool>("stopRequested"));
+
+                wizard.Do(w => Ui.Get<TextBox>(w, "FolderNameBox").Text = output);
+                wizard.Convert();
             }
+            Assert.Equal(3, System.IO.Directory.GetFiles(output).Length);
         }
     }
 }

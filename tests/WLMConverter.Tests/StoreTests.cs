@@ -63,5 +63,28 @@ namespace WLMConverter.Tests
             Assert.Contains("Subject: Sent one", File.ReadAllText(sent));
             Assert.Contains("23596", Ui.Messages);
         }
+
+        [Fact]
+        public void OptionTwentyThreeWithAFileThatIsNotAStoreLeavesTheWindowReady()
+        {
+            string notAStore = Path.Combine(MailTree.Output(), "mail.pst");
+            File.WriteAllText(notAStore, "not a store");
+            using (Wizard wizard = new Wizard(23))
+            {
+                wizard.LoadTree(MailTree.Create());
+                wizard.Tick("Sent");
+                wizard.Next();
+                wizard.Do(w =>
+                {
+                    Ui.Get<TextBox>(w, "txtPSTPath").Text = notAStore;
+                    Ui.Get<TextBox>(w, "FolderNameBox").Text = MailTree.Output();
+                });
+                wizard.Convert();
+
+                Assert.Equal("2789", wizard.Get<Button>("ConvertButton").Text);
+                Assert.True(wizard.Get<ComboBox>("optionCombo").Enabled);
+                Assert.DoesNotContain("23596", Ui.Messages);
+            }
+        }
     }
 }
