@@ -4,8 +4,8 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 
 namespace Aspose.Email.Mapi
 {
@@ -19,10 +19,10 @@ namespace Aspose.Email.Mapi
 
         public string Subject { get; private set; } = string.Empty;
 
-        /// <summary>The start in local time; a floating time, or one in a zone that is not known here, as written.</summary>
+        /// <summary>The start: a UTC time in local time, any other time as written.</summary>
         public DateTime StartDate { get; private set; }
 
-        /// <summary>The end: DTEND, else DTSTART plus DURATION, else a day after an all-day start, else the start.</summary>
+        /// <summary>The end: DTEND, else a day after an all-day start, else the start.</summary>
         public DateTime EndDate { get; private set; }
 
         public bool IsAllDay { get; private set; }
@@ -45,11 +45,10 @@ namespace Aspose.Email.Mapi
         /// <summary>Reads the first VEVENT of the file.</summary>
         public static MapiCalendar FromIcs(string path)
         {
-            var block = ContentLine.FirstBlock(ContentLine.Parse(ContentLine.ReadText(path)), "VEVENT");
-            if (block == null)
+            var lines = ContentLine.FirstBlock(ContentLine.Parse(File.ReadAllText(path)), "VEVENT");
+            if (lines == null)
                 throw new FormatException("No VEVENT found in " + path + ".");
 
-            var lines = ContentLine.TopLevel(block);
             var calendar = new MapiCalendar
             {
                 Subject = Text(lines, "SUMMARY"),
@@ -67,25 +66,21 @@ namespace Aspose.Email.Mapi
             bool startIsDate = false;
             if (start != null)
                 calendar.StartDate = ParseDate(start, out startIsDate);
-            calendar.IsAllDay = startIsDate
-                || string.Equals(Text(lines, "X-MICROSOFT-CDO-ALLDAYEVENT"), "TRUE", StringComparison.OrdinalIgnoreCase);
+            calendar.IsAllDay = startIsDate;
 
             var end = lines.FirstOrDefault(l => l.Name == "DTEND");
-            var duration = lines.FirstOrDefault(l => l.Name == "DURATION");
             if (end != null)
                 calendar.EndDate = ParseDate(end, out _);
-            else if (duration != null && start != null)
-                calendar.EndDate = calendar.StartDate + ParseDuration(duration.Text);
             else if (startIsDate)
                 calendar.EndDate = calendar.StartDate.AddDays(1);
             else
                 calendar.EndDate = calendar.StartDate;
 
-            var alarm = ContentLine.FirstBlock(block, "VALARM");
+            var alarm = ContentLine.FirstBlock(lines, "VALARM");
             if (alarm != null)
             {
                 calendar.ReminderSet = true;
-                var attach = ContentLine.TopLevel(alarm).FirstOrDefault(l => l.Name == "ATTACH");
+                var attach = alarm.FirstOrDefault(l => l.Name == "ATTACH");
                 bool binary = attach != null
                     && (string.Equals(attach.Parameter("VALUE"), "BINARY", StringComparison.OrdinalIgnoreCase)
                         || string.Equals(attach.Parameter("ENCODING"), "BASE64", StringComparison.OrdinalIgnoreCase));
@@ -102,7 +97,7 @@ namespace Aspose.Email.Mapi
             return line == null ? string.Empty : line.Text.Trim();
         }
 
-        /// <summary>A DATE (yyyyMMdd) as written, a UTC time (…Z) or one with a known TZID in local time.</summary>
+        /// <summary>A DATE (yyyyMMdd) as written, a UTC time (…Z) in local time, any other time as written (TZID is not read).</summary>
         private static DateTime ParseDate(ContentLine line, out bool isDate)
         {
             string value = line.Value.Trim();
@@ -117,48 +112,7 @@ namespace Aspose.Email.Mapi
                 return utc.ToLocalTime();
             }
 
-            var time = DateTime.ParseExact(value, DateTimeFormats, CultureInfo.InvariantCulture, DateTimeStyles.None);
-            var zone = FindZone(line.Parameter("TZID"));
-            return zone == null ? time : TimeZoneInfo.ConvertTime(time, zone, TimeZoneInfo.Local);
-        }
-
-        private static TimeZoneInfo FindZone(string tzid)
-        {
-            if (string.IsNullOrEmpty(tzid))
-                return null;
-
-            // Some writers prefix the id with a path ("/mozilla.org/.../Europe/Berlin").
-            var candidates = new List<string> { tzid.Trim() };
-            var slash = Regex.Match(tzid, @"([A-Za-z_]+/[A-Za-z_\-+0-9]+)$");
-            if (slash.Success)
-                candidates.Add(slash.Groups[1].Value);
-
-            foreach (var id in candidates)
-            {
-                try
-                {
-                    return TimeZoneInfo.FindSystemTimeZoneById(id);
-                }
-                catch (TimeZoneNotFoundException)
-                {
-                }
-                catch (InvalidTimeZoneException)
-                {
-                }
-            }
-            return null;
-        }
-
-        /// <summary>An RFC 5545 duration such as PT1H30M, P1D or -P1W.</summary>
-        private static TimeSpan ParseDuration(string text)
-        {
-            var match = Regex.Match(text.Trim(), @"^([+-]?)P(?:(\d+)W)?(?:(\d+)D)?(?:T(?:(\d+)H)?(?:(\d+)M)?(?:(\d+)S)?)?$", RegexOptions.IgnoreCase);
-            if (!match.Success)
-                return TimeSpan.Zero;
-
-            int Number(int group) => match.Groups[group].Success ? int.Parse(match.Groups[group].Value, CultureInfo.InvariantCulture) : 0;
-            var span = new TimeSpan(Number(2) * 7 + Number(3), Number(4), Number(5), Number(6));
-            return match.Groups[1].Value == "-" ? span.Negate() : span;
+            return DateTime.ParseExact(value, DateTimeFormats, CultureInfo.InvariantCulture, DateTimeStyles.None);
         }
     }
 }

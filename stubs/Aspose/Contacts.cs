@@ -69,23 +69,6 @@ namespace Aspose.Email.Mapi
             return false;
         }
 
-        /// <summary>Reads a whole file as text: UTF-8 (or what its BOM says), else Windows-1252.</summary>
-        public static string ReadText(string path)
-        {
-            byte[] bytes = File.ReadAllBytes(path);
-            using (var reader = new StreamReader(new MemoryStream(bytes), new UTF8Encoding(false, true), true))
-            {
-                try
-                {
-                    return reader.ReadToEnd();
-                }
-                catch (DecoderFallbackException)
-                {
-                    return Encoding.GetEncoding(1252).GetString(bytes);
-                }
-            }
-        }
-
         /// <summary>Splits text into unfolded content lines (folding and quoted-printable soft breaks undone).</summary>
         public static List<ContentLine> Parse(string text)
         {
@@ -119,47 +102,20 @@ namespace Aspose.Email.Mapi
             return result;
         }
 
-        /// <summary>The lines between BEGIN:kind and its own END:kind (the first such block), or null.</summary>
+        /// <summary>The lines between the first BEGIN:kind and the next END:kind (or the end of the file), or null.</summary>
         public static List<ContentLine> FirstBlock(List<ContentLine> lines, string kind)
         {
-            int start = lines.FindIndex(l => l.Name == "BEGIN" && string.Equals(l.Value.Trim(), kind, StringComparison.OrdinalIgnoreCase));
+            int start = lines.FindIndex(l => IsMarker(l, "BEGIN", kind));
             if (start == -1)
                 return null;
 
-            int depth = 0;
-            for (int i = start + 1; i < lines.Count; i++)
-            {
-                var line = lines[i];
-                bool sameKind = string.Equals(line.Value.Trim(), kind, StringComparison.OrdinalIgnoreCase);
-                if (line.Name == "BEGIN" && sameKind)
-                {
-                    depth++;
-                }
-                else if (line.Name == "END" && sameKind)
-                {
-                    if (depth == 0)
-                        return lines.GetRange(start + 1, i - start - 1);
-                    depth--;
-                }
-            }
-            return lines.GetRange(start + 1, lines.Count - start - 1);
+            int end = lines.FindIndex(start + 1, l => IsMarker(l, "END", kind));
+            return lines.GetRange(start + 1, (end == -1 ? lines.Count : end) - start - 1);
         }
 
-        /// <summary>The lines of the block itself, leaving out those of blocks nested in it.</summary>
-        public static List<ContentLine> TopLevel(List<ContentLine> block)
+        private static bool IsMarker(ContentLine line, string name, string kind)
         {
-            var result = new List<ContentLine>();
-            int depth = 0;
-            foreach (var line in block)
-            {
-                if (line.Name == "BEGIN")
-                    depth++;
-                else if (line.Name == "END")
-                    depth = Math.Max(0, depth - 1);
-                else if (depth == 0)
-                    result.Add(line);
-            }
-            return result;
+            return line.Name == name && string.Equals(line.Value.Trim(), kind, StringComparison.OrdinalIgnoreCase);
         }
 
         private static bool IsQuotedPrintable(string line)
@@ -358,11 +314,6 @@ namespace Aspose.Email.Mapi
         }
 
         public string EmailAddress { get; }
-
-        public override string ToString()
-        {
-            return EmailAddress;
-        }
     }
 
     public class MapiContactFax
@@ -373,11 +324,6 @@ namespace Aspose.Email.Mapi
         }
 
         public string FaxNumber { get; }
-
-        public override string ToString()
-        {
-            return FaxNumber;
-        }
     }
 
     /// <summary>The first three e-mail addresses in file order; one that is missing is null.</summary>
@@ -412,11 +358,6 @@ namespace Aspose.Email.Mapi
         public string StateOrProvince { get; internal set; } = string.Empty;
         public string PostalCode { get; internal set; } = string.Empty;
         public string Country { get; internal set; } = string.Empty;
-
-        public override string ToString()
-        {
-            return Address;
-        }
     }
 
     public class MapiContactPhysicalAddresses
@@ -454,12 +395,12 @@ namespace Aspose.Email.Mapi
         /// <summary>Reads the first vCard of the file.</summary>
         public static MapiContact FromVCard(string path)
         {
-            var card = ContentLine.FirstBlock(ContentLine.Parse(ContentLine.ReadText(path)), "VCARD");
+            var card = ContentLine.FirstBlock(ContentLine.Parse(File.ReadAllText(path)), "VCARD");
             if (card == null)
                 throw new FormatException("No vCard found in " + path + ".");
 
             var contact = new MapiContact();
-            contact.Read(ContentLine.TopLevel(card));
+            contact.Read(card);
             return contact;
         }
 
@@ -570,15 +511,14 @@ namespace Aspose.Email.Mapi
             var addresses = lines.Where(l => l.Name == "ADR").ToList();
             var work = addresses.FirstOrDefault(l => l.HasType("WORK"));
             var home = addresses.FirstOrDefault(l => l.HasType("HOME")) ?? addresses.FirstOrDefault(l => !l.HasType("WORK"));
-            var labels = lines.Where(l => l.Name == "LABEL").ToList();
 
             if (work != null)
-                PhysicalAddresses.WorkAddress = ToAddress(work, labels.FirstOrDefault(l => l.HasType("WORK")));
+                PhysicalAddresses.WorkAddress = ToAddress(work);
             if (home != null)
-                PhysicalAddresses.HomeAddress = ToAddress(home, labels.FirstOrDefault(l => !l.HasType("WORK")));
+                PhysicalAddresses.HomeAddress = ToAddress(home);
         }
 
-        private static MapiContactPhysicalAddress ToAddress(ContentLine adr, ContentLine label)
+        private static MapiContactPhysicalAddress ToAddress(ContentLine adr)
         {
             // ADR: post office box; extended address; street; locality; region; postal code; country.
             var parts = adr.Components.Select(p => p.Trim()).ToArray();
@@ -591,19 +531,8 @@ namespace Aspose.Email.Mapi
                 Country = Part(parts, 6)
             };
 
-            // vCard 4 carries the printed form in LABEL="..."; vCard 2.1/3.0 in a LABEL line of its own.
-            string printed = adr.Parameter("LABEL");
-            if (string.IsNullOrEmpty(printed) && label != null)
-                printed = label.Text;
-            if (!string.IsNullOrEmpty(printed))
-            {
-                address.Address = printed.Replace("\\n", "\r\n").Replace("\\N", "\r\n");
-            }
-            else
-            {
-                var cityLine = string.Join(" ", new[] { address.City, address.StateOrProvince, address.PostalCode }.Where(s => s.Length > 0));
-                address.Address = string.Join("\r\n", new[] { address.Street, cityLine, address.Country }.Where(s => s.Length > 0));
-            }
+            var cityLine = string.Join(" ", new[] { address.City, address.StateOrProvince, address.PostalCode }.Where(s => s.Length > 0));
+            address.Address = string.Join("\r\n", new[] { address.Street, cityLine, address.Country }.Where(s => s.Length > 0));
             return address;
         }
 
