@@ -662,7 +662,6 @@ namespace WLMConverter {
             "DD-MM-YYYY From Subject", "YYYY-MM-DD hh mm ss From Subject", "YYYY-MM-DD-hhmm", "From YYYY-MM-DD-hhmm",
             "MM-DD-YYYY Subject From", "YYYY-MM-DD From Subject", "To Subject DD-MM-YYYY", "Message number"});
             this.accountSelector.SelectedIndexChanged += new global::System.EventHandler(this.OnAccountSelectionChanged);
-            this.accountSelector.SelectedIndexChanged += new global::System.EventHandler(this.OnFormatSelectionChanged);
             this.chkNameFormat.Checked = true;
             this.chkNameFormat.Location = new global::System.Drawing.Point(450, 74);
             this.chkNameFormat.Size = new global::System.Drawing.Size(200, 20);

@@ -10,16 +10,13 @@ using System.Security.Authentication;
 
 namespace Aspose.Email.Clients
 {
-    /// <summary>A credential that carries an OAuth access token instead of a user name and password.</summary>
+    /// <summary>A credential that carries an OAuth access token (as its password) and no user name.</summary>
     public class OAuthNetworkCredential : NetworkCredential
     {
         public OAuthNetworkCredential(string accessToken)
-            : base(string.Empty, accessToken ?? string.Empty)
+            : base(string.Empty, accessToken)
         {
-            AccessToken = accessToken ?? string.Empty;
         }
-
-        internal string AccessToken { get; }
     }
 }
 
@@ -61,12 +58,7 @@ namespace Aspose.Email.Clients.Exchange
 
     public class ExchangeFolderInfo
     {
-        public ExchangeFolderInfo()
-        {
-        }
-
         public string Uri { get; set; }
-        public string DisplayName { get; set; }
     }
 }
 
@@ -89,47 +81,26 @@ namespace Aspose.Email.Clients.Exchange.WebService
         ExchangeFolderInfo CreateFolder(string parentFolderUri, string folderName, ExchangeFolderType folderType);
         void ImpersonateUser(ItemChoice choice, string mailbox);
         Contact[] GetMailboxes();
-        string AppendMessage(string folderUri, MailMessage message);
+        void AppendMessage(string folderUri, MailMessage message);
     }
 
     public static class EWSClient
     {
-        /// <summary>Signs in with a credential. Any URL is accepted; the mailboxes live on the local disk.</summary>
+        /// <summary>
+        /// Signs in with a user name, or with an OAuth token, whose mailbox is then the one that
+        /// GetMailboxInfo names. Any URL is accepted; the mailboxes live on the local disk.
+        /// </summary>
         public static IEWSClient GetEWSClient(string url, ICredentials credentials)
         {
-            if (credentials == null)
-                throw new AuthenticationException("No credentials were given.");
-
-            string user;
-            if (credentials is OAuthNetworkCredential oauth)
-            {
-                if (string.IsNullOrEmpty(oauth.AccessToken))
-                    throw new AuthenticationException("The OAuth access token is empty.");
-                // The token's owner cannot be read from the token here, so the mailbox is named by the environment.
-                user = Environment.GetEnvironmentVariable("WLM_EWS_USER");
-                if (string.IsNullOrEmpty(user))
-                    user = "me";
-            }
-            else
-            {
-                NetworkCredential credential = credentials as NetworkCredential;
-                if (credential == null && System.Uri.TryCreate(url, UriKind.Absolute, out Uri uri))
-                    credential = credentials.GetCredential(uri, "Basic");
-                if (credential == null)
-                    throw new AuthenticationException("The credentials give no user name.");
-                user = credential.UserName;
-            }
-
-            if (string.IsNullOrEmpty(user))
-                throw new AuthenticationException("The user name is empty.");
-            return new LocalEWSClient(LocalEWSClient.ServerRoot(), user);
+            NetworkCredential credential = credentials as NetworkCredential;
+            if (credential is OAuthNetworkCredential ? string.IsNullOrEmpty(credential.Password) : string.IsNullOrEmpty(credential?.UserName))
+                throw new AuthenticationException("The credentials give no user name or access token.");
+            return new LocalEWSClient(LocalEWSClient.ServerRoot(), credential.UserName);
         }
 
         public static IEWSClient GetEWSClient(string url, string user, string password)
         {
-            if (string.IsNullOrEmpty(user))
-                throw new AuthenticationException("The user name is empty.");
-            return GetEWSClient(url, new NetworkCredential(user, password ?? string.Empty));
+            return GetEWSClient(url, new NetworkCredential(user, password));
         }
     }
 
@@ -159,18 +130,15 @@ namespace Aspose.Email.Clients.Exchange.WebService
         private static readonly StringComparison PathComparison =
             Path.DirectorySeparatorChar == '\\' ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal;
 
-        private readonly object gate = new object();
         private readonly string root;
-        private string mailbox;
-        private bool disposed;
 
         internal LocalEWSClient(string root, string user)
         {
             this.root = Path.GetFullPath(root).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
             Directory.CreateDirectory(this.root);
-            mailbox = MailboxName(user);
-            // The signed-in user's own mailbox always exists.
-            Directory.CreateDirectory(Path.Combine(this.root, mailbox));
+            // The signed-in user's own mailbox always exists; an OAuth token names none.
+            if (user.Length > 0)
+                Directory.CreateDirectory(Path.Combine(this.root, MailboxName(user)));
         }
 
         internal static string ServerRoot()
@@ -183,146 +151,89 @@ namespace Aspose.Email.Clients.Exchange.WebService
 
         public ExchangeMailboxInfo GetMailboxInfo(string mailbox)
         {
-            lock (gate)
+            string mailboxRoot = Path.Combine(root, MailboxName(mailbox));
+            Directory.CreateDirectory(mailboxRoot);
+            return new ExchangeMailboxInfo
             {
-                CheckOpen();
-                string name = string.IsNullOrEmpty(mailbox) ? this.mailbox : MailboxName(mailbox);
-                string mailboxRoot = Path.Combine(root, name);
-                Directory.CreateDirectory(mailboxRoot);
-                return new ExchangeMailboxInfo
-                {
-                    RootUri = mailboxRoot,
-                    InboxUri = Path.Combine(mailboxRoot, Inbox),
-                    DeletedItemsUri = Path.Combine(mailboxRoot, DeletedItems),
-                    DraftsUri = Path.Combine(mailboxRoot, Drafts),
-                    SentItemsUri = Path.Combine(mailboxRoot, SentItems),
-                    OutboxUri = Path.Combine(mailboxRoot, Outbox),
-                    CalendarUri = Path.Combine(mailboxRoot, Calendar),
-                    ContactsUri = Path.Combine(mailboxRoot, Contacts),
-                    TasksUri = Path.Combine(mailboxRoot, Tasks),
-                    NotesUri = Path.Combine(mailboxRoot, Notes),
-                    JournalUri = Path.Combine(mailboxRoot, Journal),
-                    JunkeMailsUri = Path.Combine(mailboxRoot, JunkEmail)
-                };
-            }
+                RootUri = mailboxRoot,
+                InboxUri = Path.Combine(mailboxRoot, Inbox),
+                DeletedItemsUri = Path.Combine(mailboxRoot, DeletedItems),
+                DraftsUri = Path.Combine(mailboxRoot, Drafts),
+                SentItemsUri = Path.Combine(mailboxRoot, SentItems),
+                OutboxUri = Path.Combine(mailboxRoot, Outbox),
+                CalendarUri = Path.Combine(mailboxRoot, Calendar),
+                ContactsUri = Path.Combine(mailboxRoot, Contacts),
+                TasksUri = Path.Combine(mailboxRoot, Tasks),
+                NotesUri = Path.Combine(mailboxRoot, Notes),
+                JournalUri = Path.Combine(mailboxRoot, Journal),
+                JunkeMailsUri = Path.Combine(mailboxRoot, JunkEmail)
+            };
         }
 
         public ExchangeFolderInfo GetFolderInfo(string folderUri)
         {
-            lock (gate)
-            {
-                CheckOpen();
-                return Describe(OpenFolder(folderUri));
-            }
+            return Describe(OpenFolder(folderUri));
         }
 
         public bool FolderExists(string parentFolderUri, string folderName, out ExchangeFolderInfo folderInfo)
         {
-            lock (gate)
-            {
-                CheckOpen();
-                string path = OpenFolder(parentFolderUri);
-                foreach (string level in Levels(folderName))
-                    path = Path.Combine(path, level);
-                folderInfo = Directory.Exists(path) ? Describe(path) : null;
-                return folderInfo != null;
-            }
+            string path = OpenFolder(parentFolderUri);
+            foreach (string level in Levels(folderName))
+                path = Path.Combine(path, level);
+            folderInfo = Directory.Exists(path) ? Describe(path) : null;
+            return folderInfo != null;
         }
 
         public ExchangeFolderInfo CreateFolder(string parentFolderUri, string folderName)
         {
-            lock (gate)
+            string path = OpenFolder(parentFolderUri);
+            foreach (string level in Levels(folderName))
             {
-                CheckOpen();
-                string path = OpenFolder(parentFolderUri);
-                foreach (string level in Levels(folderName))
-                {
-                    path = Path.Combine(path, level);
-                    Directory.CreateDirectory(path);
-                }
-                return Describe(path);
+                path = Path.Combine(path, level);
+                Directory.CreateDirectory(path);
             }
+            return Describe(path);
         }
 
+        /// <summary>Folders of every kind are plain directories here; the type changes nothing on disk.</summary>
         public ExchangeFolderInfo CreateFolder(string parentFolderUri, string folderName, ExchangeFolderType folderType)
         {
-            // Folders of every kind are plain directories here; the type changes nothing on disk.
-            if (!Enum.IsDefined(typeof(ExchangeFolderType), folderType))
-                throw new ArgumentOutOfRangeException(nameof(folderType));
             return CreateFolder(parentFolderUri, folderName);
         }
 
+        /// <summary>
+        /// Acts for another mailbox, which must exist on this server. Folder URIs name their mailbox,
+        /// so nothing else changes.
+        /// </summary>
         public void ImpersonateUser(ItemChoice choice, string mailbox)
         {
-            lock (gate)
-            {
-                CheckOpen();
-                if (choice != ItemChoice.SmtpAddress)
-                    throw new ArgumentOutOfRangeException(nameof(choice));
-                if (string.IsNullOrEmpty(mailbox))
-                    throw new ArgumentException("No mailbox to impersonate.", nameof(mailbox));
-                string name = MailboxName(mailbox);
-                if (!Directory.Exists(Path.Combine(root, name)))
-                    throw new InvalidOperationException("The mailbox '" + mailbox + "' does not exist on this server.");
-                this.mailbox = name;
-            }
+            if (!Directory.Exists(Path.Combine(root, MailboxName(mailbox))))
+                throw new InvalidOperationException("The mailbox '" + mailbox + "' does not exist on this server.");
         }
 
         public Contact[] GetMailboxes()
         {
-            lock (gate)
-            {
-                CheckOpen();
-                return Directory.GetDirectories(root)
-                    .Select(Path.GetFileName)
-                    .OrderBy(name => name, StringComparer.OrdinalIgnoreCase)
-                    .Select(name => new Contact
-                    {
-                        DisplayName = name,
-                        EmailAddresses = new List<MailAddress> { new MailAddress(name) }
-                    })
-                    .ToArray();
-            }
-        }
-
-        public string AppendMessage(string folderUri, MailMessage message)
-        {
-            if (message == null)
-                throw new ArgumentNullException(nameof(message));
-            lock (gate)
-            {
-                CheckOpen();
-                string folder = OpenFolder(folderUri);
-                while (true)
+            return Directory.GetDirectories(root)
+                .Select(Path.GetFileName)
+                .OrderBy(name => name, StringComparer.OrdinalIgnoreCase)
+                .Select(name => new Contact
                 {
-                    string path = Path.Combine(folder,
-                        DateTime.UtcNow.ToString("yyyyMMddHHmmssfff") + "-" + Guid.NewGuid().ToString("N") + ".eml");
-                    FileStream stream;
-                    try
-                    {
-                        stream = new FileStream(path, FileMode.CreateNew, FileAccess.Write);
-                    }
-                    catch (IOException) when (File.Exists(path))
-                    {
-                        continue;
-                    }
-                    using (stream)
-                        message.Save(stream);
-                    return path;
-                }
-            }
+                    DisplayName = name,
+                    EmailAddresses = new List<MailAddress> { new MailAddress(name) }
+                })
+                .ToArray();
         }
 
+        /// <summary>Saves the message as a new .eml file in the folder, named by the time and a GUID.</summary>
+        public void AppendMessage(string folderUri, MailMessage message)
+        {
+            string name = DateTime.UtcNow.ToString("yyyyMMddHHmmssfff") + "-" + Guid.NewGuid().ToString("N") + ".eml";
+            message.Save(Path.Combine(OpenFolder(folderUri), name));
+        }
+
+        /// <summary>Nothing is held open between calls, so there is nothing to release.</summary>
         public void Dispose()
         {
-            lock (gate)
-                disposed = true;
-        }
-
-        private void CheckOpen()
-        {
-            if (disposed)
-                throw new ObjectDisposedException(nameof(IEWSClient));
         }
 
         /// <summary>
@@ -331,17 +242,7 @@ namespace Aspose.Email.Clients.Exchange.WebService
         /// </summary>
         private string OpenFolder(string folderUri)
         {
-            if (string.IsNullOrEmpty(folderUri))
-                throw new ArgumentException("No folder URI was given.", nameof(folderUri));
-            string path;
-            try
-            {
-                path = Path.GetFullPath(folderUri).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
-            }
-            catch (Exception e) when (e is ArgumentException || e is NotSupportedException || e is PathTooLongException)
-            {
-                throw new ArgumentException("'" + folderUri + "' is not a folder URI of this server.", nameof(folderUri), e);
-            }
+            string path = Path.GetFullPath(folderUri).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar);
             if (!path.StartsWith(root + Path.DirectorySeparatorChar, PathComparison))
                 throw new ArgumentException("'" + folderUri + "' is outside this server's mailboxes.", nameof(folderUri));
 
@@ -376,13 +277,9 @@ namespace Aspose.Email.Clients.Exchange.WebService
         /// <summary>The folder levels a name stands for, each made safe as a directory name.</summary>
         private IEnumerable<string> Levels(string folderName)
         {
-            if (string.IsNullOrEmpty(folderName))
-                throw new ArgumentException("The folder name is empty.", nameof(folderName));
             string[] levels = UseSlashAsFolderSeparator
                 ? folderName.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries)
                 : new[] { folderName };
-            if (levels.Length == 0)
-                throw new ArgumentException("The folder name '" + folderName + "' names no folder.", nameof(folderName));
             return levels.Select(SafeName).ToArray();
         }
 
@@ -406,7 +303,7 @@ namespace Aspose.Email.Clients.Exchange.WebService
 
         private static ExchangeFolderInfo Describe(string path)
         {
-            return new ExchangeFolderInfo { Uri = path, DisplayName = Path.GetFileName(path) };
+            return new ExchangeFolderInfo { Uri = path };
         }
     }
 }

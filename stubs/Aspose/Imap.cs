@@ -9,17 +9,9 @@ using MailKit.Security;
 
 namespace Aspose.Email.Clients.Imap
 {
+    /// <summary>A folder looked up by GetFolderInfo; the callers read none of its properties.</summary>
     public class ImapFolderInfo
     {
-        internal ImapFolderInfo(string name, bool exists)
-        {
-            Name = name ?? string.Empty;
-            Exists = exists;
-        }
-
-        /// <summary>The folder's full name on the server, or the asked-for name when it is not there.</summary>
-        public string Name { get; }
-        public bool Exists { get; }
     }
 
     /// <summary>
@@ -53,12 +45,11 @@ namespace Aspose.Email.Clients.Imap
             set { client.Timeout = value; }
         }
 
+        /// <summary>Connects and logs in if not yet done, and looks the folder up.</summary>
         public ImapFolderInfo GetFolderInfo(string folderName)
         {
-            var folder = MailKitFolders.Find(Session(), folderName);
-            return folder != null
-                ? new ImapFolderInfo(folder.FullName, true)
-                : new ImapFolderInfo(folderName, false);
+            MailKitFolders.Find(Session(), folderName);
+            return new ImapFolderInfo();
         }
 
         public bool ExistFolder(string folderName)
@@ -77,14 +68,9 @@ namespace Aspose.Email.Clients.Imap
             MailKitFolders.Get(Session(), folderName).Delete();
         }
 
-        /// <summary>Appends the message and returns its new UID as text, or empty when the server does not tell.</summary>
-        public string AppendMessage(string folderName, MailMessage message)
+        public void AppendMessage(string folderName, MailMessage message)
         {
-            if (message == null)
-                throw new ArgumentNullException(nameof(message));
-            var folder = MailKitFolders.Get(Session(), folderName);
-            UniqueId? uid = folder.Append(new AppendRequest(message.Mime, MessageFlags.None));
-            return uid.HasValue ? uid.Value.Id.ToString(System.Globalization.CultureInfo.InvariantCulture) : string.Empty;
+            MailKitFolders.Get(Session(), folderName).Append(new AppendRequest(message.Mime, MessageFlags.None));
         }
 
         public void Dispose()
@@ -129,12 +115,12 @@ namespace Aspose.Email.Clients.Imap
         private static readonly char[] CallerSeparators = { '\\', '/' };
 
         /// <summary>The levels of a caller's folder path, without empty ones.</summary>
-        internal static string[] Levels(string folderName)
+        private static string[] Levels(string folderName)
         {
             return (folderName ?? string.Empty).Split(CallerSeparators, StringSplitOptions.RemoveEmptyEntries);
         }
 
-        internal static FolderNamespace Personal(IMailStore store)
+        private static FolderNamespace Personal(IMailStore store)
         {
             return store.PersonalNamespaces.Count > 0 ? store.PersonalNamespaces[0] : new FolderNamespace('/', string.Empty);
         }
@@ -207,39 +193,6 @@ namespace Aspose.Email.Clients.Imap
                 parent = Lookup(store, fullName) ?? parent.Create(level, true);
             }
             return parent;
-        }
-
-        /// <summary>
-        /// Whether a full folder name matches an IMAP LIST pattern ('*' any text, '%' any text
-        /// within one level); other characters match themselves, case-sensitively.
-        /// </summary>
-        internal static bool MatchesPattern(string fullName, string pattern, char separator)
-        {
-            return Matches(fullName, 0, pattern, 0, separator);
-        }
-
-        private static bool Matches(string name, int n, string pattern, int p, char separator)
-        {
-            while (p < pattern.Length)
-            {
-                char c = pattern[p];
-                if (c == '*' || c == '%')
-                {
-                    for (int i = n; i <= name.Length; i++)
-                    {
-                        if (Matches(name, i, pattern, p + 1, separator))
-                            return true;
-                        if (i < name.Length && c == '%' && name[i] == separator)
-                            return false;
-                    }
-                    return false;
-                }
-                if (n >= name.Length || name[n] != c)
-                    return false;
-                n++;
-                p++;
-            }
-            return n == name.Length;
         }
     }
 }

@@ -7,7 +7,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Text;
-using MimeKit;
 
 namespace Aspose.Email.Storage.Pst
 {
@@ -17,44 +16,32 @@ namespace Aspose.Email.Storage.Pst
         private const string MarkerText =
             "WLM plain message store: a zip of folders of .eml files. This is not an Outlook PST file.\n";
 
-        private readonly string path;
         private FileStream file;
         private ZipArchive archive;
-        private ZipArchiveMode mode;
-        private bool disposed;
-
-        private PersonalStorage(string path)
-        {
-            this.path = path;
-        }
 
         public FolderInfo RootFolder { get; private set; }
+
+        /// <summary>The archive: open for writing after Create, for reading after FromFile.</summary>
+        internal ZipArchive Archive => archive;
 
         /// <summary>A new, empty store at the path; any file already there is replaced.</summary>
         public static PersonalStorage Create(string path)
         {
-            if (string.IsNullOrEmpty(path))
-                throw new ArgumentException("No store path was given.", nameof(path));
-            string fullPath = Path.GetFullPath(path);
-            var store = new PersonalStorage(fullPath);
-            store.file = new FileStream(fullPath, FileMode.Create, FileAccess.ReadWrite, FileShare.None);
+            var store = new PersonalStorage();
+            store.file = new FileStream(path, FileMode.Create, FileAccess.ReadWrite, FileShare.None);
             store.archive = new ZipArchive(store.file, ZipArchiveMode.Create, true, Encoding.UTF8);
-            store.mode = ZipArchiveMode.Create;
             ZipArchiveEntry marker = store.archive.CreateEntry(MarkerName);
             using (var writer = new StreamWriter(marker.Open(), new UTF8Encoding(false)))
                 writer.Write(MarkerText);
-            store.RootFolder = new FolderInfo(store, null, string.Empty, string.Empty);
+            store.RootFolder = new FolderInfo(store, string.Empty, string.Empty);
             return store;
         }
 
         /// <summary>Opens a store written by Create; any other file throws.</summary>
         public static PersonalStorage FromFile(string path)
         {
-            if (string.IsNullOrEmpty(path))
-                throw new ArgumentException("No store path was given.", nameof(path));
-            string fullPath = Path.GetFullPath(path);
-            var store = new PersonalStorage(fullPath);
-            store.file = new FileStream(fullPath, FileMode.Open, FileAccess.Read, FileShare.Read);
+            var store = new PersonalStorage();
+            store.file = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read);
             try
             {
                 try
@@ -65,10 +52,9 @@ namespace Aspose.Email.Storage.Pst
                 {
                     throw new InvalidDataException("'" + path + "' is not a message store.", e);
                 }
-                store.mode = ZipArchiveMode.Read;
                 if (store.archive.GetEntry(MarkerName) == null)
                     throw new InvalidDataException("'" + path + "' is not a message store.");
-                store.RootFolder = new FolderInfo(store, null, string.Empty, string.Empty);
+                store.RootFolder = new FolderInfo(store, string.Empty, string.Empty);
                 store.LoadTree();
                 return store;
             }
@@ -118,40 +104,6 @@ namespace Aspose.Email.Storage.Pst
             return Uri.UnescapeDataString(segment);
         }
 
-        /// <summary>The archive, reopened if need be so that it can be written to.</summary>
-        internal ZipArchive ForWriting()
-        {
-            CheckOpen();
-            if (mode == ZipArchiveMode.Read)
-                Reopen(ZipArchiveMode.Update);
-            return archive;
-        }
-
-        /// <summary>The archive, reopened if need be so that it can be read from.</summary>
-        internal ZipArchive ForReading()
-        {
-            CheckOpen();
-            if (mode == ZipArchiveMode.Create)
-                Reopen(ZipArchiveMode.Update);
-            return archive;
-        }
-
-        private void Reopen(ZipArchiveMode newMode)
-        {
-            Close();
-            file = new FileStream(path, FileMode.Open,
-                newMode == ZipArchiveMode.Read ? FileAccess.Read : FileAccess.ReadWrite,
-                newMode == ZipArchiveMode.Read ? FileShare.Read : FileShare.None);
-            archive = new ZipArchive(file, newMode, true, Encoding.UTF8);
-            mode = newMode;
-        }
-
-        private void CheckOpen()
-        {
-            if (disposed)
-                throw new ObjectDisposedException(nameof(PersonalStorage));
-        }
-
         private void Close()
         {
             try
@@ -169,9 +121,6 @@ namespace Aspose.Email.Storage.Pst
         /// <summary>Writes out everything added and closes the file.</summary>
         public void Dispose()
         {
-            if (disposed)
-                return;
-            disposed = true;
             Close();
         }
     }
@@ -179,15 +128,13 @@ namespace Aspose.Email.Storage.Pst
     public class FolderInfo
     {
         private readonly PersonalStorage store;
-        private readonly FolderInfo parent;
         private readonly List<FolderInfo> subFolders = new List<FolderInfo>();
         private readonly List<MessageInfo> messages = new List<MessageInfo>();
         private long lastNumber;
 
-        internal FolderInfo(PersonalStorage store, FolderInfo parent, string displayName, string entryPath)
+        internal FolderInfo(PersonalStorage store, string displayName, string entryPath)
         {
             this.store = store;
-            this.parent = parent;
             DisplayName = displayName;
             EntryPath = entryPath;
         }
@@ -205,54 +152,36 @@ namespace Aspose.Email.Storage.Pst
         /// <summary>A new sub-folder, or the one of that name (any case) if it is already there.</summary>
         public FolderInfo AddSubFolder(string name)
         {
-            if (string.IsNullOrEmpty(name))
-                throw new ArgumentException("The folder name is empty.", nameof(name));
             FolderInfo existing = Child(name, false);
             if (existing != null)
                 return existing;
-            ZipArchive archive = store.ForWriting();
             FolderInfo folder = Child(name, true);
             // A directory entry keeps the folder even while it holds no messages. No entry lies under
             // this path yet, or the folder would have been found above.
-            archive.CreateEntry(folder.EntryPath);
+            store.Archive.CreateEntry(folder.EntryPath);
             return folder;
         }
 
         public void AddMessage(MailMessage message)
         {
-            if (message == null)
-                throw new ArgumentNullException(nameof(message));
-            ZipArchive archive = store.ForWriting();
             long number = lastNumber + 1;
             string entryName = EntryPath + number.ToString("D8") + ".eml";
-            ZipArchiveEntry entry = archive.CreateEntry(entryName, CompressionLevel.Optimal);
+            ZipArchiveEntry entry = store.Archive.CreateEntry(entryName, CompressionLevel.Optimal);
             using (Stream stream = entry.Open())
                 message.Save(stream);
             lastNumber = number;
-            messages.Add(new MessageInfo(entryName, message.Subject));
+            messages.Add(new MessageInfo(entryName));
         }
 
         /// <summary>The folder's messages, in the order they were added.</summary>
         public MessageInfo[] GetContents()
         {
-            foreach (MessageInfo info in messages.Where(m => m.Subject == null))
-            {
-                ZipArchiveEntry entry = store.ForReading().GetEntry(info.EntryName);
-                if (entry == null)
-                    throw new InvalidDataException("The message '" + info.EntryName + "' is missing from the store.");
-                using (Stream stream = entry.Open())
-                    info.Subject = HeaderList.Load(stream)["Subject"] ?? string.Empty;
-            }
             return messages.ToArray();
         }
 
         public MailMessage ExtractMessage(MessageInfo info)
         {
-            if (info == null)
-                throw new ArgumentNullException(nameof(info));
-            if (!messages.Contains(info))
-                throw new ArgumentException("The message is not in the folder '" + DisplayName + "'.", nameof(info));
-            ZipArchiveEntry entry = store.ForReading().GetEntry(info.EntryName);
+            ZipArchiveEntry entry = store.Archive.GetEntry(info.EntryName);
             if (entry == null)
                 throw new InvalidDataException("The message '" + info.EntryName + "' is missing from the store.");
             // The entry's stream is copied out so the message does not depend on the archive staying open.
@@ -269,16 +198,16 @@ namespace Aspose.Email.Storage.Pst
             FolderInfo folder = subFolders.FirstOrDefault(f => string.Equals(f.DisplayName, name, StringComparison.OrdinalIgnoreCase));
             if (folder == null && create)
             {
-                folder = new FolderInfo(store, this, name, EntryPath + PersonalStorage.Escape(name) + "/");
+                folder = new FolderInfo(store, name, EntryPath + PersonalStorage.Escape(name) + "/");
                 subFolders.Add(folder);
             }
             return folder;
         }
 
-        /// <summary>Records a message read from the archive; its subject is read when first asked for.</summary>
+        /// <summary>Records a message read from the archive.</summary>
         internal void Load(string entryName, long number)
         {
-            messages.Add(new MessageInfo(entryName, null));
+            messages.Add(new MessageInfo(entryName));
             if (number != long.MaxValue && number > lastNumber)
                 lastNumber = number;
         }
@@ -286,13 +215,10 @@ namespace Aspose.Email.Storage.Pst
 
     public class MessageInfo
     {
-        internal MessageInfo(string entryName, string subject)
+        internal MessageInfo(string entryName)
         {
             EntryName = entryName;
-            Subject = subject;
         }
-
-        public string Subject { get; internal set; }
 
         internal string EntryName { get; }
     }

@@ -60,6 +60,8 @@ namespace WLMConverter.Tests
             Assert.Contains(rows, r => r.Contains(",\"Hello one\","));
             Assert.Contains(rows, r => r.Contains("\"Ann\"") && r.Contains("ann@example.com"));
             Assert.Contains(rows, r => r.StartsWith("\"Team meeting\""));
+            // The attachments are saved beside the output; folder and file names are joined with hidden strings.
+            Assert.Equal("attached text", File.ReadAllText(output + "30442" + "3097" + "notes.txt").Trim());
         }
 
         [Fact]
@@ -69,15 +71,6 @@ namespace WLMConverter.Tests
 
             string row = Assert.Single(File.ReadAllLines(Path.Combine(output, "Inbox.csv")));
             Assert.StartsWith("\"Ann\",\"\",\"Smith\",\"\",\"ann@example.com\",", row);
-        }
-
-        [Fact]
-        public void CsvOptionsSaveTheAttachmentsBesideTheOutput()
-        {
-            // The folder and file names are joined with hidden strings.
-            string output = Run(6);
-
-            Assert.Equal("attached text", File.ReadAllText(output + "30442" + "3097" + "notes.txt").Trim());
         }
 
         [Fact]

@@ -34,7 +34,7 @@ namespace WLMConverter.Tests
                 FolderInfo[] folders = account.GetSubFolders();
                 Assert.Equal(new[] { "Inbox", "Sent" }, folders.Select(f => f.DisplayName));
                 Assert.Equal(3, folders[0].GetContents().Length);
-                Assert.Equal("Sent one", Assert.Single(folders[1].GetContents()).Subject);
+                Assert.Equal("Sent one", folders[1].ExtractMessage(Assert.Single(folders[1].GetContents())).Subject);
             }
         }
 
