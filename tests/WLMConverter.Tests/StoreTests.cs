@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -38,12 +39,8 @@ namespace WLMConverter.Tests
             }
         }
 
-        [Fact]
-        public void OptionTwentyThreeExportsTheStoreToEmlFiles()
+        private static void ExportStore(string source, string store, string output, Action<Wizard> afterwards = null)
         {
-            string source = MailTree.Create();
-            string store = WriteStore(source);
-            string output = MailTree.Output();
             using (Wizard wizard = new Wizard(23))
             {
                 wizard.LoadTree(source);
@@ -55,7 +52,17 @@ namespace WLMConverter.Tests
                     Ui.Get<TextBox>(w, "FolderNameBox").Text = output;
                 });
                 wizard.Convert();
+                afterwards?.Invoke(wizard);
             }
+        }
+
+        [Fact]
+        public void OptionTwentyThreeExportsTheStoreToEmlFiles()
+        {
+            string source = MailTree.Create();
+            string store = WriteStore(source);
+            string output = MailTree.Output();
+            ExportStore(source, store, output);
 
             string export = Path.Combine(output, "ExportPST", "Acc");
             Assert.Equal(3, Directory.GetFiles(Path.Combine(export, "Inbox"), "*.eml").Length);
@@ -69,22 +76,12 @@ namespace WLMConverter.Tests
         {
             string notAStore = Path.Combine(MailTree.Output(), "mail.pst");
             File.WriteAllText(notAStore, "not a store");
-            using (Wizard wizard = new Wizard(23))
+            ExportStore(MailTree.Create(), notAStore, MailTree.Output(), wizard =>
             {
-                wizard.LoadTree(MailTree.Create());
-                wizard.Tick("Sent");
-                wizard.Next();
-                wizard.Do(w =>
-                {
-                    Ui.Get<TextBox>(w, "txtPSTPath").Text = notAStore;
-                    Ui.Get<TextBox>(w, "FolderNameBox").Text = MailTree.Output();
-                });
-                wizard.Convert();
-
                 Assert.Equal("2789", wizard.Get<Button>("ConvertButton").Text);
                 Assert.True(wizard.Get<ComboBox>("optionCombo").Enabled);
                 Assert.DoesNotContain("23596", Ui.Messages);
-            }
+            });
         }
     }
 }
