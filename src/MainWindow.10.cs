@@ -39,14 +39,14 @@ namespace WLMConverter
 
             int[] suffixIds = SuffixIdsByStage[stage];
 
-            // A name ending in one of the stage's suffixes is replaced by the matching standard extension.
+            // A name ending in one of the stage's suffixes gets the matching standard extension in
+            // place of that suffix.
             for (int i = 0; i < suffixIds.Length; i++)
             {
                 if (fileName.EndsWith(StringDecoder.DecodeString(suffixIds[i])))
                 {
-                    // The whole name, not just its ending, becomes the extension, and only the
-                    // first matching suffix applies.
-                    fileName = StringDecoder.DecodeString(TargetExtensionIds[i]);
+                    // Only the ending is swapped, and only the first matching suffix applies.
+                    fileName = fileName.Substring(0, fileName.Length - StringDecoder.DecodeString(suffixIds[i]).Length) + StringDecoder.DecodeString(TargetExtensionIds[i]);
                     break;
                 }
             }

@@ -47,10 +47,10 @@ namespace WLMConverter
 						// A null property concatenates as an empty string and does not throw. For
 						// example, GivenName "Ann" gives "Ann" in quotes plus a comma, and a null
 						// GivenName gives an empty quoted field plus a comma.
-						CSV += cSep + mapiContact.NameInfo.GivenName + cSep + cDelimeter;
-						CSV += cSep + mapiContact.NameInfo.MiddleName + cSep + cDelimeter;
-						CSV += cSep + mapiContact.NameInfo.Surname + cSep + cDelimeter;
-						CSV += cSep + mapiContact.NameInfo.Nickname + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.NameInfo.GivenName) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.NameInfo.MiddleName) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.NameInfo.Surname) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.NameInfo.Nickname) + cSep + cDelimeter;
 							}
 						catch
 							{
@@ -64,7 +64,7 @@ namespace WLMConverter
 
 						try
 							{
-						CSV += cSep + mapiContact.ElectronicAddresses.Email1.EmailAddress + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.ElectronicAddresses.Email1.EmailAddress) + cSep + cDelimeter;
 							}
 						catch
 							{
@@ -102,7 +102,7 @@ namespace WLMConverter
 
 						try
 							{
-						CSV += cSep + mapiContact.Telephones.HomeTelephoneNumber + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.Telephones.HomeTelephoneNumber) + cSep + cDelimeter;
 							}
 						catch
 							{
@@ -111,7 +111,7 @@ namespace WLMConverter
 
 						try
 							{
-						CSV += cSep + mapiContact.Telephones.BusinessTelephoneNumber + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.Telephones.BusinessTelephoneNumber) + cSep + cDelimeter;
 							}
 						catch
 							{
@@ -120,7 +120,7 @@ namespace WLMConverter
 
 						try
 							{
-						CSV += cSep + mapiContact.ElectronicAddresses.BusinessFax.FaxNumber + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.ElectronicAddresses.BusinessFax.FaxNumber) + cSep + cDelimeter;
 							}
 						catch
 							{
@@ -129,7 +129,7 @@ namespace WLMConverter
 
 						try
 							{
-						CSV += cSep + mapiContact.Telephones.MobileTelephoneNumber + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.Telephones.MobileTelephoneNumber) + cSep + cDelimeter;
 							}
 						catch
 							{
@@ -138,7 +138,7 @@ namespace WLMConverter
 
 						try
 							{
-						CSV += cSep + mapiContact.Telephones.OtherTelephoneNumber + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.Telephones.OtherTelephoneNumber) + cSep + cDelimeter;
 							}
 						catch
 							{
@@ -156,7 +156,7 @@ namespace WLMConverter
 
 						try
 							{
-						CSV += cSep + mapiContact.ElectronicAddresses.DefaultEmailAddress.EmailAddress + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.ElectronicAddresses.DefaultEmailAddress.EmailAddress) + cSep + cDelimeter;
 							}
 						catch
 							{
@@ -165,7 +165,7 @@ namespace WLMConverter
 
 						try
 							{
-						CSV += cSep + mapiContact.ElectronicAddresses.Email2.EmailAddress + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.ElectronicAddresses.Email2.EmailAddress) + cSep + cDelimeter;
 							}
 						catch
 							{
@@ -174,7 +174,7 @@ namespace WLMConverter
 
 						try
 							{
-						CSV += cSep + mapiContact.ElectronicAddresses.Email3.EmailAddress + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.ElectronicAddresses.Email3.EmailAddress) + cSep + cDelimeter;
 							}
 						catch
 							{
@@ -195,8 +195,8 @@ namespace WLMConverter
 
 						try
 							{
-						CSV += cSep + mapiContact.ProfessionalInfo.Title + cSep + cDelimeter;
-						CSV += cSep + mapiContact.ProfessionalInfo.CompanyName + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.ProfessionalInfo.Title) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.ProfessionalInfo.CompanyName) + cSep + cDelimeter;
 							}
 						catch
 							{
@@ -208,11 +208,11 @@ namespace WLMConverter
 							{
 						// This layout takes the Address property of each address, while formats 3
 						// and 1 take Street.
-						CSV += cSep + mapiContact.PhysicalAddresses.WorkAddress.Address + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.WorkAddress.City + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.WorkAddress.StateOrProvince + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.WorkAddress.PostalCode + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.WorkAddress.Country + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.WorkAddress.Address) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.WorkAddress.City) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.WorkAddress.StateOrProvince) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.WorkAddress.PostalCode) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.WorkAddress.Country) + cSep + cDelimeter;
 							}
 						catch
 							{
@@ -225,11 +225,11 @@ namespace WLMConverter
 
 						try
 							{
-						CSV += cSep + mapiContact.PhysicalAddresses.HomeAddress.Address + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.HomeAddress.City + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.HomeAddress.StateOrProvince + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.HomeAddress.PostalCode + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.HomeAddress.Country + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.HomeAddress.Address) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.HomeAddress.City) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.HomeAddress.StateOrProvince) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.HomeAddress.PostalCode) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.HomeAddress.Country) + cSep + cDelimeter;
 							}
 							catch
 							{
@@ -274,11 +274,11 @@ namespace WLMConverter
 						{
 						// Column order is fixed per layout. Here Surname comes before MiddleName,
 						// unlike format 4, and DisplayName is included.
-						CSV += cSep + mapiContact.NameInfo.GivenName + cSep + cDelimeter;
-						CSV += cSep + mapiContact.NameInfo.Surname + cSep + cDelimeter;
-						CSV += cSep + mapiContact.NameInfo.MiddleName + cSep + cDelimeter;
-						CSV += cSep + mapiContact.NameInfo.DisplayName + cSep + cDelimeter;
-						CSV += cSep + mapiContact.NameInfo.Nickname + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.NameInfo.GivenName) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.NameInfo.Surname) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.NameInfo.MiddleName) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.NameInfo.DisplayName) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.NameInfo.Nickname) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -291,7 +291,7 @@ namespace WLMConverter
 
 					try
 						{
-						CSV += cSep + mapiContact.ElectronicAddresses.Email1.EmailAddress + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.ElectronicAddresses.Email1.EmailAddress) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -302,11 +302,11 @@ namespace WLMConverter
 						{
 						// In this layout PostalCode comes before StateOrProvince, the reverse of
 						// formats 4 and 2.
-						CSV += cSep + mapiContact.PhysicalAddresses.HomeAddress.Street + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.HomeAddress.City + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.HomeAddress.PostalCode + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.HomeAddress.StateOrProvince + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.HomeAddress.Country + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.HomeAddress.Street) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.HomeAddress.City) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.HomeAddress.PostalCode) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.HomeAddress.StateOrProvince) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.HomeAddress.Country) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -319,7 +319,7 @@ namespace WLMConverter
 
 					try
 						{
-						CSV += cSep + mapiContact.Telephones.HomeTelephoneNumber + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.Telephones.HomeTelephoneNumber) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -328,7 +328,7 @@ namespace WLMConverter
 
 					try
 						{
-						CSV += cSep + mapiContact.ElectronicAddresses.HomeFax.FaxNumber + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.ElectronicAddresses.HomeFax.FaxNumber) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -337,36 +337,10 @@ namespace WLMConverter
 
 					try
 						{
-						CSV += cSep + mapiContact.Telephones.MobileTelephoneNumber + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.Telephones.MobileTelephoneNumber) + cSep + cDelimeter;
 						}
 					catch
 						{
-						CSV += cSep + cSep + cDelimeter;
-						}
-
-					try
-						{
-						CSV += cSep + cSep + cDelimeter;
-						}
-					catch
-						{
-						CSV += cSep + cSep + cDelimeter;
-						}
-
-					try
-						{
-						CSV += cSep + mapiContact.PhysicalAddresses.WorkAddress.Street + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.WorkAddress.City + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.WorkAddress.PostalCode + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.WorkAddress.StateOrProvince + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.WorkAddress.Country + cSep + cDelimeter;
-						}
-					catch
-						{
-						CSV += cSep + cSep + cDelimeter;
-						CSV += cSep + cSep + cDelimeter;
-						CSV += cSep + cSep + cDelimeter;
-						CSV += cSep + cSep + cDelimeter;
 						CSV += cSep + cSep + cDelimeter;
 						}
 
@@ -381,7 +355,24 @@ namespace WLMConverter
 
 					try
 						{
-						CSV += cSep + mapiContact.Telephones.BusinessTelephoneNumber + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.WorkAddress.Street) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.WorkAddress.City) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.WorkAddress.PostalCode) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.WorkAddress.StateOrProvince) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.WorkAddress.Country) + cSep + cDelimeter;
+						}
+					catch
+						{
+						CSV += cSep + cSep + cDelimeter;
+						CSV += cSep + cSep + cDelimeter;
+						CSV += cSep + cSep + cDelimeter;
+						CSV += cSep + cSep + cDelimeter;
+						CSV += cSep + cSep + cDelimeter;
+						}
+
+					try
+						{
+						CSV += cSep + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -390,7 +381,7 @@ namespace WLMConverter
 
 					try
 						{
-						CSV += cSep + mapiContact.ElectronicAddresses.BusinessFax.FaxNumber + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.Telephones.BusinessTelephoneNumber) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -399,7 +390,7 @@ namespace WLMConverter
 
 					try
 						{
-						CSV += cSep + mapiContact.Telephones.PagerTelephoneNumber + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.ElectronicAddresses.BusinessFax.FaxNumber) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -408,9 +399,18 @@ namespace WLMConverter
 
 					try
 						{
-						CSV += cSep + mapiContact.ProfessionalInfo.CompanyName + cSep + cDelimeter;
-						CSV += cSep + mapiContact.ProfessionalInfo.Title + cSep + cDelimeter;
-						CSV += cSep + mapiContact.ProfessionalInfo.DepartmentName + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.Telephones.PagerTelephoneNumber) + cSep + cDelimeter;
+						}
+					catch
+						{
+						CSV += cSep + cSep + cDelimeter;
+						}
+
+					try
+						{
+						CSV += cSep + CsvText(mapiContact.ProfessionalInfo.CompanyName) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.ProfessionalInfo.Title) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.ProfessionalInfo.DepartmentName) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -424,7 +424,7 @@ namespace WLMConverter
 
 					try
 						{
-						CSV += cSep + mapiContact.PersonalInfo.Notes + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PersonalInfo.Notes) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -435,10 +435,10 @@ namespace WLMConverter
 					{
 					try
 						{
-						CSV += cSep + mapiContact.NameInfo.GivenName + cSep + cDelimeter;
-						CSV += cSep + mapiContact.NameInfo.Surname + cSep + cDelimeter;
-						CSV += cSep + mapiContact.NameInfo.DisplayName + cSep + cDelimeter;
-						CSV += cSep + mapiContact.NameInfo.Nickname + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.NameInfo.GivenName) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.NameInfo.Surname) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.NameInfo.DisplayName) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.NameInfo.Nickname) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -450,7 +450,7 @@ namespace WLMConverter
 
 					try
 						{
-						CSV += cSep + mapiContact.ElectronicAddresses.Email1.EmailAddress + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.ElectronicAddresses.Email1.EmailAddress) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -459,7 +459,7 @@ namespace WLMConverter
 
 					try
 						{
-						CSV += cSep + mapiContact.ElectronicAddresses.Email2.EmailAddress + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.ElectronicAddresses.Email2.EmailAddress) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -479,8 +479,8 @@ namespace WLMConverter
 						{
 						// Both phone numbers share the Telephones parent, so a null Telephones
 						// throws on the first line and the catch writes both columns empty.
-						CSV += cSep + mapiContact.Telephones.BusinessTelephoneNumber + cSep + cDelimeter;
-						CSV += cSep + mapiContact.Telephones.HomeTelephoneNumber + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.Telephones.BusinessTelephoneNumber) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.Telephones.HomeTelephoneNumber) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -490,7 +490,7 @@ namespace WLMConverter
 
 					try
 						{
-						CSV += cSep + mapiContact.ElectronicAddresses.BusinessFax.FaxNumber + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.ElectronicAddresses.BusinessFax.FaxNumber) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -508,7 +508,7 @@ namespace WLMConverter
 
 					try
 						{
-						CSV += cSep + mapiContact.Telephones.MobileTelephoneNumber + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.Telephones.MobileTelephoneNumber) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -517,28 +517,11 @@ namespace WLMConverter
 
 					try
 						{
-						CSV += cSep + mapiContact.PhysicalAddresses.HomeAddress.Address + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.HomeAddress.City + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.HomeAddress.StateOrProvince + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.HomeAddress.PostalCode + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.HomeAddress.Country + cSep + cDelimeter;
-						}
-					catch
-						{
-						CSV += cSep + cSep + cDelimeter;
-						CSV += cSep + cSep + cDelimeter;
-						CSV += cSep + cSep + cDelimeter;
-						CSV += cSep + cSep + cDelimeter;
-						CSV += cSep + cSep + cDelimeter;
-						}
-
-					try
-						{
-						CSV += cSep + mapiContact.PhysicalAddresses.WorkAddress.Address + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.WorkAddress.City + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.WorkAddress.StateOrProvince + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.WorkAddress.PostalCode + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.WorkAddress.Country + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.HomeAddress.Address) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.HomeAddress.City) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.HomeAddress.StateOrProvince) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.HomeAddress.PostalCode) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.HomeAddress.Country) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -551,9 +534,26 @@ namespace WLMConverter
 
 					try
 						{
-						CSV += cSep + mapiContact.ProfessionalInfo.Title + cSep + cDelimeter;
-						CSV += cSep + mapiContact.ProfessionalInfo.DepartmentName + cSep + cDelimeter;
-						CSV += cSep + mapiContact.ProfessionalInfo.CompanyName + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.WorkAddress.Address) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.WorkAddress.City) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.WorkAddress.StateOrProvince) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.WorkAddress.PostalCode) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.WorkAddress.Country) + cSep + cDelimeter;
+						}
+					catch
+						{
+						CSV += cSep + cSep + cDelimeter;
+						CSV += cSep + cSep + cDelimeter;
+						CSV += cSep + cSep + cDelimeter;
+						CSV += cSep + cSep + cDelimeter;
+						CSV += cSep + cSep + cDelimeter;
+						}
+
+					try
+						{
+						CSV += cSep + CsvText(mapiContact.ProfessionalInfo.Title) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.ProfessionalInfo.DepartmentName) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.ProfessionalInfo.CompanyName) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -573,7 +573,7 @@ namespace WLMConverter
 
 					try
 						{
-						CSV += cSep + mapiContact.PersonalInfo.Notes + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PersonalInfo.Notes) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -585,11 +585,11 @@ namespace WLMConverter
 					try
 						{
 						// This layout puts DisplayNamePrefix first and Generation after Surname.
-						CSV += cSep + mapiContact.NameInfo.DisplayNamePrefix + cSep + cDelimeter;
-						CSV += cSep + mapiContact.NameInfo.GivenName + cSep + cDelimeter;
-						CSV += cSep + mapiContact.NameInfo.MiddleName + cSep + cDelimeter;
-						CSV += cSep + mapiContact.NameInfo.Surname + cSep + cDelimeter;
-						CSV += cSep + mapiContact.NameInfo.Generation + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.NameInfo.DisplayNamePrefix) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.NameInfo.GivenName) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.NameInfo.MiddleName) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.NameInfo.Surname) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.NameInfo.Generation) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -602,9 +602,9 @@ namespace WLMConverter
 
 					try
 						{
-						CSV += cSep + mapiContact.ProfessionalInfo.CompanyName + cSep + cDelimeter;
-						CSV += cSep + mapiContact.ProfessionalInfo.DepartmentName + cSep + cDelimeter;
-						CSV += cSep + mapiContact.ProfessionalInfo.Title + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.ProfessionalInfo.CompanyName) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.ProfessionalInfo.DepartmentName) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.ProfessionalInfo.Title) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -617,7 +617,7 @@ namespace WLMConverter
 						{
 						// Street is kept apart from City because two unquoted empty columns sit
 						// between them.
-						CSV += cSep + mapiContact.PhysicalAddresses.WorkAddress.Street + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.WorkAddress.Street) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -630,10 +630,10 @@ namespace WLMConverter
 
 					try
 						{
-						CSV += cSep + mapiContact.PhysicalAddresses.WorkAddress.City + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.WorkAddress.StateOrProvince + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.WorkAddress.PostalCode + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.WorkAddress.Country + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.WorkAddress.City) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.WorkAddress.StateOrProvince) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.WorkAddress.PostalCode) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.WorkAddress.Country) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -645,7 +645,7 @@ namespace WLMConverter
 
 					try
 						{
-						CSV += cSep + mapiContact.PhysicalAddresses.HomeAddress.Street + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.HomeAddress.Street) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -658,10 +658,10 @@ namespace WLMConverter
 
 					try
 						{
-						CSV += cSep + mapiContact.PhysicalAddresses.HomeAddress.City + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.HomeAddress.StateOrProvince + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.HomeAddress.PostalCode + cSep + cDelimeter;
-						CSV += cSep + mapiContact.PhysicalAddresses.HomeAddress.Country + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.HomeAddress.City) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.HomeAddress.StateOrProvince) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.HomeAddress.PostalCode) + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PhysicalAddresses.HomeAddress.Country) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -683,7 +683,7 @@ namespace WLMConverter
 
 					try
 						{
-						CSV += cSep + mapiContact.ElectronicAddresses.BusinessFax.FaxNumber + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.ElectronicAddresses.BusinessFax.FaxNumber) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -692,7 +692,7 @@ namespace WLMConverter
 
 					try
 						{
-						CSV += cSep + mapiContact.Telephones.BusinessTelephoneNumber + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.Telephones.BusinessTelephoneNumber) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -709,7 +709,7 @@ namespace WLMConverter
 
 					try
 						{
-						CSV += cSep + mapiContact.Telephones.HomeTelephoneNumber + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.Telephones.HomeTelephoneNumber) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -723,7 +723,7 @@ namespace WLMConverter
 
 					try
 						{
-						CSV += cSep + mapiContact.Telephones.MobileTelephoneNumber + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.Telephones.MobileTelephoneNumber) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -756,7 +756,7 @@ namespace WLMConverter
 					try
 						{
 						// Email1 is the only e-mail address written in this layout.
-						CSV += cSep + mapiContact.ElectronicAddresses.Email1.EmailAddress + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.ElectronicAddresses.Email1.EmailAddress) + cSep + cDelimeter;
 						}
 					catch
 						{
@@ -806,7 +806,7 @@ namespace WLMConverter
 					try
 						{
 						// Notes is the last field and still gets a trailing comma.
-						CSV += cSep + mapiContact.PersonalInfo.Notes + cSep + cDelimeter;
+						CSV += cSep + CsvText(mapiContact.PersonalInfo.Notes) + cSep + cDelimeter;
 						}
 					catch
 						{

@@ -11,6 +11,14 @@ namespace WLMConverter
 	{
 
 		/// <summary>
+		/// A text as it goes between the quotes of a CSV field: each quote it holds is doubled.
+		/// </summary>
+		static string CsvText(string text)
+		{
+			return text?.Replace("\"", "\"\"");
+		}
+
+		/// <summary>
 		/// Builds one export row for a contact. Every field ends with a comma, so column order is
 		/// fixed by position, and the row always ends with a trailing comma.
 		/// </summary>
@@ -21,11 +29,11 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\"" + vCard001.NameInfo.DisplayNamePrefix + "\"" + ",";
-				vCard = vCard + "\"" + vCard001.NameInfo.GivenName + "\"" + ",";
-				vCard = vCard + "\"" + vCard001.NameInfo.MiddleName + "\"" + ",";
-				vCard = vCard + "\"" + vCard001.NameInfo.Surname + "\"" + ",";
-				vCard = vCard + "\"" + vCard001.NameInfo.Generation + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(vCard001.NameInfo.DisplayNamePrefix) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(vCard001.NameInfo.GivenName) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(vCard001.NameInfo.MiddleName) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(vCard001.NameInfo.Surname) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(vCard001.NameInfo.Generation) + "\"" + ",";
 			}
 			catch
 			{
@@ -40,9 +48,9 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\"" + vCard001.ProfessionalInfo.CompanyName + "\"" + ",";
-				vCard = vCard + "\"" + vCard001.ProfessionalInfo.DepartmentName + "\"" + ",";
-				vCard = vCard + "\"" + vCard001.ProfessionalInfo.Title + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(vCard001.ProfessionalInfo.CompanyName) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(vCard001.ProfessionalInfo.DepartmentName) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(vCard001.ProfessionalInfo.Title) + "\"" + ",";
 			}
 			catch
 			{
@@ -53,7 +61,7 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\"" + vCard001.PhysicalAddresses.WorkAddress.Street + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(vCard001.PhysicalAddresses.WorkAddress.Street) + "\"" + ",";
 			}
 			catch
 			{
@@ -67,10 +75,10 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\"" + vCard001.PhysicalAddresses.WorkAddress.City + "\"" + ",";
-				vCard = vCard + "\"" + vCard001.PhysicalAddresses.WorkAddress.StateOrProvince + "\"" + ",";
-				vCard = vCard + "\"" + vCard001.PhysicalAddresses.WorkAddress.PostalCode + "\"" + ",";
-				vCard = vCard + "\"" + vCard001.PhysicalAddresses.WorkAddress.Country + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(vCard001.PhysicalAddresses.WorkAddress.City) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(vCard001.PhysicalAddresses.WorkAddress.StateOrProvince) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(vCard001.PhysicalAddresses.WorkAddress.PostalCode) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(vCard001.PhysicalAddresses.WorkAddress.Country) + "\"" + ",";
 			}
 			catch
 			{
@@ -82,7 +90,7 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\"" + vCard001.PhysicalAddresses.HomeAddress.Street + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(vCard001.PhysicalAddresses.HomeAddress.Street) + "\"" + ",";
 			}
 			catch
 			{
@@ -94,10 +102,10 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\"" + vCard001.PhysicalAddresses.HomeAddress.City + "\"" + ",";
-				vCard = vCard + "\"" + vCard001.PhysicalAddresses.HomeAddress.StateOrProvince + "\"" + ",";
-				vCard = vCard + "\"" + vCard001.PhysicalAddresses.HomeAddress.PostalCode + "\"" + ",";
-				vCard = vCard + "\"" + vCard001.PhysicalAddresses.HomeAddress.Country + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(vCard001.PhysicalAddresses.HomeAddress.City) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(vCard001.PhysicalAddresses.HomeAddress.StateOrProvince) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(vCard001.PhysicalAddresses.HomeAddress.PostalCode) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(vCard001.PhysicalAddresses.HomeAddress.Country) + "\"" + ",";
 			}
 			catch
 			{
@@ -118,8 +126,8 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\"" + vCard001.ElectronicAddresses.BusinessFax.FaxNumber + "\"" + ",";
-				vCard = vCard + "\"" + vCard001.Telephones.BusinessTelephoneNumber + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(vCard001.ElectronicAddresses.BusinessFax.FaxNumber) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(vCard001.Telephones.BusinessTelephoneNumber) + "\"" + ",";
 			}
 			catch
 			{
@@ -135,7 +143,7 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\"" + vCard001.Telephones.HomeTelephoneNumber + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(vCard001.Telephones.HomeTelephoneNumber) + "\"" + ",";
 			}
 			catch
 			{
@@ -146,7 +154,7 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\"" + vCard001.Telephones.MobileTelephoneNumber + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(vCard001.Telephones.MobileTelephoneNumber) + "\"" + ",";
 			}
 			catch
 			{
@@ -173,7 +181,7 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\"" + vCard001.ElectronicAddresses.Email1.EmailAddress + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(vCard001.ElectronicAddresses.Email1.EmailAddress) + "\"" + ",";
 			}
 			catch
 			{
@@ -212,7 +220,7 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\"" + vCard001.PersonalInfo.Notes + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(vCard001.PersonalInfo.Notes) + "\"" + ",";
 			}
 			catch
 			{
@@ -233,7 +241,7 @@ namespace WLMConverter
 
 			try
 			{
-				vICS = vICS + "\"" + vICS001.Subject + "\"" + ",";
+				vICS = vICS + "\"" + CsvText(vICS001.Subject) + "\"" + ",";
 			}
 			catch
 			{
@@ -294,7 +302,7 @@ namespace WLMConverter
 			try
 			{
 				string vBol = vICS001.ReminderFileParameter;
-				vICS = vICS + "\"" + vBol + "\"" + ",";
+				vICS = vICS + "\"" + CsvText(vBol) + "\"" + ",";
 			}
 			catch
 			{
@@ -308,7 +316,7 @@ namespace WLMConverter
 			try
 			{
 				string vBol = vICS001.Billing;
-				vICS = vICS + "\"" + vBol + "\"" + ",";
+				vICS = vICS + "\"" + CsvText(vBol) + "\"" + ",";
 			}
 			catch
 			{
@@ -320,7 +328,7 @@ namespace WLMConverter
 				string[] vBol = vICS001.Categories;
 				// Only the first category is written. A null or empty array throws, and the field
 				// is left empty.
-				vICS = vICS + "\"" + vBol[0] + "\"" + ",";
+				vICS = vICS + "\"" + CsvText(vBol[0]) + "\"" + ",";
 			}
 			catch
 			{
@@ -330,7 +338,7 @@ namespace WLMConverter
 			try
 			{
 				string vBol = vICS001.Location;
-				vICS = vICS + "\"" + vBol + "\"" + ",";
+				vICS = vICS + "\"" + CsvText(vBol) + "\"" + ",";
 			}
 			catch
 			{
@@ -340,7 +348,7 @@ namespace WLMConverter
 			try
 			{
 				string vBol = vICS001.Mileage;
-				vICS = vICS + "\"" + vBol + "\"" + ",";
+				vICS = vICS + "\"" + CsvText(vBol) + "\"" + ",";
 			}
 			catch
 			{
@@ -370,7 +378,7 @@ namespace WLMConverter
 
 			try
 			{
-				vHTML = vHTML + "\"" + vHTML001.Subject + "\"" + ",";
+				vHTML = vHTML + "\"" + CsvText(vHTML001.Subject) + "\"" + ",";
 			}
 			catch
 			{
@@ -389,7 +397,7 @@ namespace WLMConverter
 				{
 					vBODY = vBODY.Remove(32500);
 				}
-				vHTML = vHTML + "\"" + vBODY + "\"" + ",";
+				vHTML = vHTML + "\"" + CsvText(vBODY) + "\"" + ",";
 			}
 			catch
 			{
@@ -402,7 +410,7 @@ namespace WLMConverter
 				vCONTENT = vCONTENT.Replace(Codec.StringDecoder.DecodeString(26057), "");
 				// Sender, To and Cc all get the same two replacements.
 				vCONTENT = vCONTENT.Replace(Codec.StringDecoder.DecodeString(30439), Codec.StringDecoder.DecodeString(26138));
-				vHTML = vHTML + "\"" + vCONTENT + "\"" + ",";
+				vHTML = vHTML + "\"" + CsvText(vCONTENT) + "\"" + ",";
 			}
 			catch
 			{
@@ -414,7 +422,7 @@ namespace WLMConverter
 				string vCONTENT = vHTML001.DisplayTo;
 				vCONTENT = vCONTENT.Replace(Codec.StringDecoder.DecodeString(26057), "");
 				vCONTENT = vCONTENT.Replace(Codec.StringDecoder.DecodeString(30439), Codec.StringDecoder.DecodeString(26138));
-				vHTML = vHTML + "\"" + vCONTENT + "\"" + ",";
+				vHTML = vHTML + "\"" + CsvText(vCONTENT) + "\"" + ",";
 			}
 			catch
 			{
@@ -426,7 +434,7 @@ namespace WLMConverter
 				string vCONTENT = vHTML001.DisplayCc;
 				vCONTENT = vCONTENT.Replace(Codec.StringDecoder.DecodeString(26057), "");
 				vCONTENT = vCONTENT.Replace(Codec.StringDecoder.DecodeString(30439), Codec.StringDecoder.DecodeString(26138));
-				vHTML = vHTML + "\"" + vCONTENT + "\"" + ",";
+				vHTML = vHTML + "\"" + CsvText(vCONTENT) + "\"" + ",";
 			}
 			catch
 			{
@@ -453,7 +461,7 @@ namespace WLMConverter
 						vTOTALATTACHMENT = vTOTALATTACHMENT + Codec.StringDecoder.DecodeString(26138);
 					}
 				}
-				vHTML = vHTML + "\"" + vTOTALATTACHMENT + "\"" + ",";
+				vHTML = vHTML + "\"" + CsvText(vTOTALATTACHMENT) + "\"" + ",";
 			}
 			catch
 			{
@@ -481,9 +489,10 @@ namespace WLMConverter
 							if (!(System.IO.Directory.Exists(vPathAttachment)))
 								System.IO.Directory.CreateDirectory(vPathAttachment);
 							// Only the last part of the name is kept, so a name holding a path
-							// still saves into the attachment folder.
+							// still saves into the attachment folder. A name already taken there
+							// gets a number, so no earlier attachment is overwritten.
 							string vFileName = Path.GetFileName(vATTACHMENT);
-							vATTACHMENT002.Save(vPathAttachment + Codec.StringDecoder.DecodeString(3097) + vFileName);
+							vATTACHMENT002.Save(UniqueFileName(string.Empty, vPathAttachment + Codec.StringDecoder.DecodeString(3097) + Path.GetFileNameWithoutExtension(vFileName), Path.GetExtension(vFileName)));
 							// The column holds the folder of the last saved attachment, or is
 							// empty if none was saved.
 							vTOTALSAVE = vPathAttachment;
@@ -492,7 +501,7 @@ namespace WLMConverter
 					catch
 					{ }
 				}
-				vHTML = vHTML + "\"" + vTOTALSAVE + "\"" + ",";
+				vHTML = vHTML + "\"" + CsvText(vTOTALSAVE) + "\"" + ",";
 			}
 			catch
 			{

@@ -63,9 +63,8 @@ namespace WLMConverter
                 {
                     requirements++;
 
-                    // These characters become '_' in the subject before matching. Filter text must
-                    // use '_' to match them: "Re:" never matches "Re: hi", because the subject is
-                    // now "Re_ hi".
+                    // These characters become '_' in the subject before matching, and in the
+                    // filter text below, so "Re:" matches "Re: hi" as "Re_" in "Re_ hi".
                     if (sub.Length > 0)
                     {
                         sub.Trim();
@@ -82,6 +81,10 @@ namespace WLMConverter
                         sub = sub.Replace('\n', '_');
                     }
                     string subjectText = subjectFilter.Text.ToString();   
+                    foreach (char replaced in ":*?><|\"\\/\t\n")
+                    {
+                        subjectText = subjectText.Replace(replaced, '_');
+                    }
 
                     // An empty subject or empty filter text still counts as a switched-on filter
                     // but can never be met, so the message is rejected.

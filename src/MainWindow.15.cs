@@ -107,7 +107,7 @@ namespace WLMConverter
 
                         // Path.GetFileName drops any directory part that the attachment name
                         // carries.
-                        string filePath = directory + StringDecoder.DecodeString(3097) + Path.GetFileName(fileName);
+                        string filePath = UniqueFileName(string.Empty, directory + StringDecoder.DecodeString(3097) + Path.GetFileNameWithoutExtension(fileName), Path.GetExtension(fileName));
 
                         // Names that resolve outside the directory are skipped. For example, an
                         // attachment named ".." would resolve to the parent directory.
@@ -116,8 +116,8 @@ namespace WLMConverter
                             continue;
                         }
 
-                        // An existing file is never overwritten, so a later attachment with the
-                        // same name in the same directory is not saved.
+                        // An existing file is never overwritten: a later attachment with the
+                        // same name in the same directory gets a number.
                         if (!File.Exists(filePath))
                         {
                             attachment.Save(filePath);

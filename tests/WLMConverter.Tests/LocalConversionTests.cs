@@ -62,6 +62,7 @@ namespace WLMConverter.Tests
             Assert.Contains(rows, r => r.StartsWith("\"Team meeting\""));
             // The attachments are saved beside the output; folder and file names are joined with hidden strings.
             Assert.Equal("attached text", File.ReadAllText(output + "30442" + "3097" + "notes.txt").Trim());
+            Assert.Equal("second text", File.ReadAllText(output + "30442" + "3097" + "notes (2).txt").Trim());
         }
 
         [Fact]

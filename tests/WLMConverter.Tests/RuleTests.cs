@@ -38,6 +38,9 @@ namespace WLMConverter.Tests
                 });
                 Assert.True(Matches(wizard, Message("Hello one", "Fri, 01 Mar 2024 10:00:00 +0000")));
                 Assert.False(Matches(wizard, Message("Hello one", "Fri, 01 Mar 2024 10:00:00 +0000", "carol@example.com")));
+                // A filter text holding a character that the subject has replaced still matches.
+                wizard.Do(w => Ui.Get<TextBox>(w, "subjectFilter").Text = "re: hello");
+                Assert.True(Matches(wizard, Message("Re: Hello one", "Fri, 01 Mar 2024 10:00:00 +0000")));
             }
         }
 
@@ -107,7 +110,7 @@ namespace WLMConverter.Tests
 
                 string localized = "Mail26553";
                 Assert.Equal("26553", Suffix(0, ref localized));
-                Assert.Equal("23543", localized);
+                Assert.Equal("Mail23543", localized);
                 string alternate = "x27659";
                 Assert.Equal("27668", Suffix(1, ref alternate));
                 string unknown = "Other";
@@ -148,7 +151,7 @@ namespace WLMConverter.Tests
             string card = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".vcf");
             File.WriteAllText(card, "BEGIN:VCARD\nVERSION:3.0\nN:Smith;Ann;Q;Dr;Jr\nFN:Ann Smith\nNICKNAME:Annie\nEMAIL:ann@example.com\nEMAIL:a2@example.com\n" +
                 "TEL;TYPE=HOME:1\nTEL;TYPE=WORK:2\nTEL;TYPE=CELL:3\nTEL;TYPE=WORK,FAX:4\nADR;TYPE=HOME:;;1 Road;Town;ST;123;Land\n" +
-                "ADR;TYPE=WORK:;;2 Road;City;ST;456;Land\nORG:Acme;Lab\nTITLE:Boss\nNOTE:Likes, commas\nEND:VCARD\n");
+                "ADR;TYPE=WORK:;;2 Road;City;ST;456;Land\nORG:Acme;Lab\nTITLE:Boss\nNOTE:Says \"hi, there\"\nEND:VCARD\n");
             MapiContact contact = MapiContact.FromVCard(card);
             using (Wizard wizard = new Wizard(13))
             {
@@ -160,7 +163,7 @@ namespace WLMConverter.Tests
                 }
                 Assert.Equal(Columns((string)Ui.Call(wizard.Window, "SerializeContact", new object[] { null })), Columns((string)Ui.Call(wizard.Window, "SerializeContact", contact)));
                 Assert.Equal(12, Columns((string)Ui.Call(wizard.Window, "SerializeCalendar", new object[] { null })));
-                MailMessage message = Message("a", "Fri, 01 Mar 2024 10:00:00 +0000");
+                MailMessage message = Message("a \"b, c\"", "Fri, 01 Mar 2024 10:00:00 +0000");
                 Assert.Equal(8, Columns((string)Ui.Call(wizard.Window, "SerializeMessage", MapiMessage.FromMailMessage(message), message, Path.GetTempPath())));
             }
         }

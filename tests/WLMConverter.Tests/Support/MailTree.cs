@@ -4,8 +4,8 @@ using System.Text;
 namespace WLMConverter.Tests
 {
     /// <summary>
-    /// A small mail store: Acc/Inbox holds an mbox with three messages (the second with an
-    /// attachment), a contact and a calendar; Acc/Sent an mbox with one message.
+    /// A small mail store: Acc/Inbox holds an mbox with three messages (the second with two
+    /// attachments of one name), a contact and a calendar; Acc/Sent an mbox with one message.
     /// </summary>
     public static class MailTree
     {
@@ -19,7 +19,8 @@ namespace WLMConverter.Tests
                 "From alice@example.com Sat Mar  2 10:00:00 2024\n" +
                 "From: Alice <alice@example.com>\nTo: bob@example.com\nSubject: With attachment\nDate: Sat, 02 Mar 2024 10:00:00 +0000\n" +
                 "MIME-Version: 1.0\nContent-Type: multipart/mixed; boundary=\"b1\"\n\n--b1\nContent-Type: text/plain\n\nSee the file.\n" +
-                "--b1\nContent-Type: text/plain; name=\"notes.txt\"\nContent-Disposition: attachment; filename=\"notes.txt\"\n\nattached text\n--b1--\n\n" +
+                "--b1\nContent-Type: text/plain; name=\"notes.txt\"\nContent-Disposition: attachment; filename=\"notes.txt\"\n\nattached text\n" +
+                "--b1\nContent-Disposition: attachment; filename=\"notes.txt\"\n\nsecond text\n--b1--\n\n" +
                 Message("carol@example.com", "bob@example.com", "Third", "Sun, 03 Mar 2024 10:00:00 +0000", "Third body"));
             File.WriteAllText(Path.Combine(sent, "mail.box"), Message("bob@example.com", "alice@example.com", "Sent one", "Mon, 04 Mar 2024 10:00:00 +0000", "Reply"));
             File.WriteAllText(Path.Combine(inbox, "ann.vcf"), "BEGIN:VCARD\nVERSION:3.0\nN:Smith;Ann;;;\nFN:Ann Smith\nEMAIL:ann@example.com\nTEL;TYPE=HOME:555 0100\nEND:VCARD\n");
