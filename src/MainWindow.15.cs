@@ -12,6 +12,9 @@ namespace WLMConverter
     {
         private TreeNode currentNode;
         private Thread WorkerThread;
+        // Reset while a question about the running job is open; the job waits on it before
+        // each message.
+        private readonly ManualResetEvent workerResumed = new ManualResetEvent(true);
 
         private TextBox folderPathBox;
         private TreeView folderTree;
@@ -193,9 +196,9 @@ namespace WLMConverter
         }
 
         /// <summary>
-        /// While the worker thread is alive, closing is refused. The thread is paused while the
-        /// warning shows, then resumed. Otherwise the user is asked to confirm: Yes removes the
-        /// temporary folder and ends the process, No cancels the close.
+        /// While the worker thread is alive, closing is refused. The job is held at its next
+        /// message while the warning shows, then resumed. Otherwise the user is asked to confirm:
+        /// Yes removes the temporary folder and ends the process, No cancels the close.
         /// </summary>
         private void HandleFormClosing(object sender, FormClosingEventArgs e)
         {
@@ -209,7 +212,7 @@ namespace WLMConverter
                         {
                             if (WorkerThread != null)
                             {
-                                WorkerThread.Suspend();
+                                workerResumed.Reset();
                             }
 
                             string strContent = StringDecoder.DecodeString(31115);
@@ -218,7 +221,7 @@ namespace WLMConverter
                             DialogResult result;
                             result = MessageBox.Show(strContent, MessageCaption, buttons, MessageBoxIcon.Warning);
 
-                            if (WorkerThread != null) WorkerThread.Resume();
+                            if (WorkerThread != null) workerResumed.Set();
 
                             e.Cancel = true;
 

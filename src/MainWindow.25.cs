@@ -110,6 +110,7 @@ namespace WLMConverter
         /// </summary>
         private int WriteMessage(MailMessage message, string file, int index, int conversionType, FolderInfo pstFolder, string targetPath, string folderName, string imapFolder, ExchangeFolderInfo exchangeFolder, ImapClient asImap, Chilkat.Imap chIMAP, MailBee.ImapMail.Imap msIMAP)
         {
+            workerResumed.WaitOne();
             MapiMessage mapiMessage = MapiMessage.FromMailMessage(message);
             if (useDefaultCheck.Checked && !MatchesFilters(mapiMessage, message.From.ToString(), message.Date))
                 return 0;

@@ -202,17 +202,17 @@ namespace WLMConverter
                     // run asks whether to stop rather than starting another job.
                     if (ConvertButton.Text == StringDecoder.DecodeString(3100))
                     {
-                        // The worker is held while the question is open and resumed afterwards.
-                        // stopRequested is left for the worker to read.
+                        // The worker is held at its next message while the question is open and
+                        // resumed afterwards. stopRequested is left for the worker to read.
                         if (WorkerThread != null)
-                            WorkerThread.Suspend();
+                            workerResumed.Reset();
                         DialogResult answer = MessageBox.Show(StringDecoder.DecodeString(3109), MessageCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                         if (answer == DialogResult.Yes)
                             stopRequested = true;
                         else
                             stopRequested = false;
                         if (WorkerThread != null)
-                            WorkerThread.Resume();
+                            workerResumed.Set();
                     }
                     else
                     {

@@ -78,6 +78,20 @@ namespace WLMConverter.Tests
 
                 wizard.Do(w => Ui.Get<TextBox>(w, "FolderNameBox").Text = output);
                 wizard.Convert();
+
+                // Convert asks too while a sign-in runs on connectWorker, the last job's thread
+                // having ended.
+                wizard.Do(w => Ui.Get<Button>(w, "ConvertButton").Text = "3100");
+                Ui.Answer = DialogResult.Yes;
+                try
+                {
+                    wizard.Next();
+                }
+                finally
+                {
+                    Ui.Answer = DialogResult.No;
+                }
+                Assert.True(wizard.Get<bool>("stopRequested"));
             }
             Assert.Equal(3, System.IO.Directory.GetFiles(output).Length);
         }
