@@ -80,8 +80,8 @@ namespace WLMConverter
                                 catch
                                 {
                                 }
-                                // ApplySearchState runs on the UI thread, and the worker that
-                                // called it waits in Invoke until this modal dialog closes.
+                                // ApplySearchState runs on the UI thread, and a worker that
+                                // calls it waits in Invoke until this modal dialog closes.
                                 DialogResult dlgRes = fmrm.ShowDialog();
                                 if (fmrm.iButtonPressed == 2)
                                 {

@@ -176,6 +176,9 @@ namespace WLMConverter
 			    f_is = true;
 			}
 			bool disconect = imap.Disconnect();
+		    } else
+		    {
+			f_is = true;
 		    }
 		} catch (Exception)
 		{
@@ -234,6 +237,9 @@ namespace WLMConverter
 				f_is = true;
 			    }
 			    bool disconect = imap.Disconnect();
+			} else
+			{
+			    f_is = true;
 			}
 		    } catch
 		    {
@@ -286,6 +292,9 @@ namespace WLMConverter
 				f_is = true;
 			    }
 			    bool disconect = imap.Disconnect();
+			} else
+			{
+			    f_is = true;
 			}
 		    } catch
 		    {
@@ -587,9 +596,8 @@ namespace WLMConverter
 	{
 	    try
 	    {
-		// This can be called from the BackgroundWorker thread through OnDoWork. Invoke re-runs the
-		// method on the UI thread and waits for it there, so the controls are touched only on the
-		// thread that owns them.
+		// A call from another thread is re-run on the UI thread through Invoke, which waits for it
+		// there, so the controls are touched only on the thread that owns them.
 		if (!OwnerPanel.InvokeRequired)
 		{
 		    ConvertButton.Enabled = true;
@@ -643,12 +651,18 @@ namespace WLMConverter
 	    }
 	}
 	/// <summary>
-	/// Runs on the BackgroundWorker thread. It sends each provider type to its option. Types 15, 16
+	/// Started on the BackgroundWorker thread, it runs on the window's thread, because the options
+	/// read and set its controls. It sends each provider type to its option. Types 15, 16
 	/// and 34–37 go to GmailOption when the checkbox is unchecked and to IMAPOption when it is
 	/// checked. Any other type does nothing. Exceptions do not reach the worker.
 	/// </summary>
 	private void OnDoWork(object sender, DoWorkEventArgs e)
 	{
+	    if (OwnerPanel.InvokeRequired)
+	    {
+		this.Invoke(new DoWorkEventHandler(OnDoWork), sender, e);
+		return;
+	    }
 	    try
 	    {
 		if ((ProviderType == 15) || (ProviderType == 16) || (ProviderType == 34) || (ProviderType == 35) || (ProviderType == 36) || (ProviderType == 37))
@@ -675,6 +689,7 @@ namespace WLMConverter
 		}
 	    } catch
 	    {
+		hideLoading();
 	    }
 	}
     }
