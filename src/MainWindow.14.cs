@@ -230,13 +230,18 @@ namespace WLMConverter
                 {
                     "https://outlook.office.com/full_access_as_app"
                 };
-                var accounts = clientApplication.GetAccountsAsync().Result;
-                // This forces a new token from the first cached account on every connect. With no
-                // cached account, the outer catch swallows the failure and no new client is built.
-                var result = clientApplication.AcquireTokenSilent(scopes, accounts.FirstOrDefault()).WithForceRefresh(true).ExecuteAsync().Result;
+                // A sign-in with a password has no token to renew and connects with the password.
+                if (clientApplication != null)
+                {
+                    var accounts = clientApplication.GetAccountsAsync().Result;
+                    // This forces a new token from the first cached account on every connect.
+                    // With no cached account this throws, no new client is built, and the caller
+                    // gets the error.
+                    var result = clientApplication.AcquireTokenSilent(scopes, accounts.FirstOrDefault()).WithForceRefresh(true).ExecuteAsync().Result;
 
-                string token = result.AccessToken;
-                oauthCredential = new OAuthNetworkCredential(token);
+                    string token = result.AccessToken;
+                    oauthCredential = new OAuthNetworkCredential(token);
+                }
 
                 if (oauthCredential != null)
                     Client = EWSClient.GetEWSClient(serviceUrl, oauthCredential);
@@ -247,7 +252,11 @@ namespace WLMConverter
                 Client.UseSlashAsFolderSeparator = true;
                 mailboxInfo = Client.GetMailboxInfo(UserNameBox.Text);
             }
-            catch { }
+            catch
+            {
+                // The old client is gone; the caller decides what to do without one.
+                throw;
+            }
         }
     }
 }

@@ -449,7 +449,7 @@ namespace WLMConverter
                                                                 else
                                                                 {
                                                                     bool flag3;
-                                                                    if (!a.ToLower().EndsWith("\\inviti") || a.ToLower().EndsWith("\\termine"))
+                                                                    if (!a.ToLower().EndsWith("\\inviti") && !a.ToLower().EndsWith("\\termine"))
                                                                     {
                                                                         flag3 = !blCalendar;
                                                                     }
@@ -465,7 +465,7 @@ namespace WLMConverter
                                                                     else
                                                                     {
                                                                         bool flag4;
-                                                                        if (!a.ToLower().EndsWith("\\contacts") || a.ToLower().EndsWith("\\kontakte"))
+                                                                        if (!a.ToLower().EndsWith("\\contacts") && !a.ToLower().EndsWith("\\kontakte"))
                                                                         {
                                                                             flag4 = !blContacts;
                                                                         }
@@ -487,7 +487,7 @@ namespace WLMConverter
                                                                                 flag = num != -1;
                                                                                 if (flag)
                                                                                 {
-                                                                                    text = text.Remove(num, 6);
+                                                                                    text = text.Remove(num, "recicladoNotes\\".Length);
                                                                                 }
                                                                                 text = text.Replace("recicladoNotes\\", "");
                                                                                 string folderName = text.Replace("\\", "-");
@@ -507,7 +507,7 @@ namespace WLMConverter
                                                                                     flag = num != -1;
                                                                                     if (flag)
                                                                                     {
-                                                                                        text = text.Remove(num, 6);
+                                                                                        text = text.Remove(num, "recicladoTasks\\".Length);
                                                                                     }
                                                                                     text = text.Replace("recicladoTasks\\", "");
                                                                                     string folderName2 = text.Replace("\\", "-");
@@ -529,11 +529,11 @@ namespace WLMConverter
                                                                                         {
                                                                                             text = text.Remove(num, text7.Length + 1);
                                                                                         }
-                                                                                        num = text.IndexOf("recicladoInbox", StringComparison.OrdinalIgnoreCase);
+                                                                                        num = text.IndexOf("recicladoInbox\\", StringComparison.OrdinalIgnoreCase);
                                                                                         flag = num != -1;
                                                                                         if (flag)
                                                                                         {
-                                                                                            text = text.Remove(num, 6);
+                                                                                            text = text.Remove(num, "recicladoInbox\\".Length);
                                                                                         }
                                                                                         text = text.Replace("recicladoInbox\\", "");
                                                                                         string folderName3 = text.Replace("\\", "-");
@@ -555,11 +555,11 @@ namespace WLMConverter
                                                                                             {
                                                                                                 text = text.Remove(num, text6.Length + 1);
                                                                                             }
-                                                                                            num = text.IndexOf("recicladoDeletedItems", StringComparison.OrdinalIgnoreCase);
+                                                                                            num = text.IndexOf("recicladoDeletedItems\\", StringComparison.OrdinalIgnoreCase);
                                                                                             flag = num != -1;
                                                                                             if (flag)
                                                                                             {
-                                                                                                text = text.Remove(num, 14);
+                                                                                                text = text.Remove(num, "recicladoDeletedItems\\".Length);
                                                                                             }
                                                                                             text = text.Replace("recicladoDeletedItems\\", "");
                                                                                             string folderName4 = text.Replace("\\", "-");
@@ -581,11 +581,11 @@ namespace WLMConverter
                                                                                                 {
                                                                                                     text = text.Remove(num, text9.Length + 1);
                                                                                                 }
-                                                                                                num = text.IndexOf("recicladoDrafts", StringComparison.OrdinalIgnoreCase);
+                                                                                                num = text.IndexOf("recicladoDrafts\\", StringComparison.OrdinalIgnoreCase);
                                                                                                 flag = num != -1;
                                                                                                 if (flag)
                                                                                                 {
-                                                                                                    text = text.Remove(num, 7);
+                                                                                                    text = text.Remove(num, "recicladoDrafts\\".Length);
                                                                                                 }
                                                                                                 text = text.Replace("recicladoDrafts\\", "");
                                                                                                 string folderName5 = text.Replace("\\", "-");
@@ -616,17 +616,17 @@ namespace WLMConverter
                                                                                                     {
                                                                                                         text = text.Remove(num, text10.Length + 1);
                                                                                                     }
-                                                                                                    num = text.IndexOf("recicladoSentItems", StringComparison.OrdinalIgnoreCase);
+                                                                                                    num = text.IndexOf("recicladoSentItems\\", StringComparison.OrdinalIgnoreCase);
                                                                                                     flag = num != -1;
                                                                                                     if (flag)
                                                                                                     {
-                                                                                                        text = text.Remove(num, 11);
+                                                                                                        text = text.Remove(num, "recicladoSentItems\\".Length);
                                                                                                     }
-                                                                                                    num = text.IndexOf("recicladoElementiInviati", StringComparison.OrdinalIgnoreCase);
+                                                                                                    num = text.IndexOf("recicladoElementiInviati\\", StringComparison.OrdinalIgnoreCase);
                                                                                                     flag = num != -1;
                                                                                                     if (flag)
                                                                                                     {
-                                                                                                        text = text.Remove(num, 5);
+                                                                                                        text = text.Remove(num, "recicladoElementiInviati\\".Length);
                                                                                                     }
                                                                                                     text = text.Replace("recicladoSentItems\\", "");
                                                                                                     string folderName6 = text.Replace("\\", "-");
@@ -642,11 +642,11 @@ namespace WLMConverter
                                                                                                     flag = text.IndexOf("recicladoOutbox", StringComparison.OrdinalIgnoreCase) != -1;
                                                                                                     if (flag)
                                                                                                     {
-                                                                                                        num = text.IndexOf("recicladoOutbox", StringComparison.OrdinalIgnoreCase);
+                                                                                                        num = text.IndexOf("recicladoOutbox\\", StringComparison.OrdinalIgnoreCase);
                                                                                                         flag = num != -1;
                                                                                                         if (flag)
                                                                                                         {
-                                                                                                            text = text.Remove(num, 7);
+                                                                                                            text = text.Remove(num, "recicladoOutbox\\".Length);
                                                                                                         }
                                                                                                         text = text.Replace("recicladoOutbox\\", "");
                                                                                                         string folderName7 = text.Replace("\\", "-");
@@ -662,11 +662,11 @@ namespace WLMConverter
                                                                                                         flag = text.IndexOf("recicladoJournal", StringComparison.OrdinalIgnoreCase) != -1;
                                                                                                         if (flag)
                                                                                                         {
-                                                                                                            num = text.IndexOf("recicladoJournal", StringComparison.OrdinalIgnoreCase);
+                                                                                                            num = text.IndexOf("recicladoJournal\\", StringComparison.OrdinalIgnoreCase);
                                                                                                             flag = num != -1;
                                                                                                             if (flag)
                                                                                                             {
-                                                                                                                text = text.Remove(num, 8);
+                                                                                                                text = text.Remove(num, "recicladoJournal\\".Length);
                                                                                                             }
                                                                                                             text = text.Replace("recicladoJournal\\", "");
                                                                                                             string folderName8 = text.Replace("\\", "-");
@@ -682,11 +682,11 @@ namespace WLMConverter
                                                                                                             flag = text.IndexOf("recicladoJunkE-Mail", StringComparison.OrdinalIgnoreCase) != -1;
                                                                                                             if (flag)
                                                                                                             {
-                                                                                                                num = text.IndexOf("recicladoJunkE-Mail", StringComparison.OrdinalIgnoreCase);
+                                                                                                                num = text.IndexOf("recicladoJunkE-Mail\\", StringComparison.OrdinalIgnoreCase);
                                                                                                                 flag = num != -1;
                                                                                                                 if (flag)
                                                                                                                 {
-                                                                                                                    text = text.Remove(num, 12);
+                                                                                                                    text = text.Remove(num, "recicladoJunkE-Mail\\".Length);
                                                                                                                 }
                                                                                                                 text = text.Replace("recicladoJunkE-Mail\\", "");
                                                                                                                 string folderName9 = text.Replace("\\", "-");
@@ -708,11 +708,11 @@ namespace WLMConverter
                                                                                                                     {
                                                                                                                         text = text.Remove(num, text11.Length + 1);
                                                                                                                     }
-                                                                                                                    num = text.IndexOf("recicladoCalendars", StringComparison.OrdinalIgnoreCase);
+                                                                                                                    num = text.IndexOf("recicladoCalendars\\", StringComparison.OrdinalIgnoreCase);
                                                                                                                     flag = num != -1;
                                                                                                                     if (flag)
                                                                                                                     {
-                                                                                                                        text = text.Remove(num, 9);
+                                                                                                                        text = text.Remove(num, "recicladoCalendars\\".Length);
                                                                                                                     }
                                                                                                                     text = text.Replace("recicladoCalendars\\", "");
                                                                                                                     string folderName10 = text.Replace("\\", "-");
@@ -736,11 +736,11 @@ namespace WLMConverter
                                                                                                                         {
                                                                                                                             text = text.Remove(num, text12.Length + 1);
                                                                                                                         }
-                                                                                                                        num = text.IndexOf("recicladoContacts", StringComparison.OrdinalIgnoreCase);
+                                                                                                                        num = text.IndexOf("recicladoContacts\\", StringComparison.OrdinalIgnoreCase);
                                                                                                                         flag = num != -1;
                                                                                                                         if (flag)
                                                                                                                         {
-                                                                                                                            text = text.Remove(num, 9);
+                                                                                                                            text = text.Remove(num, "recicladoContacts\\".Length);
                                                                                                                         }
                                                                                                                         text = text.Replace("recicladoContacts\\", "");
                                                                                                                         string folderName11 = text.Replace("\\", "-");

@@ -690,6 +690,8 @@ namespace WLMConverter
 							}
 							catch
 							{
+								// The closing message then tells that some items were not uploaded.
+								Owner.hasWarnings = true;
 							}
 						}
 						ExchangeUrl = string.Empty;

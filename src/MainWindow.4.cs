@@ -227,14 +227,15 @@ namespace WLMConverter
                                                     }
                                                     if (iDotIndex != -1)
                                                     {
-                                                        sToMenuItem = sToMenuItem.Substring(0, iDotIndex);
-                                                        if (sFromMenuItem.Contains(sToMenuItem))
+                                                        // Cut apart, so each entry is tried with the whole address first.
+                                                        string sToName = sToMenuItem.Substring(0, iDotIndex);
+                                                        if (sFromMenuItem.Contains(sToName))
                                                         {
                                                             resultsGrid.Rows[iIndex].Cells[1].Value = sFromMenuItem;
                                                         }
                                                         else
                                                         {
-                                                            if (sFromMenuItem.IndexOf(sToMenuItem, 0, StringComparison.OrdinalIgnoreCase) != -1)
+                                                            if (sFromMenuItem.IndexOf(sToName, 0, StringComparison.OrdinalIgnoreCase) != -1)
                                                             {
                                                                 resultsGrid.Rows[iIndex].Cells[1].Value = sFromMenuItem;
                                                             }

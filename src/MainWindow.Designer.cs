@@ -13,10 +13,13 @@ namespace WLMConverter {
                 var scopes = new string[] {
                     Codec.StringDecoder.DecodeString(30506)
                 };
-                var accounts = clientApplication.GetAccountsAsync().Result;
-                var authResult = clientApplication.AcquireTokenSilent(scopes, accounts.FirstOrDefault()).WithForceRefresh(true).ExecuteAsync().Result;
-                string accessToken = authResult.AccessToken;
-                oauthCredential = new Aspose.Email.Clients.OAuthNetworkCredential(accessToken);
+                // A sign-in with a password has no token to renew and connects with the password.
+                if (clientApplication != null) {
+                    var accounts = clientApplication.GetAccountsAsync().Result;
+                    var authResult = clientApplication.AcquireTokenSilent(scopes, accounts.FirstOrDefault()).WithForceRefresh(true).ExecuteAsync().Result;
+                    string accessToken = authResult.AccessToken;
+                    oauthCredential = new Aspose.Email.Clients.OAuthNetworkCredential(accessToken);
+                }
                 if (oauthCredential != null)
                     Client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient(serviceUrl, (global::System.Net.ICredentials)oauthCredential);
                 else
@@ -244,10 +247,13 @@ namespace WLMConverter {
                                         folderInfo = Client.CreateFolder(mailboxInfo.RootUri, exchangePath);
                                 }
                                 catch {
+                                    throw;
                                 }
                             }
                         }
                         catch {
+                            // A folder that cannot be found or made is the caller's error to report.
+                            throw;
                         }
                     }
                     else if (isCalendar) {
@@ -277,9 +283,11 @@ namespace WLMConverter {
                     }
                 }
                 catch {
+                    throw;
                 }
             }
             catch {
+                throw;
             }
         }
     }
