@@ -296,7 +296,7 @@ namespace WLMConverter
 					int nSendPosEnd = text.IndexOf(endWlm, nSendPosSta);
 					nSendPosEnd += endWlm.Length;
 					text = text.Remove(nSendPosSta, nSendPosEnd - nSendPosSta);
-					string strSendTime = mapiMessage.DeliveryTime.Year.ToString() + StringDecoder.DecodeString(13216) + mapiMessage.DeliveryTime.Month.ToString() + StringDecoder.DecodeString(13216) + mapiMessage.DeliveryTime.Day.ToString() + StringDecoder.DecodeString(30043) + mapiMessage.DeliveryTime.Hour.ToString() + StringDecoder.DecodeString(30046) + mapiMessage.DeliveryTime.Minute.ToString() + StringDecoder.DecodeString(30046) + mapiMessage.DeliveryTime.Second.ToString();
+					string strSendTime = mapiMessage.ClientSubmitTime.Year.ToString() + StringDecoder.DecodeString(13216) + mapiMessage.ClientSubmitTime.Month.ToString() + StringDecoder.DecodeString(13216) + mapiMessage.ClientSubmitTime.Day.ToString() + StringDecoder.DecodeString(30043) + mapiMessage.ClientSubmitTime.Hour.ToString() + StringDecoder.DecodeString(30046) + mapiMessage.ClientSubmitTime.Minute.ToString() + StringDecoder.DecodeString(30046) + mapiMessage.ClientSubmitTime.Second.ToString();
 					string strTempSubject = string.Empty;
 					strTempSubject = startWlm + StringDecoder.DecodeString(28332) + strSendTime + endWlm;
 					text = text.Insert(nSendPosSta, strTempSubject);

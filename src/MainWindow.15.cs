@@ -286,7 +286,8 @@ namespace WLMConverter
                 if (File.Exists(@".\Manual\Hardware_Download_Instruction v1.1.pdf"))
                 {
                     Process viewManual = Process.Start(@".\Manual\Hardware_Download_Instruction v1.1.pdf", processArguments);
-                    viewManual.WaitForExit();
+                    // A viewer that is already running gives no process to wait for.
+                    viewManual?.WaitForExit();
 
                     bool bClose_Local_File = CheckAndClose_Dialog_Processes();
 

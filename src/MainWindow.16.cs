@@ -241,7 +241,7 @@ namespace WLMConverter
 
         private void OnStartClick(System.Object sender, System.EventArgs e)
         {
-            bool b = true;
+            bool b = false;
             SelectedNSFFiles.Clear();
             foreach (System.Windows.Forms.DataGridViewRow row in resultsGrid.Rows)
             {
@@ -264,9 +264,9 @@ namespace WLMConverter
                     //Adding NSF file path inside the array list
                     SelectedNSFFiles.Add(strFilePath);
                     //Checking for whether Name and Adress Book path is already exists
-                    if ((strFilePath != "names.nsf"))
+                    if ((strFilePath == "names.nsf"))
                     {
-                        b = false;
+                        b = true;
                     }
                 }
                 catch

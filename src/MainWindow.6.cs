@@ -63,6 +63,7 @@ namespace WLMConverter
                         // For 26 and 27 a file is created at the bare path and a folder at the
                         // suffixed path; the box shows the folder.
                         System.IO.FileStream maildirFile = System.IO.File.Create(targetPath);
+                        maildirFile.Dispose();
                         targetPath = folderPath + StringDecoder.DecodeString(5755);
                         System.IO.Directory.CreateDirectory(targetPath);
 

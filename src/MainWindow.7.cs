@@ -189,7 +189,7 @@ namespace WLMConverter
                 if (Directory.Exists(ExportFolder)) Directory.Delete(ExportFolder, true);
                 Directory.CreateDirectory(ExportFolder);
                 // load the PST
-                PersonalStorage personalStorage = PersonalStorage.FromFile(PST_FilePath);
+                using PersonalStorage personalStorage = PersonalStorage.FromFile(PST_FilePath);
                 // The maximum counts only the root's direct subfolders; nested folders add no
                 // steps.
                 progressBar.Maximum = personalStorage.RootFolder.GetSubFolders().Length;

@@ -435,7 +435,7 @@ namespace WLMConverter
                                     DateTime ct = DateTime.Now;
                                     string time = ct.ToString(StringDecoder.DecodeString(3763));
                                     targetPath = finalPath + StringDecoder.DecodeString(3097) + StringDecoder.DecodeString(5736) + time;
-                                    File.Create(targetPath);
+                                    File.Create(targetPath).Dispose();
                                     targetPath = finalPath + StringDecoder.DecodeString(3097) + StringDecoder.DecodeString(5736) + time + StringDecoder.DecodeString(5755);
                                     DirectoryInfo pdi = Directory.CreateDirectory(targetPath);
                                     FolderNameBox.Text = targetPath;

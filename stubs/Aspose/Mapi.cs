@@ -80,6 +80,7 @@ namespace Aspose.Email.Mapi
         public string Body => mime.TextBody ?? string.Empty;
         public string BodyHtml => mime.HtmlBody ?? string.Empty;
         public BodyContentType BodyType => mime.HtmlBody != null ? BodyContentType.Html : BodyContentType.PlainText;
+        public DateTime ClientSubmitTime => mime.Date.LocalDateTime;
         public DateTime DeliveryTime => mime.Date.LocalDateTime;
         public string DisplayTo => Display(mime.To);
         public string DisplayCc => Display(mime.Cc);
