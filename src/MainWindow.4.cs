@@ -334,7 +334,7 @@ namespace WLMConverter
                 {
                     DataHandler updtSourceText = new DataHandler(this.ShowDetailText);
 
-                    object[] arrObjList = new object[] { sImportedFile };
+                    object[] arrObjList = new object[] { sImportedFile, bReset };
 
                     object objInvoke = this.Invoke(updtSourceText, arrObjList);
                 }
