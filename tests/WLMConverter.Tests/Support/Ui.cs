@@ -30,6 +30,9 @@ namespace WLMConverter.Tests
             {
                 window = new Form();
                 IntPtr handle = window.Handle;
+                // The pointer goes to a corner that no window covers, so a box that a job's thread
+                // opens over the window sends no enter and leave events to both threads at once.
+                Cursor.Position = System.Drawing.Point.Empty;
                 ready.Set();
                 Application.Run();
             });
