@@ -52,10 +52,12 @@ namespace WLMConverter
                     try
                     {
                         msIMAP = new MailBee.ImapMail.Imap();
+                        bSuccess = false;
                         if (msIMAP.Connect(ServerHost, ServerPort) == true)
                         {
                             if (msIMAP.Login(UserName, Password) == true)
                             {
+                                bSuccess = true;
                                 try
                                 {
                                     if (bEnableImapLog == true)
@@ -74,8 +76,16 @@ namespace WLMConverter
                     }
                     catch
                     {
-
+                        bSuccess = false;
                     }
+                }
+
+                // A client that could not connect or sign in uploads nothing, so the job stops here.
+                if (bSuccess == false)
+                {
+                    MessageBox.Show("The connection to the IMAP server or the sign-in failed.", MessageCaption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    hideLoading();
+                    return;
                 }
 
                 for (int jj = 0; jj < srcMboxFiles.Count; jj++)

@@ -30,7 +30,7 @@ namespace WLMConverter.Tests
             }
         }
 
-        private static void Upload(string user, string password)
+        private static void Upload(string user, string password, bool otherClient = false)
         {
             using (Wizard wizard = new Wizard(37))
             {
@@ -43,6 +43,7 @@ namespace WLMConverter.Tests
                     Ui.Get<TextBox>(w, "PasswordBox").Text = password;
                     Ui.Get<TextBox>(w, "ServerBox").Text = "127.0.0.1";
                     Ui.Get<TextBox>(w, "PortBox").Text = "1143";
+                    Ui.Get<CheckBox>(w, "GmailCheckBox").Checked = otherClient;
                 });
                 wizard.Convert();
             }
@@ -74,6 +75,18 @@ namespace WLMConverter.Tests
             Upload("tester", "wrong");
 
             Assert.Contains("23176", Ui.Messages);
+            Assert.Equal(before, CountOnServer());
+        }
+    
+        [Fact]
+        public void TheOtherClientThatCannotConnectShowsTheErrorInsteadOfTheCompletion()
+        {
+            // The other client's licence stays in force, so it never connects.
+            int before = CountOnServer();
+            Upload("tester", "secret", otherClient: true);
+
+            Assert.Contains("The connection to the IMAP server or the sign-in failed.", Ui.Messages);
+            Assert.DoesNotContain(Ui.Messages, m => m.StartsWith("37992"));
             Assert.Equal(before, CountOnServer());
         }
     }
