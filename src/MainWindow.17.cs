@@ -122,7 +122,7 @@ namespace WLMConverter
                                         .Build();
                         string[] scopes = new string[] { StringDecoder.DecodeString(30506) };
                         // Opens the interactive sign-in window. Cancelling or failing throws into
-                        // the inner catch, which stops only when Client is null.
+                        // the inner catch, which stops.
                         AuthenticationResult authInteractive = await pCA.AcquireTokenInteractive(scopes).ExecuteAsync();
                         String token = authInteractive.AccessToken;
                         oauthCredential = new OAuthNetworkCredential(token);
@@ -191,16 +191,12 @@ namespace WLMConverter
                 }
                 catch
                 {
-                    // Errors after Client was set fall through to runningProcess rather than
-                    // stopping here.
-                    if (Client == null)
-                    {
-                        string strText = StringDecoder.DecodeString(37862);
-                        MessageBoxButtons buttons = MessageBoxButtons.OK;
-                        DialogResult result = MessageBox.Show(strText, MessageCaption, buttons, MessageBoxIcon.Exclamation);
-                        hideLoading();
-                        return;
-                    }
+                    // A failed sign-in or mailbox lookup stops here; runningProcess does not start.
+                    string strText = StringDecoder.DecodeString(37862);
+                    MessageBoxButtons buttons = MessageBoxButtons.OK;
+                    DialogResult result = MessageBox.Show(strText, MessageCaption, buttons, MessageBoxIcon.Exclamation);
+                    hideLoading();
+                    return;
                 }
 
 

@@ -48,7 +48,9 @@ namespace WLMConverter
                 {
                     IEWSClient client = this.Client;
                     string rootUri = this.mailboxInfo.RootUri;
-                    this.exchangeFolderInfo = client.CreateFolder(rootUri, strTargetRoot);
+                    client.FolderExists(rootUri, strTargetRoot, out this.exchangeFolderInfo);
+                    if (this.exchangeFolderInfo == null)
+                        this.exchangeFolderInfo = client.CreateFolder(rootUri, strTargetRoot);
                 }
                 string previousUsername = string.Empty;
                 string previousReceiverName = string.Empty;
@@ -423,7 +425,7 @@ namespace WLMConverter
                                                     if (flag)
                                                     {
                                                         IEWSClient client2 = this.Client;
-                                                        parentFolderInfo = client2.GetFolderInfo(this.mailboxInfo.DraftsUri);
+                                                        parentFolderInfo = client2.GetFolderInfo(this.mailboxInfo.JunkeMailsUri);
                                                     }
                                                     else
                                                     {
@@ -792,6 +794,7 @@ namespace WLMConverter
                                 }
                                 catch
                                 {
+                                    throw;
                                 }
                             }
                             else
@@ -837,6 +840,8 @@ namespace WLMConverter
                         }
                         catch
                         {
+                            // A folder that cannot be found or made is skipped, not filled into an empty target.
+                            throw;
                         }
                         await this.ReadFolderStructure(currentFileIndex, 11, null, "", this.srcFoldersList[num4].ToString(), "", parentFolderInfo, null, null, null, this.srcMboxFiles[num4].ToString());
                     }

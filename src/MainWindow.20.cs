@@ -71,7 +71,11 @@ namespace WLMConverter
 							{
 								client = Owner.Client;
 								rootUri = Owner.mailboxInfo.RootUri;
-								Owner.exchangeFolderInfo = client.CreateFolder(rootUri, ProfileName);
+								client.FolderExists(rootUri, ProfileName, out Owner.exchangeFolderInfo);
+								if (Owner.exchangeFolderInfo == null)
+								{
+									Owner.exchangeFolderInfo = client.CreateFolder(rootUri, ProfileName);
+								}
 							}
 							FolderName = string.Empty;
 							FolderPath = string.Empty;
@@ -633,11 +637,13 @@ namespace WLMConverter
 													}
 													catch
 													{
+														throw;
 													}
 												}
 											}
 											catch
 											{
+												throw;
 											}
 										}
 										else if (IncludeSubfolders)
@@ -676,6 +682,8 @@ namespace WLMConverter
 									}
 									catch
 									{
+										// The outer handler skips the folder and the closing message tells of it.
+										throw;
 									}
 									taskAwaiter = Owner.ReadFolderStructure(Processed, 24, null, "", Owner.srcFoldersList[Skipped].ToString(), "", TargetFolder, null, null, null, Owner.srcMboxFiles[Skipped].ToString()).GetAwaiter();
 									if (!taskAwaiter.IsCompleted)

@@ -34,12 +34,15 @@ namespace WLMConverter {
                                 Client.ImpersonateUser(Aspose.Email.Clients.Exchange.WebService.ItemChoice.SmtpAddress, targetMailbox);
                             }
                             catch (global::System.Exception) {
+                                throw;
                             }
 
                             Aspose.Email.Clients.Exchange.ExchangeMailboxInfo impersonatedMailbox = Client.GetMailboxInfo(targetMailbox);
                             mailboxInfo = impersonatedMailbox;
                         }
                         catch {
+                            // Items must not go to the signed-in user's own mailbox instead.
+                            throw;
                         }
                     }
                 }
@@ -280,6 +283,8 @@ namespace WLMConverter {
                         string exchangePath = relativePath.Replace(Codec.StringDecoder.DecodeString(3097), Codec.StringDecoder.DecodeString(20815));
                         string fullPath = targetRootFolderName + Codec.StringDecoder.DecodeString(20815) + exchangePath;
                         Client.FolderExists(mailboxInfo.RootUri, fullPath, out folderInfo);
+                        if (folderInfo is null)
+                            folderInfo = Client.CreateFolder(mailboxInfo.RootUri, fullPath);
                     }
                 }
                 catch {
