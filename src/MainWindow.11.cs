@@ -360,7 +360,7 @@ namespace WLMConverter
 				byte[] byteText = Encoding.UTF8.GetBytes(text);
 				File.WriteAllBytes(targetFile, byteText);
 			}
-			catch { }
+			catch { throw; }
 		}
 	}
 }

@@ -126,7 +126,7 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\"" + CsvText(vCard001.ElectronicAddresses.BusinessFax.FaxNumber) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(vCard001.ElectronicAddresses.BusinessFax?.FaxNumber) + "\"" + ",";
 				vCard = vCard + "\"" + CsvText(vCard001.Telephones.BusinessTelephoneNumber) + "\"" + ",";
 			}
 			catch

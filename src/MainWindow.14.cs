@@ -46,9 +46,9 @@ namespace WLMConverter
             }
             catch { };
             DateTime dt = date;  
-            // A date that prints as the default DateTime value counts as "no date given", and the
-            // message's delivery day is used instead.
-            if (dt.ToString() == "01/01/0001 00:00:00")
+            // The default DateTime value counts as "no date given", and the message's delivery
+            // day is used instead.
+            if (dt == DateTime.MinValue)
                 dt = msg.DeliveryTime.Date;
              
             int result;
@@ -192,9 +192,9 @@ namespace WLMConverter
                     {
                         DateTime endDate = new DateTime(selectedEndDate.Year, selectedEndDate.Month, selectedEndDate.Day);
                         result = DateTime.Compare(currentDate, endDate);
-                        // The start day is included but the end day is not. With 1 to 3 May, a
-                        // message on 3 May is not counted.
-                        if (result < 0)
+                        // The start and end days are both included. With 1 to 3 May, a message
+                        // on 3 May is counted.
+                        if (result <= 0)
                         {
                             requirementsMet++;
                         }

@@ -12,6 +12,7 @@ namespace WLMConverter
 		{
 			try
 			{
+				this.hasWarnings = false;
 				int SourceDirectoryLength = this.strSourceDirectory.Length;
 				string PreviousFolder = string.Empty;
 				int SameFolderCount = 0;
@@ -136,8 +137,10 @@ namespace WLMConverter
 						}
 						await this.ReadFolderStructure(SameFolderCount, 19, null, TargetDirectory, this.srcFoldersList[FileIndex].ToString(), string.Empty, null, null, null, null, this.srcMboxFiles[FileIndex].ToString());
 					}
-					catch
+					catch (Exception ex)
 					{
+						this.hasWarnings = true;
+						this.AppendLineToFile(this.srcMboxFiles[FileIndex] + ": " + ex.Message);
 					}
 				}
 				string StatusMessage;
@@ -169,6 +172,10 @@ namespace WLMConverter
 				string OutputPath = this.FolderNameBox.Text;
 				this.hideLoading();
 				MainWindow.TopMostMessageBox.Show(StatusMessage, this.MessageCaption);
+				if (this.hasWarnings)
+				{
+					MainWindow.TopMostMessageBox.Show("Some items could not be converted; the log file names them.", this.MessageCaption);
+				}
 				if (this.attachmentsSaved)
 				{
 					StatusMessage = "NOTE: Any attachments you have included have been saved to their original directory.";

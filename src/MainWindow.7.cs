@@ -39,7 +39,7 @@ namespace WLMConverter
                 if (mailMessage.Subject.ToString().Length > 0)
                 {
                     subject = mailMessage.Subject.ToString();
-                    subject.Trim();
+                    subject = subject.Trim();
                     // Each of these characters becomes an underscore so the text can sit inside a
                     // Windows file name.
                     subject = subject.Replace(':', '_');
@@ -63,7 +63,7 @@ namespace WLMConverter
                 if (mailMessage.From.ToString().Length > 0)
                 {
                     from = mailMessage.From.ToString();
-                    from.Trim();
+                    from = from.Trim();
                     from = from.Replace(':', '_');
                     from = from.Replace('*', '_');
                     from = from.Replace('?', '_');
@@ -200,8 +200,9 @@ namespace WLMConverter
             }
             catch (Exception ex)
             {
-                // Errors are appended to a log file in the startup folder and no message is shown.
+                // Errors are appended to a log file in the startup folder and shown.
                 System.IO.File.AppendAllText(Application.StartupPath + @"\PST2EML_Error_Log.txt", ex.Message + ex.StackTrace + ex.Source);
+                MessageBox.Show(ex.Message);
                 hideLoading();
             }
         }

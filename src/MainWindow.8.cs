@@ -127,7 +127,7 @@ namespace WLMConverter
 				}
 				else
 				{
-					flag = (text.IndexOf(Codec.StringDecoder.DecodeString(25201), 0) <= 0);
+					flag = (text.IndexOf(Codec.StringDecoder.DecodeString(25201), 0) < 0);
 					if (!flag)
 					{
 						text = text.Replace(Codec.StringDecoder.DecodeString(25204), Codec.StringDecoder.DecodeString(25198));

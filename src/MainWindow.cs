@@ -372,6 +372,7 @@ namespace WLMConverter
                                 // folder under finalPath.
                                 if (!Directory.Exists(FolderNameBox.Text) && ProviderType != 26)
                                     Directory.CreateDirectory(FolderNameBox.Text);
+                                WorkerThread = null;
                                 if (ProviderType == 2 || ProviderType == 3)
                                     WorkerThread = new Thread(new ThreadStart(ConvertMailboxes));
                                 if (ProviderType == 1)
@@ -456,12 +457,13 @@ namespace WLMConverter
                                 }
 
                                 // The thread is kept in WorkerThread so the stop branch above can
-                                // hold and resume it.
-                                WorkerThread.Start();
+                                // hold and resume it. A type that matched nothing starts nothing.
+                                WorkerThread?.Start();
                             }
                             else if (statusText == StringDecoder.DecodeString(5764))
                             {
                                 // The second status group covers only types 0 and 23.
+                                WorkerThread = null;
                                 if (ProviderType == 0)
                                     WorkerThread = new Thread(new ThreadStart(StartConversion3));
                                 else if (ProviderType == 23)
@@ -473,7 +475,7 @@ namespace WLMConverter
                                     accountSelector.Enabled = false;
                                     optionCombo.Enabled = false;
                                 }
-                                WorkerThread.Start();
+                                WorkerThread?.Start();
                             }
                         }
                         else

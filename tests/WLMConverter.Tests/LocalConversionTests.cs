@@ -75,6 +75,17 @@ namespace WLMConverter.Tests
         }
 
         [Fact]
+        public void MessagesThatFailAreReportedAfterTheCompletion()
+        {
+            // Option 4 writes through a template that is a hidden resource and is not shipped.
+            string output = Run(4);
+
+            Assert.Empty(Directory.GetFiles(output));
+            Assert.Contains(Ui.Messages, m => m.StartsWith("Conversion complete!"));
+            Assert.Contains("Some items could not be converted; the log file names them.", Ui.Messages);
+        }
+
+        [Fact]
         public void ThunderbirdOptionWritesOneMboxPerFolderIntoTheProfile()
         {
             string appData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -45,7 +46,7 @@ namespace WLMConverter.Tests
         }
 
         [Fact]
-        public void TheDateFilterTakesTheFirstDayButNotTheLast()
+        public void TheDateFilterTakesTheFirstAndTheLastDay()
         {
             using (Wizard wizard = new Wizard(1))
             {
@@ -56,8 +57,23 @@ namespace WLMConverter.Tests
                     Ui.Get<DateTimePicker>(w, "toDatePicker").Value = new DateTime(2024, 3, 3);
                 });
                 Assert.True(Matches(wizard, Message("a", "Fri, 01 Mar 2024 10:00:00 +0000")));
-                Assert.False(Matches(wizard, Message("a", "Sun, 03 Mar 2024 10:00:00 +0000")));
+                Assert.True(Matches(wizard, Message("a", "Sun, 03 Mar 2024 10:00:00 +0000")));
                 Assert.False(Matches(wizard, Message("a", "Thu, 29 Feb 2024 10:00:00 +0000")));
+                // With no date given, the delivery day counts, whatever the culture prints.
+                MailMessage undated = Message("a", "Sat, 02 Mar 2024 10:00:00 +0000");
+                Assert.True(Ui.Run(() =>
+                {
+                    CultureInfo culture = CultureInfo.CurrentCulture;
+                    CultureInfo.CurrentCulture = new CultureInfo("en-US");
+                    try
+                    {
+                        return (bool)Ui.Call(wizard.Window, "MatchesFilters", MapiMessage.FromMailMessage(undated), undated.From.ToString(), DateTime.MinValue);
+                    }
+                    finally
+                    {
+                        CultureInfo.CurrentCulture = culture;
+                    }
+                }));
             }
         }
 

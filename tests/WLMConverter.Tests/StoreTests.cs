@@ -72,7 +72,7 @@ namespace WLMConverter.Tests
         }
 
         [Fact]
-        public void OptionTwentyThreeWithAFileThatIsNotAStoreLeavesTheWindowReady()
+        public void OptionTwentyThreeWithAFileThatIsNotAStoreShowsTheErrorAndLeavesTheWindowReady()
         {
             string notAStore = Path.Combine(MailTree.Output(), "mail.pst");
             File.WriteAllText(notAStore, "not a store");
@@ -81,6 +81,7 @@ namespace WLMConverter.Tests
                 Assert.Equal("2789", wizard.Get<Button>("ConvertButton").Text);
                 Assert.True(wizard.Get<ComboBox>("optionCombo").Enabled);
                 Assert.DoesNotContain("23596", Ui.Messages);
+                Assert.Contains("'" + notAStore + "' is not a message store.", Ui.Messages);
             });
         }
     }
