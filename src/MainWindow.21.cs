@@ -12,7 +12,6 @@ namespace WLMConverter
 		{
 			try
 			{
-				this.hasWarnings = false;
 				int SourceDirectoryLength = this.strSourceDirectory.Length;
 				string PreviousFolder = string.Empty;
 				int SameFolderCount = 0;

@@ -217,6 +217,8 @@ namespace WLMConverter
                     else
                     {
                         stopRequested = false;
+                        // Each job reports only its own warnings.
+                        hasWarnings = false;
                         sourceRoot = strSourceDirectory;
                         // The progress maximum is one step per source entry and is set before the
                         // empty check.
