@@ -8,7 +8,7 @@ namespace WLMConverter
     {
         /// <summary>
         /// The state kept by the Exchange upload between its awaits (MoveNext is in
-        /// MainWindow.20.cs).
+        /// MainWindow.ExchangeUpload.cs).
         /// </summary>
         private partial struct ConvertAsyncStateMachine
         {
