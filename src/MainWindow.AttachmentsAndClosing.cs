@@ -277,7 +277,7 @@ namespace WLMConverter
         {
         }
 
-        private void LaunchHelperAndWait(object sender, EventArgs e)
+        private void OpenManualAndWait(object sender, EventArgs e)
         {
             try
             {
@@ -289,7 +289,7 @@ namespace WLMConverter
                     // A viewer that is already running gives no process to wait for.
                     viewManual?.WaitForExit();
 
-                    bool bClose_Local_File = CheckAndClose_Dialog_Processes();
+                    bool bClose_Local_File = CloseOtherDialogs();
 
                     bool bClose_EWS = InitializeOptions();
                 }
@@ -304,7 +304,7 @@ namespace WLMConverter
             Process.Start(new ProcessStartInfo(@"https://vendor.example/why-this-converter-is-powerful/"));
         }
 
-        private void BrowseSourceFolder(object sender, EventArgs e)
+        private void BrowseSourceFiles(object sender, EventArgs e)
         {
             try
             {
@@ -343,7 +343,7 @@ namespace WLMConverter
         /// <summary>
         /// Yes sets stopRequested; No clears it, so the last answer always wins.
         /// </summary>
-        private void AskConfirmation(object sender, EventArgs e)
+        private void AskToStop(object sender, EventArgs e)
         {
             string strContent = StringDecoder.DecodeString(3109);
             MessageBoxButtons buttons = MessageBoxButtons.YesNo;

@@ -516,7 +516,7 @@ namespace WLMConverter {
             this.typeCombo.Location = new global::System.Drawing.Point(140, 72);
             this.typeCombo.Size = new global::System.Drawing.Size(240, 21);
             this.typeCombo.Items.AddRange(new object[] { "Windows Live Mail CSV", "Windows Live Hotmail CSV", "Mac CSV", "Outlook CSV" });
-            this.typeCombo.SelectedIndexChanged += new global::System.EventHandler(this.OnModeChanged);
+            this.typeCombo.SelectedIndexChanged += new global::System.EventHandler(this.OnTargetFormatChanged);
             this.sourceLabel.Location = new global::System.Drawing.Point(12, 102);
             this.sourceLabel.Size = new global::System.Drawing.Size(120, 20);
             this.sourceLabel.Text = "Folder names";
@@ -554,7 +554,7 @@ namespace WLMConverter {
             this.mailboxCheckBox.Location = new global::System.Drawing.Point(140, 244);
             this.mailboxCheckBox.Size = new global::System.Drawing.Size(240, 20);
             this.mailboxCheckBox.Text = "List the mailboxes";
-            this.mailboxCheckBox.CheckedChanged += new global::System.EventHandler(this.OnOptionCheckedChanged);
+            this.mailboxCheckBox.CheckedChanged += new global::System.EventHandler(this.OnMailboxCheckChanged);
             this.GmailCheckBox.Location = new global::System.Drawing.Point(12, 272);
             this.GmailCheckBox.Size = new global::System.Drawing.Size(368, 20);
             this.GmailCheckBox.Text = "Use the other IMAP client";
@@ -577,7 +577,7 @@ namespace WLMConverter {
             this.manualButton.Location = new global::System.Drawing.Point(400, 352);
             this.manualButton.Size = new global::System.Drawing.Size(120, 24);
             this.manualButton.Text = "Manual";
-            this.manualButton.Click += new global::System.EventHandler(this.LaunchHelperAndWait);
+            this.manualButton.Click += new global::System.EventHandler(this.OpenManualAndWait);
             this.optionPage.Text = "Option";
             this.optionPage.Controls.AddRange(new global::System.Windows.Forms.Control[] {
             this.optionCombo, this.optionCheckBox, this.typeLabel, this.typeCombo, this.sourceLabel, this.sourceCheckBox,
@@ -597,7 +597,7 @@ namespace WLMConverter {
             this.btnBrowseFile.Location = new global::System.Drawing.Point(616, 10);
             this.btnBrowseFile.Size = new global::System.Drawing.Size(90, 24);
             this.btnBrowseFile.Text = "Files...";
-            this.btnBrowseFile.Click += new global::System.EventHandler(this.BrowseSourceFolder);
+            this.btnBrowseFile.Click += new global::System.EventHandler(this.BrowseSourceFiles);
             this.cbxSourceLocation.Location = new global::System.Drawing.Point(12, 44);
             this.cbxSourceLocation.Size = new global::System.Drawing.Size(500, 21);
             this.cbxSourceLocation.TextChanged += new global::System.EventHandler(this.OnSourceSelected);
@@ -679,7 +679,7 @@ namespace WLMConverter {
             this.chkNameFormat.Location = new global::System.Drawing.Point(450, 74);
             this.chkNameFormat.Size = new global::System.Drawing.Size(200, 20);
             this.chkNameFormat.Text = "Choose the file names";
-            this.chkNameFormat.CheckedChanged += new global::System.EventHandler(this.OnOptionToggled);
+            this.chkNameFormat.CheckedChanged += new global::System.EventHandler(this.OnNameFormatToggled);
             this.cbIgnoreDirHierarchy.Location = new global::System.Drawing.Point(450, 104);
             this.cbIgnoreDirHierarchy.Size = new global::System.Drawing.Size(250, 20);
             this.cbIgnoreDirHierarchy.Text = "Ignore the folder hierarchy";
@@ -827,7 +827,7 @@ namespace WLMConverter {
             this.btnStop.Location = new global::System.Drawing.Point(540, 46);
             this.btnStop.Size = new global::System.Drawing.Size(60, 26);
             this.btnStop.Text = "Stop";
-            this.btnStop.Click += new global::System.EventHandler(this.AskConfirmation);
+            this.btnStop.Click += new global::System.EventHandler(this.AskToStop);
             this.ConvertButton.Location = new global::System.Drawing.Point(610, 46);
             this.ConvertButton.Size = new global::System.Drawing.Size(130, 26);
             this.ConvertButton.Click += new global::System.EventHandler(this.HandleNextClick);

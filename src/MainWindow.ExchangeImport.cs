@@ -359,7 +359,7 @@ namespace WLMConverter
                                 blContacts = true;
                             }
                         }
-                        this.CleanMessageText(ref folderPath);
+                        this.CleanFolderName(ref folderPath);
                         this.athPrecFolder = folderPath;
                         ExchangeFolderInfo parentFolderInfo = new ExchangeFolderInfo();
                         this.currentFolderPath = folderPath;
@@ -888,7 +888,7 @@ namespace WLMConverter
                 this.ResetCursor();
                 this.hideLoading();
                 DialogResult dialogResult = MainWindow.TopMostMessageBox.Show(strRes, this.MessageCaption);
-                flag = this.initialstrucutrefound;
+                flag = this.initialStructureFound;
                 if (flag)
                 {
                     strRes = "INITIALSTRUCTUREFOUND";

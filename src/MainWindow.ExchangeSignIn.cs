@@ -12,7 +12,6 @@ using System.Windows.Forms;
 using System.IO;
 using Word = Aspose.Words;
 using System.Net;
-using LegacyIMAP = System.Net.Mail;
 using Microsoft.Win32;
 using Microsoft.Identity.Client;
 using System.Security.Permissions;
@@ -72,7 +71,7 @@ namespace WLMConverter
         /// Being async void, this handler catches everything itself; an exception escaping it would
         /// reach the UI thread unhandled.
         /// </summary>
-        private async void btn_Start_Click(object sender, EventArgs e)
+        private async void ExchangeOption(object sender, EventArgs e)
         {
             try
             {
@@ -170,7 +169,7 @@ namespace WLMConverter
                     }
 
 
-                    // If the mailbox list loads, this returns before runningProcess, so conversion
+                    // If the mailbox list loads, this returns before RunExchangeUpload, so conversion
                     // does not start here. If listing throws, the error is ignored and conversion
                     // starts directly.
                     if (mailboxCheckBox.Checked)
@@ -191,7 +190,7 @@ namespace WLMConverter
                 }
                 catch
                 {
-                    // A failed sign-in or mailbox lookup stops here; runningProcess does not start.
+                    // A failed sign-in or mailbox lookup stops here; RunExchangeUpload does not start.
                     string strText = StringDecoder.DecodeString(37862);
                     MessageBoxButtons buttons = MessageBoxButtons.OK;
                     DialogResult result = MessageBox.Show(strText, MessageCaption, buttons, MessageBoxIcon.Exclamation);
@@ -200,7 +199,7 @@ namespace WLMConverter
                 }
 
 
-                runningProcess();
+                RunExchangeUpload();
             }
             catch (Exception)
             {

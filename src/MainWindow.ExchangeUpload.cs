@@ -349,7 +349,7 @@ namespace WLMConverter
 									{
 										CreateMissing = true;
 									}
-									Owner.CleanMessageText(ref UserName);
+									Owner.CleanFolderName(ref UserName);
 									Owner.relativeFolderPathSwap = UserName;
 									TargetFolder = new ExchangeFolderInfo();
 									try

@@ -58,7 +58,7 @@ namespace WLMConverter
         /// Runs the Exchange upload on its own thread, kept in WorkerThread like the other jobs,
         /// and puts the buttons back when it has ended.
         /// </summary>
-        private void runningProcess()
+        private void RunExchangeUpload()
         {
             WorkerThread = new Thread(() =>
             {

@@ -6,7 +6,7 @@ using Aspose.Email.PersonalInfo;
 namespace WLMConverter
 {
     // Delegates through which worker threads reach the window.
-    public delegate void Add(TreeNode treeNodes, string strSource, int iImage, int yImage);
+    public delegate void AddNodeHandler(TreeNode parentNode, string nodeText, int imageIndex, int selectedImageIndex);
     public delegate void ProgressHandler(int iProgressValue);
     public delegate void TotalHandler(int iProgressValue);
     public delegate void CountHandler(int iProgressValue);
@@ -71,8 +71,8 @@ namespace WLMConverter
         private bool FolderCreated;
         private bool bEnableImapLog;
         private string cfDirName = string.Empty;
-        private Chilkat.Imap objIMAP;
-        private Aspose.Email.Clients.Imap.ImapClient objIMAP2;
+        private Chilkat.Imap chilkatImap;
+        private Aspose.Email.Clients.Imap.ImapClient asposeImap;
 
         // Exchange upload.
         private ExchangeFolderInfo exchangeFolderInfo;
@@ -82,7 +82,7 @@ namespace WLMConverter
         private bool MailboxesLoaded;
         private string ImpersonatedUser = string.Empty;
         private bool export2PstOnly;
-        private bool initialstrucutrefound;
+        private bool initialStructureFound;
         private bool BlCalendar;
         private bool BlContacts;
         private string athPrecFolder = string.Empty;

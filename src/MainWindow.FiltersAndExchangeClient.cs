@@ -30,13 +30,13 @@ namespace WLMConverter
         string serviceUrl;
         public IEWSClient Client { get; set; }
 
-        private bool MatchesFilters(MapiMessage msg, string router, DateTime date)
+        private bool MatchesFilters(MapiMessage msg, string sender, DateTime date)
         {            
             string sub = msg.Subject;
             string r = string.Empty;
             try
             {
-                r = router;
+                r = sender;
             }
             catch { };
             string snd = string.Empty;
@@ -107,7 +107,7 @@ namespace WLMConverter
                 {
                     requirements++;
 
-                    // The sender filter tests the router argument, not a field of the message.
+                    // The sender filter tests the sender argument, not a field of the message.
                     if (r.Length > 0)
                     {
                         r.Trim();

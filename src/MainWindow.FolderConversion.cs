@@ -185,7 +185,7 @@ namespace WLMConverter
         /// Option 0: writes every ticked folder into one store at FolderNameBox, one store folder
         /// per source folder, nested as below the source directory.
         /// </summary>
-        private async void StartConversion3()
+        private async void ConvertFoldersToStore()
         {
             int total = 0;
             try

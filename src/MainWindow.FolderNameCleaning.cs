@@ -4,7 +4,7 @@ namespace WLMConverter
 {
     public partial class MainWindow : Form
 	{
-		private void CleanMessageText(ref string text)
+		private void CleanFolderName(ref string text)
 		{
 			try
 			{

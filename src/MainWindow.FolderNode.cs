@@ -7,22 +7,22 @@ namespace WLMConverter
 
         /// <summary>
         /// The first node goes at the root and is selected and focused; later nodes go under
-        /// treeNodes. currentNode always holds the newly added node.
+        /// parentNode. currentNode always holds the newly added node.
         /// </summary>
-        public void Add1(TreeNode treeNodes, string strSource, int iImage, int yImage)
+        public void AddFolderNode(TreeNode parentNode, string nodeText, int imageIndex, int selectedImageIndex)
         {
-            statusLabel2.Text = strSource + " - loading...";
+            statusLabel2.Text = nodeText + " - loading...";
 
             if (folderTree.Nodes.Count == 0)
             {
-                currentNode = folderTree.Nodes.Add(strSource, strSource, iImage, yImage);
+                currentNode = folderTree.Nodes.Add(nodeText, nodeText, imageIndex, selectedImageIndex);
 
                 folderTree.SelectedNode = folderTree.Nodes[0];
                 folderTree.Focus();
             }
             else
             {
-                currentNode = treeNodes.Nodes.Add(strSource, strSource, iImage, yImage);
+                currentNode = parentNode.Nodes.Add(nodeText, nodeText, imageIndex, selectedImageIndex);
             }
         }
 

@@ -15,7 +15,7 @@ namespace WLMConverter
 {
     public partial class MainWindow : System.Windows.Forms.Form
     {
-        private void LoadDirectoryNodes(string strDirectoryPath, System.Windows.Forms.TreeNode MainNode)
+        private void LoadDirectoryNodes(string strDirectoryPath, System.Windows.Forms.TreeNode parentNode)
         {
             try
             {
@@ -139,11 +139,11 @@ namespace WLMConverter
                                     }
                                     if (folderpath.Length > 0)
                                     {
-                                        object objAddFolder = folderTree.Invoke(new Add(Add1), new object[] { MainNode, strFolderPath, 22, 22 });
+                                        folderTree.Invoke(new AddNodeHandler(AddFolderNode), new object[] { parentNode, strFolderPath, 22, 22 });
                                     }
                                     else
                                     {
-                                        object objAddFolder = folderTree.Invoke(new Add(Add1), new object[] { MainNode, strFolderPath, ImageIndex, ImageIndex });
+                                        folderTree.Invoke(new AddNodeHandler(AddFolderNode), new object[] { parentNode, strFolderPath, ImageIndex, ImageIndex });
                                     }
                                     node = currentNode;
                                     node.Tag = strFolder + "\\"; // This is for getting the folder path from right directory
@@ -172,7 +172,7 @@ namespace WLMConverter
                     if ((!IsChangeFolder & rbtnIndFile.Checked & IsMetaFileLoaded))
                     {
                         FillCount = FillCount - 1;
-                        MakemetaFiles(FillCount);
+                        MakeMetaFiles(FillCount);
                         return;
                     }
                     lblDataStatus.Visible = false;
@@ -344,7 +344,7 @@ namespace WLMConverter
             }
         }
 
-        private void OnOptionCheckedChanged(System.Object sender, System.EventArgs e)
+        private void OnMailboxCheckChanged(System.Object sender, System.EventArgs e)
         {
             if (mailboxCheckBox.Checked)
             {
@@ -356,7 +356,7 @@ namespace WLMConverter
             }
         }
 
-        private void OnOptionToggled(System.Object sender, System.EventArgs e)
+        private void OnNameFormatToggled(System.Object sender, System.EventArgs e)
         {
             if (chkNameFormat.Checked)
             {
@@ -466,7 +466,7 @@ namespace WLMConverter
             }
         }
 
-        private void OnModeChanged(System.Object sender, System.EventArgs e)
+        private void OnTargetFormatChanged(System.Object sender, System.EventArgs e)
         {
             iTargetFormat = typeCombo.SelectedIndex;
             if (iTargetFormat == 0)
@@ -486,7 +486,7 @@ namespace WLMConverter
             folderTree.Nodes[0].Nodes[0].Expand();
         }
 
-        private static bool AcceptAnyCertificate(object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors)
+        private static bool ValidateServerCertificate(object sender, System.Security.Cryptography.X509Certificates.X509Certificate certificate, System.Security.Cryptography.X509Certificates.X509Chain chain, System.Net.Security.SslPolicyErrors sslPolicyErrors)
         {
             return sslPolicyErrors == System.Net.Security.SslPolicyErrors.None;
         }

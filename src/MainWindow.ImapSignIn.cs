@@ -314,14 +314,14 @@ namespace WLMConverter
 	/// First checks the account through ValidateInput (MailBee). If that fails, it repeats the same
 	/// host, suffix and folder steps with the Aspose client before giving up. ConnectionResult is 1
 	/// when the first path succeeded and 0 when the Aspose path was used. Either way, success ends
-	/// in StartConversion2.
+	/// in StartImapUpload.
 	/// </summary>
 	public void GmailOption()
 	{
 	    if (ValidateInput())
 	    {
 		ConnectionResult = 1;
-		StartConversion2();
+		StartImapUpload();
 	    } else
 	    {
 		Aspose.Email.Clients.Imap.ImapClient client = null;
@@ -580,7 +580,7 @@ namespace WLMConverter
 		    }
 		    // This is reached only if one of the Aspose attempts completed. Every failure path
 		    // above returns before it.
-		    StartConversion2();
+		    StartImapUpload();
 		} catch (Exception)
 		{
 		    // Catches anything that escapes the inner handlers, such as an exception from a
@@ -601,7 +601,7 @@ namespace WLMConverter
 		if (!OwnerPanel.InvokeRequired)
 		{
 		    ConvertButton.Enabled = true;
-		    WorkerThread = new Thread(() => Button2_Click(this, EventArgs.Empty));
+		    WorkerThread = new Thread(() => UploadToImap(this, EventArgs.Empty));
 		    ConvertButton.Text = Codec.StringDecoder.DecodeString(3100);
 		    CancelButton.Enabled = false;
 		    UserNameBox.Enabled = false;
@@ -625,14 +625,14 @@ namespace WLMConverter
 	/// Same steps as StartConversionAsync2, marshalled through StartHandler instead of
 	/// LoadedHandler.
 	/// </summary>
-	private void StartConversion2()
+	private void StartImapUpload()
 	{
 	    try
 	    {
 		if (!OwnerPanel.InvokeRequired)
 		{
 		    ConvertButton.Enabled = true;
-		    WorkerThread = new Thread(() => Button2_Click(this, EventArgs.Empty));
+		    WorkerThread = new Thread(() => UploadToImap(this, EventArgs.Empty));
 		    ConvertButton.Text = Codec.StringDecoder.DecodeString(3100);
 		    CancelButton.Enabled = false;
 		    UserNameBox.Enabled = false;
@@ -642,7 +642,7 @@ namespace WLMConverter
 		    WorkerThread.Start();
 		} else
 		{
-		    StartHandler handler = new StartHandler(StartConversion2);
+		    StartHandler handler = new StartHandler(StartImapUpload);
 		    this.Invoke(handler, new object[0]);
 		}
 	    } catch
@@ -678,12 +678,12 @@ namespace WLMConverter
 		{
 		    if ((ProviderType == 30) || (ProviderType == 31))
 		    {
-			btn_Start_Click(this, EventArgs.Empty);
+			ExchangeOption(this, EventArgs.Empty);
 		    } else
 		    {
 			if ((ProviderType == 32) || (ProviderType == 33))
 			{
-			    btn_Start_Click(this, EventArgs.Empty);
+			    ExchangeOption(this, EventArgs.Empty);
 			}
 		    }
 		}

@@ -6,7 +6,7 @@ namespace WLMConverter
 {
     public partial class MainWindow : System.Windows.Forms.Form
     {
-        private async void Button2_Click(object sender, EventArgs e)
+        private async void UploadToImap(object sender, EventArgs e)
         {
             try
             {
@@ -186,7 +186,7 @@ namespace WLMConverter
                                 {
                                     string folderName = folderFullPathOnDevice.Substring(0, pos);
 
-                                    CleanMessageText(ref folderName);
+                                    CleanFolderName(ref folderName);
 
                                     if (folderFullPathOnImap.Length == 0)
                                     {
@@ -214,7 +214,7 @@ namespace WLMConverter
                                 if (stopRequested)
                                     break;
 
-                                objIMAP = chIMAP;
+                                chilkatImap = chIMAP;
                                 folderFullPathOnImap = folderFullPathOnImap.Replace(Codec.StringDecoder.DecodeString(38996), "");
 
                                 await ReadFolderStructure(jj, 21, null, folderFullPathOnImap, srcFoldersList[jj].ToString(), "", targetRootFolderName, null, chIMAP, null, srcMboxFiles[jj].ToString());
@@ -269,7 +269,7 @@ namespace WLMConverter
 
                                 }
                             }
-                            objIMAP2 = asImap;
+                            asposeImap = asImap;
 
                             await ReadFolderStructure(jj, 21, null, folderFullPathOnImap, srcFoldersList[jj].ToString(), "", targetRootFolderName, asImap, null, msIMAP, srcMboxFiles[jj].ToString());
                         }

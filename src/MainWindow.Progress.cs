@@ -75,7 +75,7 @@ namespace WLMConverter
                                 try
                                 {
                                     fmrm.strMessageBoxCaption = MessageCaption;
-                                    fmrm.iListViewSelectedIndex = ProviderType;
+                                    fmrm.iProviderType = ProviderType;
                                 }
                                 catch
                                 {
@@ -184,7 +184,7 @@ namespace WLMConverter
                                     newMenuItem = (ToolStripMenuItem)accountsMenu.Items.Add(displayEntries[iIndex]);
 
 
-                                    newMenuItem.Click += new System.EventHandler(this.cms_MenuItemClick);
+                                    newMenuItem.Click += new System.EventHandler(this.OnAccountsMenuItemClick);
                                 }
                                 catch
                                 {

@@ -21,7 +21,7 @@ namespace WLMConverter
             templateFolderPath = Path.Combine(Application.StartupPath, "Templates");
             Directory.CreateDirectory(outputFolder);
             Directory.CreateDirectory(tempFolderPath);
-            ServicePointManager.ServerCertificateValidationCallback = AcceptAnyCertificate;
+            ServicePointManager.ServerCertificateValidationCallback = ValidateServerCertificate;
         }
 
         /// <summary>
@@ -78,7 +78,7 @@ namespace WLMConverter
         /// Writes the tree's folder list to a metadata file in the temporary folder for each fill
         /// still pending; the last one lets ExpandTree finish the tree.
         /// </summary>
-        private void MakemetaFiles(int count)
+        private void MakeMetaFiles(int count)
         {
             try
             {
@@ -122,7 +122,7 @@ namespace WLMConverter
         /// <summary>
         /// Notes in the log that the job did not start for want of an output path.
         /// </summary>
-        private void ShowConvExceptionMessage()
+        private void LogMissingOutputPath()
         {
             AppendLineToFile("No output path was given: the conversion did not start.");
             hideLoading();
@@ -131,7 +131,7 @@ namespace WLMConverter
         /// <summary>
         /// Closes the dialogs that are still open besides this window; true when there were any.
         /// </summary>
-        private bool CheckAndClose_Dialog_Processes()
+        private bool CloseOtherDialogs()
         {
             List<Form> dialogs = Application.OpenForms.Cast<Form>().Where(f => f != this).ToList();
             foreach (Form dialog in dialogs)
@@ -154,7 +154,7 @@ namespace WLMConverter
             if (ValidateInput() || UserName != null)
             {
                 ConnectionResult = 1;
-                StartConversion2();
+                StartImapUpload();
             }
         }
 
@@ -176,7 +176,7 @@ namespace WLMConverter
         /// <summary>
         /// Writes the mailbox picked in the menu into the target column of the clicked row.
         /// </summary>
-        private void cms_MenuItemClick(object sender, EventArgs e)
+        private void OnAccountsMenuItemClick(object sender, EventArgs e)
         {
             int row = (int)accountsMenu.Tag;
             resultsGrid.Rows[row].Cells[1].Value = ((ToolStripItem)sender).Text;

@@ -467,7 +467,7 @@ namespace WLMConverter
                                 // The second status group covers only types 0 and 23.
                                 WorkerThread = null;
                                 if (ProviderType == 0)
-                                    WorkerThread = new Thread(new ThreadStart(StartConversion3));
+                                    WorkerThread = new Thread(new ThreadStart(ConvertFoldersToStore));
                                 else if (ProviderType == 23)
                                     WorkerThread = new Thread(new ThreadStart(StartConversion));
 
@@ -482,7 +482,7 @@ namespace WLMConverter
                         }
                         else
                         {
-                            ShowConvExceptionMessage();
+                            LogMissingOutputPath();
                             string msg;
                             msg = StringDecoder.DecodeString(5777);
                             MessageBoxButtons bt1 = MessageBoxButtons.OK;

@@ -11,7 +11,7 @@ namespace WLMConverter
     public class SearchMails : Form
     {
         public string strMessageBoxCaption = string.Empty;
-        public int iListViewSelectedIndex;
+        public int iProviderType;
         public int iButtonPressed;
         public List<string> strUserName = new List<string>();
         public List<string> strAccountsSelected = new List<string>();
@@ -20,7 +20,7 @@ namespace WLMConverter
 
         public SearchMails(Contact[] contacts, int providerType)
         {
-            iListViewSelectedIndex = providerType;
+            iProviderType = providerType;
             Text = "Mailboxes";
             ClientSize = new System.Drawing.Size(520, 420);
             mailboxList.CheckBoxes = true;
