@@ -289,9 +289,9 @@ namespace WLMConverter
                     // A viewer that is already running gives no process to wait for.
                     viewManual?.WaitForExit();
 
-                    bool bClose_Local_File = CloseOtherDialogs();
+                    CloseOtherDialogs();
 
-                    bool bClose_EWS = InitializeOptions();
+                    InitializeOptions();
                 }
             }
             catch

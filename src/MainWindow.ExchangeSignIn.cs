@@ -108,7 +108,7 @@ namespace WLMConverter
 
                     NetworkCredential credential = null;
 
-                    if ((int)ServicePointManager.SecurityProtocol != 0)
+                    if (ServicePointManager.SecurityProtocol != SecurityProtocolType.SystemDefault)
                     {
                         ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                     }

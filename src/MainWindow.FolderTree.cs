@@ -20,7 +20,6 @@ namespace WLMConverter
             try
             {
                 string strFolder = string.Empty;
-                strFolder = string.Empty;
                 string[] items = Directory.GetDirectories(strDirectoryPath, "*", SearchOption.TopDirectoryOnly);
                 for (int j = 0; (j < items.Length) && (cancelStep1 == false); j++)
                 {
@@ -43,7 +42,7 @@ namespace WLMConverter
                         foldername = strFolder.ToString().Substring(index + 1);
                     }
 
-                    string folderpath = string.Empty;
+                    string subscriptionTitle = string.Empty;
                     try
                     {
                         string[] config = Directory.GetFiles(strFolder, "subscriptions.ncf", SearchOption.TopDirectoryOnly);
@@ -54,15 +53,15 @@ namespace WLMConverter
                             foreach (string s in readText)
                             {
                                 string str2 = s;
-                                int num = str2.IndexOf("<title>", 0);
-                                if (!(num == -1))
+                                int titleStart = str2.IndexOf("<title>", 0);
+                                if (!(titleStart == -1))
                                 {
-                                    int num2 = str2.IndexOf("</title>", num);
-                                    if (!(num2 == -1))
+                                    int titleEnd = str2.IndexOf("</title>", titleStart);
+                                    if (!(titleEnd == -1))
                                     {
-                                        str2 = str2.Substring(num, num2 - num);
+                                        str2 = str2.Substring(titleStart, titleEnd - titleStart);
                                         str2 = str2.Replace("<title>", "");
-                                        folderpath = str2;
+                                        subscriptionTitle = str2;
                                     }
                                     break;
                                 }
@@ -79,26 +78,26 @@ namespace WLMConverter
                         if (!(FilePaths.Length <= 0))
                         {
                             string strfilePath = string.Empty;
-                            bool flag2 = false;
+                            bool mailFileFound = false;
                             for (int k = 0; (k < FilePaths.Length) && !cancelStep1; k++)
                             {
                                 strfilePath = FilePaths[k];
                                 if ((strfilePath.ToLower().EndsWith(".nsf") || strfilePath.ToLower().EndsWith(".box")) || strfilePath.ToLower().EndsWith(".eml"))
                                 {
-                                    flag2 = true;
+                                    mailFileFound = true;
                                     break;
                                 }
                             }
                             System.Windows.Forms.TreeNode node = null;
-                            if (flag2)
+                            if (mailFileFound)
                             {
                                 if (!strfilePath.ToLower().EndsWith(".eml"))
                                 {
                                     FilePaths = Directory.GetFiles(strFolder, "*.nsf", SearchOption.TopDirectoryOnly);
                                     string strFolderPath = string.Empty;
-                                    if (folderpath.Length > 0)
+                                    if (subscriptionTitle.Length > 0)
                                     {
-                                        strFolderPath = folderpath;
+                                        strFolderPath = subscriptionTitle;
                                     }
                                     else
                                     {
@@ -137,7 +136,7 @@ namespace WLMConverter
                                     {
                                         ImageIndex = 18;
                                     }
-                                    if (folderpath.Length > 0)
+                                    if (subscriptionTitle.Length > 0)
                                     {
                                         folderTree.Invoke(new AddNodeHandler(AddFolderNode), new object[] { parentNode, strFolderPath, 22, 22 });
                                     }
@@ -183,7 +182,7 @@ namespace WLMConverter
                     {
                         strSelectedNodeName = folderTree.Nodes[0].FullPath;
                         folderTree.SelectedNode = folderTree.Nodes[0];
-                        bool b1 = folderTree.Focus();
+                        folderTree.Focus();
                         if (rbtnIndFile.Checked)
                         {
                             try
@@ -205,13 +204,12 @@ namespace WLMConverter
                     {
                         strSelectedNodeName = strSourceDirectory;
                         folderTree.ExpandAll();
-                        bool b2 = folderTree.Focus();
+                        folderTree.Focus();
                     }
                 }
                 else
                 {
-                    var objMeth = new ResetHandler(ExpandTree);
-                    this.Invoke(objMeth, new object[0]);
+                    this.Invoke(new ResetHandler(ExpandTree), new object[0]);
                 }
             }
             catch
@@ -241,7 +239,7 @@ namespace WLMConverter
 
         private void OnStartClick(System.Object sender, System.EventArgs e)
         {
-            bool b = false;
+            bool namesFileListed = false;
             SelectedNSFFiles.Clear();
             foreach (System.Windows.Forms.DataGridViewRow row in resultsGrid.Rows)
             {
@@ -266,7 +264,7 @@ namespace WLMConverter
                     //Checking for whether Name and Adress Book path is already exists
                     if ((strFilePath == "names.nsf"))
                     {
-                        b = true;
+                        namesFileListed = true;
                     }
                 }
                 catch
@@ -274,11 +272,11 @@ namespace WLMConverter
                 }
             }
 
-            if (b)
+            if (namesFileListed)
             {
                 string strMessage = "Names.nsf file is already added, please select different folder without Names.nsf file.";
                 MessageBoxButtons buttons = MessageBoxButtons.OK;
-                System.Windows.Forms.DialogResult result = MessageBox.Show(strMessage, MessageCaption, buttons, MessageBoxIcon.Warning);
+                MessageBox.Show(strMessage, MessageCaption, buttons, MessageBoxIcon.Warning);
                 return;
             }
             else
@@ -481,7 +479,7 @@ namespace WLMConverter
 
         private void AddRootNode()
         {
-            int iNodeIndex = folderTree.Nodes.Add(tnRoot);
+            folderTree.Nodes.Add(tnRoot);
             folderTree.Nodes[0].Expand();
             folderTree.Nodes[0].Nodes[0].Expand();
         }

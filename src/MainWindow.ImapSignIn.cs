@@ -175,7 +175,7 @@ namespace WLMConverter
 			{
 			    f_is = true;
 			}
-			bool disconect = imap.Disconnect();
+			imap.Disconnect();
 		    } else
 		    {
 			f_is = true;
@@ -236,7 +236,7 @@ namespace WLMConverter
 			    {
 				f_is = true;
 			    }
-			    bool disconect = imap.Disconnect();
+			    imap.Disconnect();
 			} else
 			{
 			    f_is = true;
@@ -291,7 +291,7 @@ namespace WLMConverter
 			    {
 				f_is = true;
 			    }
-			    bool disconect = imap.Disconnect();
+			    imap.Disconnect();
 			} else
 			{
 			    f_is = true;

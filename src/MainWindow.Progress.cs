@@ -96,9 +96,9 @@ namespace WLMConverter
                                     {
                                         try
                                         {
-                                            string sADD = lstrAccountEmailAddress[iIndex];
-                                            string sADN = lstrAccountDisplayName[iIndex];
-                                            string sTemp = sADN + StringDecoder.DecodeString(3092) + sADD + StringDecoder.DecodeString(16914);
+                                            string sAddress = lstrAccountEmailAddress[iIndex];
+                                            string sDisplayName = lstrAccountDisplayName[iIndex];
+                                            string sTemp = sDisplayName + StringDecoder.DecodeString(3092) + sAddress + StringDecoder.DecodeString(16914);
                                             displayEntries.Add(sTemp);
                                         }
                                         catch
@@ -118,23 +118,18 @@ namespace WLMConverter
                                 {
                                     try
                                     {
-                                        string sPrimaryAddress = ((MailAddress)contacts[iIndex].EmailAddresses[0]).Address;
+                                        string sPrimaryAddress = contacts[iIndex].EmailAddresses[0].Address;
                                         if (sPrimaryAddress.IndexOf(StringDecoder.DecodeString(16917), 0, StringComparison.OrdinalIgnoreCase) == 0)
                                         {
                                             if (contacts[iIndex].EmailAddresses.Count > 1)
                                             {
-                                                sPrimaryAddress = ((MailAddress)contacts[iIndex].EmailAddresses[1]).Address;
+                                                sPrimaryAddress = contacts[iIndex].EmailAddresses[1].Address;
                                             }
                                         }
 
-                                        string PrimaryAddress;
-
-                                        PrimaryAddress = sPrimaryAddress;
-
-                                        ListViewItem lvi = new ListViewItem();
                                         // Only the text before the first comma is kept as the
                                         // address.
-                                        string[] strs = (PrimaryAddress).Split(new char[] { ',' });
+                                        string[] strs = sPrimaryAddress.Split(new char[] { ',' });
                                         string sTemp = contacts[iIndex].DisplayName + StringDecoder.DecodeString(3092) + strs[0] + StringDecoder.DecodeString(16914);
                                         displayEntries.Add(sTemp);
                                     }
@@ -315,9 +310,7 @@ namespace WLMConverter
                     else
                     {
                         detailLabel.Visible = true;
-                        string sFileName = string.Empty;
-                        sFileName = sImportedFile;
-                        string sFileNameLast = sFileName;
+                        string sFileNameLast = sImportedFile;
                         // Only the last 80 characters are kept, behind a decoded leading marker. A
                         // 100-character path loses its first 20. Paths of 80 or fewer are shown
                         // unchanged. A null name throws on Length and is ignored.

@@ -37,7 +37,7 @@ namespace WLMConverter
                 {
                     // No folder is selected.
 
-                    DialogResult dlr = MessageBox.Show(StringDecoder.DecodeString(2924), MessageCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    MessageBox.Show(StringDecoder.DecodeString(2924), MessageCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     return;
                 }
 
@@ -127,7 +127,7 @@ namespace WLMConverter
                             {
                                 fname = fname.Substring(0, sub_end);
                             }
-                            bool find = false;
+                            bool found = false;
                             // An existing entry counts as a match when fname starts with it,
                             // ignoring case. It does not have to be equal, so with "abc" stored,
                             // "abcd" is not added.
@@ -137,7 +137,7 @@ namespace WLMConverter
                                 {
                                     if (fname.IndexOf(accountAddresses[idx], 0, fname.Length, StringComparison.OrdinalIgnoreCase) == 0)
                                     {
-                                        find = true;
+                                        found = true;
                                         break;
                                     }
                                 }
@@ -145,7 +145,7 @@ namespace WLMConverter
                                 {
                                 }
                             }
-                            if (!find && fname.Length > 0)      //Just to get the Folder list not subfolders.
+                            if (!found && fname.Length > 0)      //Just to get the Folder list not subfolders.
                                 accountAddresses.Add(fname);
                         }
                         catch
@@ -408,12 +408,11 @@ namespace WLMConverter
                                 // subfolder.
                                 if (ProviderType == 24)
                                 {
-                                    DateTime ct24 = DateTime.Now;
-                                    string time24 = ct24.ToString(StringDecoder.DecodeString(5691));
+                                    string time24 = DateTime.Now.ToString(StringDecoder.DecodeString(5691));
                                     m_StorePathName = FolderNameBox.Text;
                                     m_StorePathName = m_StorePathName + StringDecoder.DecodeString(3097) + time24 + StringDecoder.DecodeString(5712);
                                     FolderNameBox.Text = FolderNameBox.Text + StringDecoder.DecodeString(5721);
-                                    DirectoryInfo pdi24 = Directory.CreateDirectory(FolderNameBox.Text);
+                                    Directory.CreateDirectory(FolderNameBox.Text);
                                     WorkerThread = new Thread(new ThreadStart(ConvertMailboxes));
                                 }
                                 if (ProviderType == 25)
@@ -435,12 +434,11 @@ namespace WLMConverter
                                         catch
                                         { }
                                     }
-                                    DateTime ct = DateTime.Now;
-                                    string time = ct.ToString(StringDecoder.DecodeString(3763));
+                                    string time = DateTime.Now.ToString(StringDecoder.DecodeString(3763));
                                     targetPath = finalPath + StringDecoder.DecodeString(3097) + StringDecoder.DecodeString(5736) + time;
                                     File.Create(targetPath).Dispose();
                                     targetPath = finalPath + StringDecoder.DecodeString(3097) + StringDecoder.DecodeString(5736) + time + StringDecoder.DecodeString(5755);
-                                    DirectoryInfo pdi = Directory.CreateDirectory(targetPath);
+                                    Directory.CreateDirectory(targetPath);
                                     FolderNameBox.Text = targetPath;
                                     WorkerThread = new Thread(new ThreadStart(ConvertMailboxes));
                                 }
@@ -483,10 +481,7 @@ namespace WLMConverter
                         else
                         {
                             LogMissingOutputPath();
-                            string msg;
-                            msg = StringDecoder.DecodeString(5777);
-                            MessageBoxButtons bt1 = MessageBoxButtons.OK;
-                            MessageBox.Show(msg, MessageCaption, bt1, MessageBoxIcon.Exclamation);
+                            MessageBox.Show(StringDecoder.DecodeString(5777), MessageCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                             return;
                         }
                     }
@@ -494,7 +489,7 @@ namespace WLMConverter
                 catch (Exception ex)
                 {
                     // Any failure above shows the full exception text instead of closing the form.
-                    DialogResult dr = MessageBox.Show(ex.ToString());
+                    MessageBox.Show(ex.ToString());
                 }
                 // From step 5 on, the step counter never advances.
                 return;
