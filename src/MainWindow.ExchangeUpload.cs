@@ -58,34 +58,34 @@ namespace WLMConverter
 							{
 								Owner.FolderNameBox.Text.ToString()
 							};
-							ProfileName = string.Concat(array);
-							ServerUrl = string.Empty;
+							RootFolderName = string.Concat(array);
+							SourceFolderName = string.Empty;
 							ItemIndex = Owner.strSourceDirectory.ToString().LastIndexOf('\\');
 							if (ItemIndex != -1)
 							{
-								ServerUrl = Owner.strSourceDirectory.ToString().Substring(ItemIndex + 1);
+								SourceFolderName = Owner.strSourceDirectory.ToString().Substring(ItemIndex + 1);
 							}
-							ProfileName = ProfileName + nameSeparator + ServerUrl;
-							Owner.targetRootFolderName = ProfileName;
+							RootFolderName = RootFolderName + nameSeparator + SourceFolderName;
+							Owner.targetRootFolderName = RootFolderName;
 							if (!Owner.mailboxCheckBox.Checked)
 							{
 								client = Owner.Client;
 								rootUri = Owner.mailboxInfo.RootUri;
-								client.FolderExists(rootUri, ProfileName, out Owner.exchangeFolderInfo);
+								client.FolderExists(rootUri, RootFolderName, out Owner.exchangeFolderInfo);
 								if (Owner.exchangeFolderInfo == null)
 								{
-									Owner.exchangeFolderInfo = client.CreateFolder(rootUri, ProfileName);
+									Owner.exchangeFolderInfo = client.CreateFolder(rootUri, RootFolderName);
 								}
 							}
 							FolderName = string.Empty;
-							FolderPath = string.Empty;
+							PreviousMailbox = string.Empty;
 							ReplaceExisting = true;
-							Total = Owner.strSourceDirectory.Length;
-							CurrentItem = string.Empty;
-							Processed = 0;
-							Skipped = 0;
+							SourceLength = Owner.strSourceDirectory.Length;
+							PreviousFolder = string.Empty;
+							SameFolderCount = 0;
+							FileIndex = 0;
 						}
-						for (; resuming || Skipped < Owner.srcMboxFiles.Count; Skipped++)
+						for (; resuming || FileIndex < Owner.srcMboxFiles.Count; FileIndex++)
 						{
 							if (!resuming)
 							{
@@ -94,7 +94,7 @@ namespace WLMConverter
 									try
 									{
 										mailbox = string.Empty;
-										userFolder = Owner.srcMboxFiles[Skipped].ToString();
+										userFolder = Owner.srcMboxFiles[FileIndex].ToString();
 										userFolder = userFolder.Substring(Owner.strSourceDirectory.Length + 1);
 										slashIndex = userFolder.IndexOf('\\');
 										if (slashIndex != -1)
@@ -135,7 +135,7 @@ namespace WLMConverter
 											mailboxInfo = Owner.Client.GetMailboxInfo(mailbox);
 											Owner.mailboxInfo = mailboxInfo;
 											newMailbox = mailbox;
-											if (newMailbox != FolderPath)
+											if (newMailbox != PreviousMailbox)
 											{
 												if (newMailbox.Length > 0)
 												{
@@ -152,7 +152,7 @@ namespace WLMConverter
 													}
 												}
 												FolderName = userFolder;
-												FolderPath = newMailbox;
+												PreviousMailbox = newMailbox;
 											}
 										}
 										catch (Exception)
@@ -170,7 +170,7 @@ namespace WLMConverter
 												for (int j = 0; j < Owner.srcMboxFiles.Count; j++)
 												{
 													string mboxFile = Owner.srcMboxFiles[j].ToString();
-													ItemIndex = mboxFile.IndexOf('\\', Total);
+													ItemIndex = mboxFile.IndexOf('\\', SourceLength);
 													if (ItemIndex != -1)
 													{
 														remainder = Owner.srcMboxFiles[j].ToString().Substring(ItemIndex + 1);
@@ -201,10 +201,10 @@ namespace WLMConverter
 										}
 										else
 										{
-											client.FolderExists(rootUri, ProfileName, out Owner.exchangeFolderInfo);
+											client.FolderExists(rootUri, RootFolderName, out Owner.exchangeFolderInfo);
 											if (Owner.exchangeFolderInfo == null)
 											{
-												Owner.exchangeFolderInfo = client.CreateFolder(rootUri, ProfileName);
+												Owner.exchangeFolderInfo = client.CreateFolder(rootUri, RootFolderName);
 											}
 										}
 									}
@@ -229,41 +229,41 @@ namespace WLMConverter
 								}
 								else
 								{
-									string mboxFile = Owner.srcMboxFiles[Skipped].ToString();
+									string mboxFile = Owner.srcMboxFiles[FileIndex].ToString();
 									try
 									{
 										if (Owner.sourceRoot.Length == 0)
 										{
-											int separatorIndex = Owner.srcMboxFiles[Skipped].ToString().IndexOf(pathSeparator, 3);
+											int separatorIndex = Owner.srcMboxFiles[FileIndex].ToString().IndexOf(pathSeparator, 3);
 											if (separatorIndex != -1)
 											{
-												string sourceDirectory = Owner.srcMboxFiles[Skipped].ToString().Substring(0, separatorIndex);
+												string sourceDirectory = Owner.srcMboxFiles[FileIndex].ToString().Substring(0, separatorIndex);
 												Owner.strSourceDirectory = sourceDirectory;
-												Total = Owner.strSourceDirectory.Length;
+												SourceLength = Owner.strSourceDirectory.Length;
 											}
 											else
 											{
-												Owner.strSourceDirectory = Owner.srcMboxFiles[Skipped].ToString().Substring(0, 3);
-												Total = Owner.strSourceDirectory.Length;
+												Owner.strSourceDirectory = Owner.srcMboxFiles[FileIndex].ToString().Substring(0, 3);
+												SourceLength = Owner.strSourceDirectory.Length;
 											}
 										}
 									}
 									catch
 									{
 									}
-									ServerUrl = string.Empty;
+									SourceFolderName = string.Empty;
 									string sourceText = Owner.strSourceDirectory.ToString();
 									ItemIndex = sourceText.LastIndexOf('\\');
 									if (ItemIndex != -1)
 									{
-										ServerUrl = Owner.strSourceDirectory.ToString().Substring(ItemIndex + 1);
+										SourceFolderName = Owner.strSourceDirectory.ToString().Substring(ItemIndex + 1);
 									}
 									Owner.relativeFolderPathSwap = string.Empty;
-									if (Total + 1 < mboxFile.Length)
+									if (SourceLength + 1 < mboxFile.Length)
 									{
 										string[] parts = new string[1]
 										{
-											mboxFile.Substring(Total + 1)
+											mboxFile.Substring(SourceLength + 1)
 										};
 										relativePath = string.Concat(parts);
 										lastSlash = relativePath.LastIndexOf(pathSeparator);
@@ -294,43 +294,43 @@ namespace WLMConverter
 										}
 										Owner.strSourceDirectoryTop = topPath;
 									}
-									Password = string.Empty;
-									RetryCount = mboxFile.LastIndexOf('\\');
-									if (RetryCount != -1)
+									ParentFolder = string.Empty;
+									LastSeparator = mboxFile.LastIndexOf('\\');
+									if (LastSeparator != -1)
 									{
-										Password = mboxFile.Substring(0, RetryCount);
-										if (Password == CurrentItem || CurrentItem.Length == 0)
+										ParentFolder = mboxFile.Substring(0, LastSeparator);
+										if (ParentFolder == PreviousFolder || PreviousFolder.Length == 0)
 										{
-											Processed++;
+											SameFolderCount++;
 										}
 										else
 										{
-											Processed = 1;
+											SameFolderCount = 1;
 										}
-										CurrentItem = Password;
+										PreviousFolder = ParentFolder;
 									}
 									else
 									{
-										Processed = Skipped;
+										SameFolderCount = FileIndex;
 									}
-									UserName = string.Empty;
+									RelativeFolder = string.Empty;
 									try
 									{
 										relativePath = string.Empty;
-										relativePath = mboxFile.Substring(Total + 1);
+										relativePath = mboxFile.Substring(SourceLength + 1);
 										ItemIndex = Owner.strSourceDirectory.ToString().LastIndexOf('\\');
 										if (ItemIndex != -1)
 										{
 											for (ItemIndex = relativePath.IndexOf('\\'); ItemIndex != -1; ItemIndex = relativePath.IndexOf('\\'))
 											{
 												folderPart = relativePath.Substring(0, ItemIndex);
-												if (UserName.Length == 0)
+												if (RelativeFolder.Length == 0)
 												{
-													UserName = UserName + folderPart;
+													RelativeFolder = RelativeFolder + folderPart;
 												}
 												else
 												{
-													UserName = UserName + "\\" + folderPart;
+													RelativeFolder = RelativeFolder + "\\" + folderPart;
 												}
 												relativePath = relativePath.Remove(0, ItemIndex + 1);
 											}
@@ -339,28 +339,28 @@ namespace WLMConverter
 									catch
 									{
 									}
-									IncludeSubfolders = false;
-									CreateMissing = false;
-									if (UserName.ToLower().Contains(StringDecoder.DecodeString(27592)))
+									IsCalendarFolder = false;
+									IsContactsFolder = false;
+									if (RelativeFolder.ToLower().Contains(StringDecoder.DecodeString(27592)))
 									{
-										IncludeSubfolders = true;
+										IsCalendarFolder = true;
 									}
-									else if (UserName.ToLower().Contains(StringDecoder.DecodeString(6221)))
+									else if (RelativeFolder.ToLower().Contains(StringDecoder.DecodeString(6221)))
 									{
-										CreateMissing = true;
+										IsContactsFolder = true;
 									}
-									Owner.CleanFolderName(ref UserName);
-									Owner.relativeFolderPathSwap = UserName;
+									Owner.CleanFolderName(ref RelativeFolder);
+									Owner.relativeFolderPathSwap = RelativeFolder;
 									TargetFolder = new ExchangeFolderInfo();
 									try
 									{
-										folderPath = UserName;
+										folderPath = RelativeFolder;
 										if (Owner.MapToDefaultFoldersCheck.Checked)
 										{
 											if (FolderName.Length > 0)
 											{
 												folderPath = folderPath.Replace(FolderName + pathSeparator, "");
-												UserName = folderPath;
+												RelativeFolder = folderPath;
 											}
 											trashName = StringDecoder.DecodeString(27518);
 											inboxName = StringDecoder.DecodeString(23543);
@@ -375,7 +375,7 @@ namespace WLMConverter
 											}
 											try
 											{
-												currentPath = UserName;
+												currentPath = RelativeFolder;
 												if (currentPath.ToLower().EndsWith(StringDecoder.DecodeString(27648)))
 												{
 													TargetFolder = Owner.Client.GetFolderInfo(Owner.mailboxInfo.NotesUri);
@@ -408,11 +408,11 @@ namespace WLMConverter
 												{
 													TargetFolder = Owner.Client.GetFolderInfo(Owner.mailboxInfo.JournalUri);
 												}
-												else if ((currentPath.ToLower().EndsWith(StringDecoder.DecodeString(27592)) && !currentPath.ToLower().EndsWith(StringDecoder.DecodeString(30616))) || IncludeSubfolders)
+												else if ((currentPath.ToLower().EndsWith(StringDecoder.DecodeString(27592)) && !currentPath.ToLower().EndsWith(StringDecoder.DecodeString(30616))) || IsCalendarFolder)
 												{
 													TargetFolder = Owner.Client.GetFolderInfo(Owner.mailboxInfo.CalendarUri);
 												}
-												else if ((currentPath.ToLower().EndsWith(StringDecoder.DecodeString(6221)) && !currentPath.ToLower().EndsWith(StringDecoder.DecodeString(30635))) || CreateMissing)
+												else if ((currentPath.ToLower().EndsWith(StringDecoder.DecodeString(6221)) && !currentPath.ToLower().EndsWith(StringDecoder.DecodeString(30635))) || IsContactsFolder)
 												{
 													TargetFolder = Owner.Client.GetFolderInfo(Owner.mailboxInfo.ContactsUri);
 												}
@@ -646,7 +646,7 @@ namespace WLMConverter
 												throw;
 											}
 										}
-										else if (IncludeSubfolders)
+										else if (IsCalendarFolder)
 										{
 											folderName = folderPath.Replace(pathSeparator, nameSeparator);
 											fullName = Owner.targetRootFolderName + nameSeparator + folderName;
@@ -658,7 +658,7 @@ namespace WLMConverter
 												Owner.Client.UseSlashAsFolderSeparator = true;
 											}
 										}
-										else if (CreateMissing)
+										else if (IsContactsFolder)
 										{
 											folderName = folderPath.Replace(pathSeparator, nameSeparator);
 											fullName = Owner.targetRootFolderName + nameSeparator + folderName;
@@ -685,7 +685,7 @@ namespace WLMConverter
 										// The outer handler skips the folder and the closing message tells of it.
 										throw;
 									}
-									taskAwaiter = Owner.ReadFolderStructure(Processed, 24, null, "", Owner.srcFoldersList[Skipped].ToString(), "", TargetFolder, null, null, null, Owner.srcMboxFiles[Skipped].ToString()).GetAwaiter();
+									taskAwaiter = Owner.ReadFolderStructure(SameFolderCount, 24, null, "", Owner.srcFoldersList[FileIndex].ToString(), "", TargetFolder, null, null, null, Owner.srcMboxFiles[FileIndex].ToString()).GetAwaiter();
 									if (!taskAwaiter.IsCompleted)
 									{
 										State = 0;
@@ -702,26 +702,26 @@ namespace WLMConverter
 								Owner.hasWarnings = true;
 							}
 						}
-						ExchangeUrl = string.Empty;
+						CompletionMessage = string.Empty;
 						if (Owner.stopRequested)
 						{
-							ExchangeUrl = StringDecoder.DecodeString(37953);
+							CompletionMessage = StringDecoder.DecodeString(37953);
 						}
 						else
 						{
-							ExchangeUrl = StringDecoder.DecodeString(37992);
+							CompletionMessage = StringDecoder.DecodeString(37992);
 						}
-						DomainName = Owner.FolderNameBox.Text.Trim();
+						Destination = Owner.FolderNameBox.Text.Trim();
 						if (Owner.MapToDefaultFoldersCheck.Checked)
 						{
-							DomainName = string.Empty;
+							Destination = string.Empty;
 						}
-						string summary = ExchangeUrl;
+						string summary = CompletionMessage;
 						string destinationLabel = StringDecoder.DecodeString(41790);
-						ExchangeUrl = string.Concat(summary, destinationLabel + DomainName);
+						CompletionMessage = string.Concat(summary, destinationLabel + Destination);
 						try
 						{
-							logText = StringDecoder.DecodeString(41942) + DomainName;
+							logText = StringDecoder.DecodeString(41942) + Destination;
 							Owner.AppendLineToFile(logText);
 							if (Owner.stopRequested)
 							{
@@ -740,16 +740,16 @@ namespace WLMConverter
 						{
 						}
 						Owner.PlayNotificationSound();
-						TopMostMessageBox.Show(ExchangeUrl, Owner.MessageCaption);
+						TopMostMessageBox.Show(CompletionMessage, Owner.MessageCaption);
 						if (Owner.hasWarnings)
 						{
-							ExchangeUrl = StringDecoder.DecodeString(38307);
-							TopMostMessageBox.Show(ExchangeUrl, Owner.MessageCaption);
+							CompletionMessage = StringDecoder.DecodeString(38307);
+							TopMostMessageBox.Show(CompletionMessage, Owner.MessageCaption);
 						}
-						MailAddress = Owner.outputFolder + StringDecoder.DecodeString(3734);
-						if (File.Exists(MailAddress))
+						LogFilePath = Owner.outputFolder + StringDecoder.DecodeString(3734);
+						if (File.Exists(LogFilePath))
 						{
-							Process.Start(StringDecoder.DecodeString(38559), MailAddress);
+							Process.Start(StringDecoder.DecodeString(38559), LogFilePath);
 						}
 					}
 					catch (Exception ex)

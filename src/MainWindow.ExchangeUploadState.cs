@@ -16,25 +16,25 @@ namespace WLMConverter
             public AsyncVoidMethodBuilder Builder;
             public int State;
             public TaskAwaiter<int> awaiter;
-            public string ProfileName;
-            public string ServerUrl;
+            public string RootFolderName;
+            public string SourceFolderName;
             public int ItemIndex;
             public string FolderName;
-            public string FolderPath;
+            public string PreviousMailbox;
             public bool ReplaceExisting;
-            public int Total;
-            public string CurrentItem;
-            public int Processed;
-            public int Skipped;
-            public string Password;
-            public int RetryCount;
-            public string UserName;
-            public bool IncludeSubfolders;
-            public bool CreateMissing;
+            public int SourceLength;
+            public string PreviousFolder;
+            public int SameFolderCount;
+            public int FileIndex;
+            public string ParentFolder;
+            public int LastSeparator;
+            public string RelativeFolder;
+            public bool IsCalendarFolder;
+            public bool IsContactsFolder;
             public ExchangeFolderInfo TargetFolder;
-            public string ExchangeUrl;
-            public string DomainName;
-            public string MailAddress;
+            public string CompletionMessage;
+            public string Destination;
+            public string LogFilePath;
 
             void IAsyncStateMachine.SetStateMachine(IAsyncStateMachine stateMachine)
             {
