@@ -32,7 +32,7 @@ namespace WLMConverter
             try
             {
                 this.stopRequested = false;
-                string strTargetRoot = this.FolderNameBox.Text.ToString();
+                string strTargetRoot = this.FolderNameBox.Text;
                 string strTargetFolderMigrated = string.Empty;
                 int num = this.strSourceDirectory.ToString().LastIndexOf('\\');
                 bool flag = num != -1;
@@ -197,7 +197,7 @@ namespace WLMConverter
                             }
                             else
                             {
-                                bool flag2 = client.FolderExists(rootUri2, strTargetRoot, out this.exchangeFolderInfo);
+                                client.FolderExists(rootUri2, strTargetRoot, out this.exchangeFolderInfo);
                                 flag = this.exchangeFolderInfo == null;
                                 if (flag)
                                 {
@@ -493,7 +493,7 @@ namespace WLMConverter
                                                                                 }
                                                                                 text = text.Replace("recicladoNotes\\", "");
                                                                                 string folderName = text.Replace("\\", "-");
-                                                                                bool flag5 = this.Client.FolderExists(this.mailboxInfo.NotesUri, folderName, out parentFolderInfo);
+                                                                                this.Client.FolderExists(this.mailboxInfo.NotesUri, folderName, out parentFolderInfo);
                                                                                 flag = parentFolderInfo == null;
                                                                                 if (flag)
                                                                                 {
@@ -513,7 +513,7 @@ namespace WLMConverter
                                                                                     }
                                                                                     text = text.Replace("recicladoTasks\\", "");
                                                                                     string folderName2 = text.Replace("\\", "-");
-                                                                                    bool flag6 = this.Client.FolderExists(this.mailboxInfo.TasksUri, folderName2, out parentFolderInfo);
+                                                                                    this.Client.FolderExists(this.mailboxInfo.TasksUri, folderName2, out parentFolderInfo);
                                                                                     flag = parentFolderInfo == null;
                                                                                     if (flag)
                                                                                     {
@@ -539,7 +539,7 @@ namespace WLMConverter
                                                                                         }
                                                                                         text = text.Replace("recicladoInbox\\", "");
                                                                                         string folderName3 = text.Replace("\\", "-");
-                                                                                        bool flag8 = this.Client.FolderExists(this.mailboxInfo.InboxUri, folderName3, out parentFolderInfo);
+                                                                                        this.Client.FolderExists(this.mailboxInfo.InboxUri, folderName3, out parentFolderInfo);
                                                                                         flag = parentFolderInfo == null;
                                                                                         if (flag)
                                                                                         {
@@ -565,7 +565,7 @@ namespace WLMConverter
                                                                                             }
                                                                                             text = text.Replace("recicladoDeletedItems\\", "");
                                                                                             string folderName4 = text.Replace("\\", "-");
-                                                                                            bool flag9 = this.Client.FolderExists(this.mailboxInfo.DeletedItemsUri, folderName4, out parentFolderInfo);
+                                                                                            this.Client.FolderExists(this.mailboxInfo.DeletedItemsUri, folderName4, out parentFolderInfo);
                                                                                             flag = parentFolderInfo == null;
                                                                                             if (flag)
                                                                                             {
@@ -591,7 +591,7 @@ namespace WLMConverter
                                                                                                 }
                                                                                                 text = text.Replace("recicladoDrafts\\", "");
                                                                                                 string folderName5 = text.Replace("\\", "-");
-                                                                                                bool flag10 = this.Client.FolderExists(this.mailboxInfo.DraftsUri, folderName5, out parentFolderInfo);
+                                                                                                this.Client.FolderExists(this.mailboxInfo.DraftsUri, folderName5, out parentFolderInfo);
                                                                                                 flag = parentFolderInfo == null;
                                                                                                 if (flag)
                                                                                                 {
@@ -632,7 +632,7 @@ namespace WLMConverter
                                                                                                     }
                                                                                                     text = text.Replace("recicladoSentItems\\", "");
                                                                                                     string folderName6 = text.Replace("\\", "-");
-                                                                                                    bool flag13 = this.Client.FolderExists(this.mailboxInfo.SentItemsUri, folderName6, out parentFolderInfo);
+                                                                                                    this.Client.FolderExists(this.mailboxInfo.SentItemsUri, folderName6, out parentFolderInfo);
                                                                                                     flag = parentFolderInfo == null;
                                                                                                     if (flag)
                                                                                                     {
@@ -652,7 +652,7 @@ namespace WLMConverter
                                                                                                         }
                                                                                                         text = text.Replace("recicladoOutbox\\", "");
                                                                                                         string folderName7 = text.Replace("\\", "-");
-                                                                                                        bool flag14 = this.Client.FolderExists(this.mailboxInfo.OutboxUri, folderName7, out parentFolderInfo);
+                                                                                                        this.Client.FolderExists(this.mailboxInfo.OutboxUri, folderName7, out parentFolderInfo);
                                                                                                         flag = parentFolderInfo == null;
                                                                                                         if (flag)
                                                                                                         {
@@ -672,7 +672,7 @@ namespace WLMConverter
                                                                                                             }
                                                                                                             text = text.Replace("recicladoJournal\\", "");
                                                                                                             string folderName8 = text.Replace("\\", "-");
-                                                                                                            bool flag15 = this.Client.FolderExists(this.mailboxInfo.JournalUri, folderName8, out parentFolderInfo);
+                                                                                                            this.Client.FolderExists(this.mailboxInfo.JournalUri, folderName8, out parentFolderInfo);
                                                                                                             flag = parentFolderInfo == null;
                                                                                                             if (flag)
                                                                                                             {
@@ -692,7 +692,7 @@ namespace WLMConverter
                                                                                                                 }
                                                                                                                 text = text.Replace("recicladoJunkE-Mail\\", "");
                                                                                                                 string folderName9 = text.Replace("\\", "-");
-                                                                                                                bool flag16 = this.Client.FolderExists(this.mailboxInfo.JunkeMailsUri, folderName9, out parentFolderInfo);
+                                                                                                                this.Client.FolderExists(this.mailboxInfo.JunkeMailsUri, folderName9, out parentFolderInfo);
                                                                                                                 flag = parentFolderInfo == null;
                                                                                                                 if (flag)
                                                                                                                 {
@@ -718,7 +718,7 @@ namespace WLMConverter
                                                                                                                     }
                                                                                                                     text = text.Replace("recicladoCalendars\\", "");
                                                                                                                     string folderName10 = text.Replace("\\", "-");
-                                                                                                                    bool flag18 = this.Client.FolderExists(this.mailboxInfo.CalendarUri, folderName10, out parentFolderInfo);
+                                                                                                                    this.Client.FolderExists(this.mailboxInfo.CalendarUri, folderName10, out parentFolderInfo);
                                                                                                                     flag = parentFolderInfo == null;
                                                                                                                     if (flag)
                                                                                                                     {
@@ -746,7 +746,7 @@ namespace WLMConverter
                                                                                                                         }
                                                                                                                         text = text.Replace("recicladoContacts\\", "");
                                                                                                                         string folderName11 = text.Replace("\\", "-");
-                                                                                                                        bool flag20 = this.Client.FolderExists(this.mailboxInfo.ContactsUri, folderName11, out parentFolderInfo);
+                                                                                                                        this.Client.FolderExists(this.mailboxInfo.ContactsUri, folderName11, out parentFolderInfo);
                                                                                                                         flag = parentFolderInfo == null;
                                                                                                                         if (flag)
                                                                                                                         {
@@ -760,7 +760,7 @@ namespace WLMConverter
                                                                                                                         string folderName = text.Replace("\\", "-");
                                                                                                                         try
                                                                                                                         {
-                                                                                                                            bool flag21 = this.Client.FolderExists(this.mailboxInfo.RootUri, folderName, out parentFolderInfo);
+                                                                                                                            this.Client.FolderExists(this.mailboxInfo.RootUri, folderName, out parentFolderInfo);
                                                                                                                             flag = parentFolderInfo == null;
                                                                                                                             if (flag)
                                                                                                                             {
@@ -803,13 +803,13 @@ namespace WLMConverter
                                 if (flag)
                                 {
                                     string folderName = text.Replace("\\", "-");
-                                    string a = this.targetRootFolderName + "-" + folderName;
-                                    bool flag22 = this.Client.FolderExists(this.mailboxInfo.CalendarUri, a, out parentFolderInfo);
+                                    string targetFolderName = this.targetRootFolderName + "-" + folderName;
+                                    this.Client.FolderExists(this.mailboxInfo.CalendarUri, targetFolderName, out parentFolderInfo);
                                     flag = parentFolderInfo == null;
                                     if (flag)
                                     {
                                         this.Client.UseSlashAsFolderSeparator = false;
-                                        parentFolderInfo = this.Client.CreateFolder(this.mailboxInfo.CalendarUri, a, ExchangeFolderType.Appointments);
+                                        parentFolderInfo = this.Client.CreateFolder(this.mailboxInfo.CalendarUri, targetFolderName, ExchangeFolderType.Appointments);
                                         this.Client.UseSlashAsFolderSeparator = true;
                                     }
                                 }
@@ -819,21 +819,21 @@ namespace WLMConverter
                                     if (flag)
                                     {
                                         string folderName = text.Replace("\\", "-");
-                                        string a = this.targetRootFolderName + "-" + folderName;
-                                        bool flag23 = this.Client.FolderExists(this.mailboxInfo.ContactsUri, a, out parentFolderInfo);
+                                        string targetFolderName = this.targetRootFolderName + "-" + folderName;
+                                        this.Client.FolderExists(this.mailboxInfo.ContactsUri, targetFolderName, out parentFolderInfo);
                                         flag = parentFolderInfo == null;
                                         if (flag)
                                         {
                                             this.Client.UseSlashAsFolderSeparator = false;
-                                            parentFolderInfo = this.Client.CreateFolder(this.mailboxInfo.ContactsUri, a, ExchangeFolderType.Contacts);
+                                            parentFolderInfo = this.Client.CreateFolder(this.mailboxInfo.ContactsUri, targetFolderName, ExchangeFolderType.Contacts);
                                             this.Client.UseSlashAsFolderSeparator = true;
                                         }
                                     }
                                     else
                                     {
                                         string folderName = text.Replace("\\", "-");
-                                        string a = this.targetRootFolderName + "-" + folderName;
-                                        parentFolderInfo = this.Client.CreateFolder(this.mailboxInfo.RootUri, a);
+                                        string targetFolderName = this.targetRootFolderName + "-" + folderName;
+                                        parentFolderInfo = this.Client.CreateFolder(this.mailboxInfo.RootUri, targetFolderName);
                                     }
                                 }
                             }
@@ -887,12 +887,12 @@ namespace WLMConverter
                 }
                 this.ResetCursor();
                 this.hideLoading();
-                DialogResult dialogResult = MainWindow.TopMostMessageBox.Show(strRes, this.MessageCaption);
+                MainWindow.TopMostMessageBox.Show(strRes, this.MessageCaption);
                 flag = this.initialStructureFound;
                 if (flag)
                 {
                     strRes = "INITIALSTRUCTUREFOUND";
-                    DialogResult dialogResult2 = MainWindow.TopMostMessageBox.Show(strRes, this.MessageCaption);
+                    MainWindow.TopMostMessageBox.Show(strRes, this.MessageCaption);
                 }
                 string logFile = this.outputFolder + "\\IMPORT_LOG.txt";
                 flag = File.Exists(logFile);

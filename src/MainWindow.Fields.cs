@@ -59,7 +59,7 @@ namespace WLMConverter
         // Local conversion.
         private bool CreateSingleFile;
         private string[] langTXT = { "", "Output folder", "", "Output file" };
-        private string emlxFileToOpen = string.Empty;
+        private string aliasesFolder = string.Empty;
         private string strWLM_UserID_Match = string.Empty;
 
         // IMAP upload.

@@ -101,8 +101,8 @@ namespace WLMConverter
                         if (cbIgnoreDirHierarchy.Checked == true)
                         {
                             folderFullPathOnImap = "";
-                            pos = srcMboxFiles[jj].ToString().LastIndexOf('\\');
-                            cfDirName = srcMboxFiles[jj].ToString().Substring(0, pos);
+                            pos = srcMboxFiles[jj].LastIndexOf('\\');
+                            cfDirName = srcMboxFiles[jj].Substring(0, pos);
 
                             string foldName = cfDirName;
                             if (foldName.Length > 40)
@@ -121,8 +121,8 @@ namespace WLMConverter
                             {
                                 srcFileName = strSourceDirectory.ToString().Substring(lastFolder + 1);
 
-                                pos = srcMboxFiles[jj].ToString().LastIndexOf('\\');
-                                cfDirName = srcMboxFiles[jj].ToString().Substring(0, pos);
+                                pos = srcMboxFiles[jj].LastIndexOf('\\');
+                                cfDirName = srcMboxFiles[jj].Substring(0, pos);
 
                                 string foldName = cfDirName;
                                 if (foldName.Length > 40)
@@ -158,7 +158,7 @@ namespace WLMConverter
                         folderFullPathOnDevice = "";
                         try
                         {
-                            string str = srcMboxFiles[jj].ToString();
+                            string str = srcMboxFiles[jj];
                             folderFullPathOnDevice = str.Substring(cnt + 1);
 
                             if ((ListSelectedPath.Count == 1) && (cbIgnoreDirHierarchy.Checked == true))
@@ -217,7 +217,7 @@ namespace WLMConverter
                                 chilkatImap = chIMAP;
                                 folderFullPathOnImap = folderFullPathOnImap.Replace(Codec.StringDecoder.DecodeString(38996), "");
 
-                                await ReadFolderStructure(jj, 21, null, folderFullPathOnImap, srcFoldersList[jj].ToString(), "", targetRootFolderName, null, chIMAP, null, srcMboxFiles[jj].ToString());
+                                await ReadFolderStructure(jj, 21, null, folderFullPathOnImap, srcFoldersList[jj], "", targetRootFolderName, null, chIMAP, null, srcMboxFiles[jj]);
                             }
                         }
                         else
@@ -231,14 +231,14 @@ namespace WLMConverter
                                 {
                                     if (cbIgnoreDirHierarchy.Checked == false)
                                     {
-                                        if (asImap.ExistFolder(FolderNameBox.Text.ToString()) == false)
+                                        if (asImap.ExistFolder(FolderNameBox.Text) == false)
                                         {
-                                            asImap.CreateFolder(FolderNameBox.Text.ToString());
+                                            asImap.CreateFolder(FolderNameBox.Text);
                                         }
                                     }
                                     else
                                     {
-                                        asImap.DeleteFolder(FolderNameBox.Text.ToString());
+                                        asImap.DeleteFolder(FolderNameBox.Text);
                                     }
                                 }
                                 catch
@@ -252,16 +252,16 @@ namespace WLMConverter
                                 {
                                     if (cbIgnoreDirHierarchy.Checked == false)
                                     {
-                                        MailBee.ImapMail.FolderCollection folders = msIMAP.DownloadFolders(false, null, FolderNameBox.Text.ToString());
+                                        MailBee.ImapMail.FolderCollection folders = msIMAP.DownloadFolders(false, null, FolderNameBox.Text);
 
                                         if (folders.Count == 0)
                                         {
-                                            bool bRes = msIMAP.CreateFolder(FolderNameBox.Text.ToString());
+                                            msIMAP.CreateFolder(FolderNameBox.Text);
                                         }
                                     }
                                     else
                                     {
-                                        bool bRes = msIMAP.DeleteFolder(FolderNameBox.Text.ToString());
+                                        msIMAP.DeleteFolder(FolderNameBox.Text);
                                     }
                                 }
                                 catch
@@ -271,7 +271,7 @@ namespace WLMConverter
                             }
                             asposeImap = asImap;
 
-                            await ReadFolderStructure(jj, 21, null, folderFullPathOnImap, srcFoldersList[jj].ToString(), "", targetRootFolderName, asImap, null, msIMAP, srcMboxFiles[jj].ToString());
+                            await ReadFolderStructure(jj, 21, null, folderFullPathOnImap, srcFoldersList[jj], "", targetRootFolderName, asImap, null, msIMAP, srcMboxFiles[jj]);
                         }
                     }
                     catch (Exception err)
@@ -403,7 +403,7 @@ namespace WLMConverter
 
                 hideLoading();
 
-                DialogResult result0 = TopMostMessageBox.Show(status, MessageCaption);
+                TopMostMessageBox.Show(status, MessageCaption);
 
                 if (hasWarnings)
                 {

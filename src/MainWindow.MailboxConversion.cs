@@ -180,7 +180,7 @@ namespace WLMConverter
 					StatusMessage = "NOTE: Any attachments you have included have been saved to their original directory.";
 					MainWindow.TopMostMessageBox.Show(StatusMessage, this.MessageCaption);
 				}
-				string ReportPath = this.emlxFileToOpen + "\\" + "Aliases.txt";
+				string ReportPath = this.aliasesFolder + "\\" + "Aliases.txt";
 				if (File.Exists(ReportPath))
 				{
 					Process.Start("explorer.exe", "\"" + ReportPath + "\"");
