@@ -22,18 +22,18 @@ namespace WLMConverter
 		/// Builds one export row for a contact. Every field ends with a comma, so column order is
 		/// fixed by position, and the row always ends with a trailing comma.
 		/// </summary>
-		string SerializeContact(MapiContact vCard001)
+		string SerializeContact(MapiContact contact)
 		{
 
 			string vCard = "";
 
 			try
 			{
-				vCard = vCard + "\"" + CsvText(vCard001.NameInfo.DisplayNamePrefix) + "\"" + ",";
-				vCard = vCard + "\"" + CsvText(vCard001.NameInfo.GivenName) + "\"" + ",";
-				vCard = vCard + "\"" + CsvText(vCard001.NameInfo.MiddleName) + "\"" + ",";
-				vCard = vCard + "\"" + CsvText(vCard001.NameInfo.Surname) + "\"" + ",";
-				vCard = vCard + "\"" + CsvText(vCard001.NameInfo.Generation) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(contact.NameInfo.DisplayNamePrefix) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(contact.NameInfo.GivenName) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(contact.NameInfo.MiddleName) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(contact.NameInfo.Surname) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(contact.NameInfo.Generation) + "\"" + ",";
 			}
 			catch
 			{
@@ -48,9 +48,9 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\"" + CsvText(vCard001.ProfessionalInfo.CompanyName) + "\"" + ",";
-				vCard = vCard + "\"" + CsvText(vCard001.ProfessionalInfo.DepartmentName) + "\"" + ",";
-				vCard = vCard + "\"" + CsvText(vCard001.ProfessionalInfo.Title) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(contact.ProfessionalInfo.CompanyName) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(contact.ProfessionalInfo.DepartmentName) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(contact.ProfessionalInfo.Title) + "\"" + ",";
 			}
 			catch
 			{
@@ -61,7 +61,7 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\"" + CsvText(vCard001.PhysicalAddresses.WorkAddress.Street) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(contact.PhysicalAddresses.WorkAddress.Street) + "\"" + ",";
 			}
 			catch
 			{
@@ -75,10 +75,10 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\"" + CsvText(vCard001.PhysicalAddresses.WorkAddress.City) + "\"" + ",";
-				vCard = vCard + "\"" + CsvText(vCard001.PhysicalAddresses.WorkAddress.StateOrProvince) + "\"" + ",";
-				vCard = vCard + "\"" + CsvText(vCard001.PhysicalAddresses.WorkAddress.PostalCode) + "\"" + ",";
-				vCard = vCard + "\"" + CsvText(vCard001.PhysicalAddresses.WorkAddress.Country) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(contact.PhysicalAddresses.WorkAddress.City) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(contact.PhysicalAddresses.WorkAddress.StateOrProvince) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(contact.PhysicalAddresses.WorkAddress.PostalCode) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(contact.PhysicalAddresses.WorkAddress.Country) + "\"" + ",";
 			}
 			catch
 			{
@@ -90,7 +90,7 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\"" + CsvText(vCard001.PhysicalAddresses.HomeAddress.Street) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(contact.PhysicalAddresses.HomeAddress.Street) + "\"" + ",";
 			}
 			catch
 			{
@@ -102,10 +102,10 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\"" + CsvText(vCard001.PhysicalAddresses.HomeAddress.City) + "\"" + ",";
-				vCard = vCard + "\"" + CsvText(vCard001.PhysicalAddresses.HomeAddress.StateOrProvince) + "\"" + ",";
-				vCard = vCard + "\"" + CsvText(vCard001.PhysicalAddresses.HomeAddress.PostalCode) + "\"" + ",";
-				vCard = vCard + "\"" + CsvText(vCard001.PhysicalAddresses.HomeAddress.Country) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(contact.PhysicalAddresses.HomeAddress.City) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(contact.PhysicalAddresses.HomeAddress.StateOrProvince) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(contact.PhysicalAddresses.HomeAddress.PostalCode) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(contact.PhysicalAddresses.HomeAddress.Country) + "\"" + ",";
 			}
 			catch
 			{
@@ -126,8 +126,8 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\"" + CsvText(vCard001.ElectronicAddresses.BusinessFax?.FaxNumber) + "\"" + ",";
-				vCard = vCard + "\"" + CsvText(vCard001.Telephones.BusinessTelephoneNumber) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(contact.ElectronicAddresses.BusinessFax?.FaxNumber) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(contact.Telephones.BusinessTelephoneNumber) + "\"" + ",";
 			}
 			catch
 			{
@@ -143,7 +143,7 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\"" + CsvText(vCard001.Telephones.HomeTelephoneNumber) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(contact.Telephones.HomeTelephoneNumber) + "\"" + ",";
 			}
 			catch
 			{
@@ -154,7 +154,7 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\"" + CsvText(vCard001.Telephones.MobileTelephoneNumber) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(contact.Telephones.MobileTelephoneNumber) + "\"" + ",";
 			}
 			catch
 			{
@@ -181,7 +181,7 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\"" + CsvText(vCard001.ElectronicAddresses.Email1.EmailAddress) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(contact.ElectronicAddresses.Email1.EmailAddress) + "\"" + ",";
 			}
 			catch
 			{
@@ -200,7 +200,7 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\"" + vCard001.PersonalInfo.Gender + "\"" + ",";
+				vCard = vCard + "\"" + contact.PersonalInfo.Gender + "\"" + ",";
 			}
 			catch
 			{
@@ -220,7 +220,7 @@ namespace WLMConverter
 
 			try
 			{
-				vCard = vCard + "\"" + CsvText(vCard001.PersonalInfo.Notes) + "\"" + ",";
+				vCard = vCard + "\"" + CsvText(contact.PersonalInfo.Notes) + "\"" + ",";
 			}
 			catch
 			{
@@ -362,7 +362,7 @@ namespace WLMConverter
 		/// Builds one export row for a message and saves its attachments under attachmentRoot as a
 		/// side effect.
 		/// </summary>
-		string SerializeMessage(MapiMessage vHTML001, MailMessage vHTML002, string attachmentRoot)
+		string SerializeMessage(MapiMessage vHTML001, MailMessage message, string attachmentRoot)
 		{
 
 			string vHTML = "";
@@ -521,10 +521,10 @@ namespace WLMConverter
 			{
 				FileStream vFileStream = null;
 				string vLogPath = outputFolder + Codec.StringDecoder.DecodeString(3734);
-				FileInfo chk = new FileInfo(vLogPath);
-				if (chk.Exists == false)
+				FileInfo logFile = new FileInfo(vLogPath);
+				if (logFile.Exists == false)
 				{
-					vFileStream = chk.Create();
+					vFileStream = logFile.Create();
 				}
 				else
 				{

@@ -62,8 +62,8 @@ namespace WLMConverter
                         targetPath = folderPath;
                         // For 26 and 27 a file is created at the bare path and a folder at the
                         // suffixed path; the box shows the folder.
-                        System.IO.FileStream maildirFile = System.IO.File.Create(targetPath);
-                        maildirFile.Dispose();
+                        System.IO.FileStream mboxFile = System.IO.File.Create(targetPath);
+                        mboxFile.Dispose();
                         targetPath = folderPath + StringDecoder.DecodeString(5755);
                         System.IO.Directory.CreateDirectory(targetPath);
 
@@ -223,9 +223,9 @@ namespace WLMConverter
             // Prepare from value.
             try
             {
-                if (((object)mailMessage.From).ToString().Length > 0)
+                if (mailMessage.From.ToString().Length > 0)
                 {
-                    cfrom = ((object)mailMessage.From).ToString();
+                    cfrom = mailMessage.From.ToString();
 
                     // Trim!
                     cfrom = cfrom.Trim();

@@ -20,26 +20,26 @@ namespace WLMConverter
     public partial class MainWindow : System.Windows.Forms.Form
     {
 		//复制模板文件，依次填入附件清单、正文、收发信人、主题和时间，最后以UTF-8保存
-		private void ConvertMessageFromTemplate(Aspose.Email.MailMessage mailMessage, MapiMessage mapiMessage, string targetFile, string basePath)
+		private void ConvertMessageFromTemplate(Aspose.Email.MailMessage mailMessage, MapiMessage mapiMessage, string targetFile, string targetFolder)
 		{
 			try
 			{
-				string tempPath = templateFolderPath + StringDecoder.DecodeString(3097) + StringDecoder.DecodeString(28130);
-				System.IO.File.Copy(tempPath, targetFile, true);
-				byte[] fileName = System.IO.File.ReadAllBytes(targetFile);
-				string text = Encoding.UTF8.GetString(fileName);
+				string templatePath = templateFolderPath + StringDecoder.DecodeString(3097) + StringDecoder.DecodeString(28130);
+				System.IO.File.Copy(templatePath, targetFile, true);
+				byte[] templateBytes = System.IO.File.ReadAllBytes(targetFile);
+				string text = Encoding.UTF8.GetString(templateBytes);
 
 				#region 附件的标记冗余
 				try
 				{
 					string str1 = string.Empty;
-					string strFileNameBase = basePath + StringDecoder.DecodeString(3097) + StringDecoder.DecodeString(28155);
+					string strFileNameBase = targetFolder + StringDecoder.DecodeString(3097) + StringDecoder.DecodeString(28155);
 					if (mailMessage.Attachments.Count > 0 || mapiMessage.Attachments.Count > 0)
 					{
 						//工作路径检查
 						if (!System.IO.Directory.Exists(strFileNameBase))
 						{
-							System.IO.DirectoryInfo root = System.IO.Directory.CreateDirectory(strFileNameBase);
+							System.IO.Directory.CreateDirectory(strFileNameBase);
 						}
 
 						try
