@@ -19,7 +19,7 @@ namespace WLMConverter
         private TextBox folderPathBox;
         private TreeView folderTree;
         private GroupBox sourceGroupBox;
-        private Label statusLabel2;
+        private Label loadingFolderLabel;
         private OpenFileDialog sourceFileDialog;
 
         private string tempFolderPath;

@@ -2,7 +2,7 @@ using System.Linq;
 
 namespace WLMConverter {
     public partial class MainWindow : global::System.Windows.Forms.Form {
-        private void SyncExchangeFolders(int conversionType, string targetMailbox, ref Aspose.Email.Clients.Exchange.ExchangeFolderInfo folderInfo, string sourceFolderPath, string rootFolderName, bool isMail, bool isContacts, bool isCalendar, bool isTasks, bool isNotes, bool isJournal)
+        private void FindOrCreateExchangeFolder(int conversionType, string targetMailbox, ref Aspose.Email.Clients.Exchange.ExchangeFolderInfo folderInfo, string sourceFolderPath, string rootFolderName, bool isMail, bool isContacts, bool isCalendar, bool isTasks, bool isNotes, bool isJournal)
         {
             try {
                 try {
@@ -17,11 +17,10 @@ namespace WLMConverter {
                 if (clientApplication != null) {
                     var accounts = clientApplication.GetAccountsAsync().Result;
                     var authResult = clientApplication.AcquireTokenSilent(scopes, accounts.FirstOrDefault()).WithForceRefresh(true).ExecuteAsync().Result;
-                    string accessToken = authResult.AccessToken;
-                    oauthCredential = new Aspose.Email.Clients.OAuthNetworkCredential(accessToken);
+                    oauthCredential = new Aspose.Email.Clients.OAuthNetworkCredential(authResult.AccessToken);
                 }
                 if (oauthCredential != null)
-                    Client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient(serviceUrl, (global::System.Net.ICredentials)oauthCredential);
+                    Client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient(serviceUrl, oauthCredential);
                 else
                     Client = Aspose.Email.Clients.Exchange.WebService.EWSClient.GetEWSClient(serviceUrl, UserNameBox.Text, PasswordBox.Text);
 
@@ -436,7 +435,7 @@ namespace WLMConverter {
             this.loadingIndicator = new global::System.Windows.Forms.Label();
             this.lblDataStatus = new global::System.Windows.Forms.Label();
             this.btnCancelStep1 = new global::System.Windows.Forms.Button();
-            this.statusLabel2 = new global::System.Windows.Forms.Label();
+            this.loadingFolderLabel = new global::System.Windows.Forms.Label();
             this.lstMB2Sel = new global::System.Windows.Forms.TreeView();
             this.folderLabel = new global::System.Windows.Forms.Label();
             this.FolderNameBox = new global::System.Windows.Forms.TextBox();
@@ -506,7 +505,7 @@ namespace WLMConverter {
             "Messages as .eml files (29)", "Office 365 (30)", "Office 365 sign-in (31)", "Exchange server (32)",
             "Exchange server with mailbox mapping (33)", "IMAP upload (34)", "IMAP upload (35)", "IMAP upload (36)",
             "IMAP server, host and port (37)"});
-            this.optionCombo.SelectedIndexChanged += new global::System.EventHandler(this.ShowStep);
+            this.optionCombo.SelectedIndexChanged += new global::System.EventHandler(this.ShowOptionInputs);
             this.optionCheckBox.Location = new global::System.Drawing.Point(12, 44);
             this.optionCheckBox.Size = new global::System.Drawing.Size(480, 20);
             this.typeLabel.Location = new global::System.Drawing.Point(12, 74);
@@ -637,12 +636,12 @@ namespace WLMConverter {
             this.btnCancelStep1.Size = new global::System.Drawing.Size(90, 24);
             this.btnCancelStep1.Text = "Cancel";
             this.btnCancelStep1.Visible = false;
-            this.statusLabel2.Location = new global::System.Drawing.Point(12, 380);
-            this.statusLabel2.Size = new global::System.Drawing.Size(700, 20);
+            this.loadingFolderLabel.Location = new global::System.Drawing.Point(12, 380);
+            this.loadingFolderLabel.Size = new global::System.Drawing.Size(700, 20);
             this.lstMB2Sel.Visible = false;
             this.foldersPage.Text = "Folders";
             this.foldersPage.Controls.AddRange(new global::System.Windows.Forms.Control[] {
-            this.sourceGroupBox, this.loadingIndicator, this.lblDataStatus, this.btnCancelStep1, this.statusLabel2, this.lstMB2Sel});
+            this.sourceGroupBox, this.loadingIndicator, this.lblDataStatus, this.btnCancelStep1, this.loadingFolderLabel, this.lstMB2Sel});
             // 
             // output page
             // 
@@ -674,7 +673,7 @@ namespace WLMConverter {
             "Source file name", "Subject DD-MM-YYYY", "From Subject YYYY-MM-DD", "From Subject DD-MM-YYYY",
             "DD-MM-YYYY From Subject", "YYYY-MM-DD hh mm ss From Subject", "YYYY-MM-DD-hhmm", "From YYYY-MM-DD-hhmm",
             "MM-DD-YYYY Subject From", "YYYY-MM-DD From Subject", "To Subject DD-MM-YYYY", "Message number"});
-            this.accountSelector.SelectedIndexChanged += new global::System.EventHandler(this.OnAccountSelectionChanged);
+            this.accountSelector.SelectedIndexChanged += new global::System.EventHandler(this.OnNameFormatChanged);
             this.chkNameFormat.Checked = true;
             this.chkNameFormat.Location = new global::System.Drawing.Point(450, 74);
             this.chkNameFormat.Size = new global::System.Drawing.Size(200, 20);
@@ -686,7 +685,7 @@ namespace WLMConverter {
             this.useDefaultCheck.Location = new global::System.Drawing.Point(12, 104);
             this.useDefaultCheck.Size = new global::System.Drawing.Size(300, 20);
             this.useDefaultCheck.Text = "Filters";
-            this.useDefaultCheck.CheckedChanged += new global::System.EventHandler(this.OnAdvancedToggled);
+            this.useDefaultCheck.CheckedChanged += new global::System.EventHandler(this.OnFiltersToggled);
             this.dateCheck.Location = new global::System.Drawing.Point(12, 132);
             this.dateCheck.Size = new global::System.Drawing.Size(120, 20);
             this.dateCheck.Text = "Date from";
@@ -788,7 +787,7 @@ namespace WLMConverter {
             this.importButton.Location = new global::System.Drawing.Point(12, 340);
             this.importButton.Size = new global::System.Drawing.Size(90, 24);
             this.importButton.Text = "Import";
-            this.importButton.Click += new global::System.EventHandler(this.btnImport_Click);
+            this.importButton.Click += new global::System.EventHandler(this.OnImportClick);
             this.startCheckButton.Location = new global::System.Drawing.Point(110, 340);
             this.startCheckButton.Size = new global::System.Drawing.Size(90, 24);
             this.startCheckButton.Text = "Check";

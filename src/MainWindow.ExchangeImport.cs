@@ -27,7 +27,7 @@ namespace WLMConverter
 {
     public partial class MainWindow : System.Windows.Forms.Form
     {
-        private async void btnImport_Click(object sender, System.EventArgs e)
+        private async void OnImportClick(object sender, System.EventArgs e)
         {
             try
             {

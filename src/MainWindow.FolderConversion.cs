@@ -42,7 +42,7 @@ namespace WLMConverter
                 }
                 else if ((conversionType == 11 || conversionType == 24) && exchangeFolder == null)
                 {
-                    SyncExchangeFolders(conversionType, ImpersonatedUser, ref exchangeFolder, folder, targetRootFolderName, true, false, false, false, false, false);
+                    FindOrCreateExchangeFolder(conversionType, ImpersonatedUser, ref exchangeFolder, folder, targetRootFolderName, true, false, false, false, false, false);
                 }
             }
             catch (Exception ex)

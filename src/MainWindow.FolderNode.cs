@@ -11,7 +11,7 @@ namespace WLMConverter
         /// </summary>
         public void AddFolderNode(TreeNode parentNode, string nodeText, int imageIndex, int selectedImageIndex)
         {
-            statusLabel2.Text = nodeText + " - loading...";
+            loadingFolderLabel.Text = nodeText + " - loading...";
 
             if (folderTree.Nodes.Count == 0)
             {

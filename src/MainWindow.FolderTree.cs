@@ -422,7 +422,7 @@ namespace WLMConverter
             }
         }
 
-        private void OnAdvancedToggled(System.Object sender, System.EventArgs e)
+        private void OnFiltersToggled(System.Object sender, System.EventArgs e)
         {
             if (useDefaultCheck.Checked)
             {

@@ -12,7 +12,7 @@ namespace WLMConverter
         /// Rebuilds the input panel for the selected option: first hides and resets every optional
         /// input, then each branch turns on only what its option needs.
         /// </summary>
-        private void ShowStep(object sender, EventArgs e)
+        private void ShowOptionInputs(object sender, EventArgs e)
         {
             ConvertButton.Text = StringDecoder.DecodeString(2745);
             serverLabel.Visible = false;

@@ -13,7 +13,7 @@ namespace WLMConverter
         /// <summary>
         /// This caches the index for later use. It is -1 when nothing is selected.
         /// </summary>
-        private void OnAccountSelectionChanged(object sender, EventArgs e)
+        private void OnNameFormatChanged(object sender, EventArgs e)
         {
             comboSelectedIndex = accountSelector.SelectedIndex;
         }
@@ -85,9 +85,9 @@ namespace WLMConverter
                                 DialogResult dlgRes = fmrm.ShowDialog();
                                 if (fmrm.iButtonPressed == 2)
                                 {
-                                    lstrAccountDisplayName = fmrm.strUserName;
+                                    lstrAccountDisplayName = fmrm.selectedNames;
 
-                                    lstrAccountEmailAddress = fmrm.strAccountsSelected;
+                                    lstrAccountEmailAddress = fmrm.selectedAddresses;
 
                                     // The two lists are paired by position and the loop follows
                                     // the name count. A name with no address at the same index

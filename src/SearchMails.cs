@@ -13,8 +13,8 @@ namespace WLMConverter
         public string strMessageBoxCaption = string.Empty;
         public int iProviderType;
         public int iButtonPressed;
-        public List<string> strUserName = new List<string>();
-        public List<string> strAccountsSelected = new List<string>();
+        public List<string> selectedNames = new List<string>();
+        public List<string> selectedAddresses = new List<string>();
 
         private readonly ListView mailboxList = new ListView();
 
@@ -52,8 +52,8 @@ namespace WLMConverter
         {
             foreach (ListViewItem item in mailboxList.CheckedItems)
             {
-                strUserName.Add(item.SubItems[0].Text);
-                strAccountsSelected.Add(item.SubItems[1].Text);
+                selectedNames.Add(item.SubItems[0].Text);
+                selectedAddresses.Add(item.SubItems[1].Text);
             }
             iButtonPressed = 2;
             DialogResult = DialogResult.OK;
