@@ -216,47 +216,43 @@ namespace WLMConverter
             return false;
         }
 
+        /// <summary>
+        /// Builds a new client and signs in again. A failure reaches the caller, which then has no
+        /// client to use.
+        /// </summary>
         private void ConnectToExchange()
         {
+            // The first call may have no client yet, so a failing Dispose is ignored.
             try
             {
-                // The first call may have no client yet, so a failing Dispose is ignored.
-                try
-                {
-                    Client.Dispose();
-                }
-                catch { };
-                string[] scopes =
-                {
-                    "https://outlook.office.com/full_access_as_app"
-                };
-                // A sign-in with a password has no token to renew and connects with the password.
-                if (clientApplication != null)
-                {
-                    var accounts = clientApplication.GetAccountsAsync().Result;
-                    // This forces a new token from the first cached account on every connect.
-                    // With no cached account this throws, no new client is built, and the caller
-                    // gets the error.
-                    var result = clientApplication.AcquireTokenSilent(scopes, accounts.FirstOrDefault()).WithForceRefresh(true).ExecuteAsync().Result;
-
-                    string token = result.AccessToken;
-                    oauthCredential = new OAuthNetworkCredential(token);
-                }
-
-                if (oauthCredential != null)
-                    Client = EWSClient.GetEWSClient(serviceUrl, oauthCredential);
-                else
-                    Client = EWSClient.GetEWSClient(serviceUrl, UserNameBox.Text, PasswordBox.Text);
-
-                // Folder paths given to this client use '/' between levels.
-                Client.UseSlashAsFolderSeparator = true;
-                mailboxInfo = Client.GetMailboxInfo(UserNameBox.Text);
+                Client.Dispose();
             }
-            catch
+            catch { };
+            string[] scopes =
             {
-                // The old client is gone; the caller decides what to do without one.
-                throw;
+                "https://outlook.office.com/full_access_as_app"
+            };
+            // A sign-in with a password has no token to renew and connects with the password.
+            if (clientApplication != null)
+            {
+                var accounts = clientApplication.GetAccountsAsync().Result;
+                // This forces a new token from the first cached account on every connect.
+                // With no cached account this throws, no new client is built, and the caller
+                // gets the error.
+                var result = clientApplication.AcquireTokenSilent(scopes, accounts.FirstOrDefault()).WithForceRefresh(true).ExecuteAsync().Result;
+
+                string token = result.AccessToken;
+                oauthCredential = new OAuthNetworkCredential(token);
             }
+
+            if (oauthCredential != null)
+                Client = EWSClient.GetEWSClient(serviceUrl, oauthCredential);
+            else
+                Client = EWSClient.GetEWSClient(serviceUrl, UserNameBox.Text, PasswordBox.Text);
+
+            // Folder paths given to this client use '/' between levels.
+            Client.UseSlashAsFolderSeparator = true;
+            mailboxInfo = Client.GetMailboxInfo(UserNameBox.Text);
         }
     }
 }
